@@ -1,0 +1,7 @@
+using DB_Classes;
+using UnityEngine;
+
+public class CFDData : MonoBehaviour
+{
+    public TriggerSubmodel triggerSubmodel;
+}

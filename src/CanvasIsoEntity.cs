@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CanvasIsoEntity : MonoBehaviour
+{
+    public GameObject buttonBoom;
+    public GameObject buttonClearboom;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CanvasQzdEntity : MonoBehaviour
+{
+    public GameObject muscleBtnXzbg;
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class JRAnimBtnElement : MonoBehaviour
+{
+    [SerializeField]
+    public Sprite[] WhiteSprites, GreyBlackSprites;
+    public int layer;
+
+    public void SetBtnSprite(string type,int num)
+    {
+        layer = num;
+        switch(type)
+        {
+            case "BlackH":
+            case "BlackV":
+            case "GreyV":
+            case "GreyH":
+                GetComponent<Image>().sprite = (GreyBlackSprites[num]);
+                break;
+            case "WhiteV":
+            case "WhiteH":
+                GetComponent<Image>().sprite = (WhiteSprites[num]);
+                break;
+        }
+    }
+}

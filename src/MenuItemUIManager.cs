@@ -1,0 +1,7 @@
+using UnityEngine;
+using ZalmelioCommon;
+
+
+public class MenuItemUIManager : MonoBehaviour
+{
+}

@@ -1,0 +1,237 @@
+using UnityEngine.UI;
+using UnityEngine;
+using DB_Classes;
+using dao;
+using dao.impl;
+using Newtonsoft.Json.Linq;
+
+
+public class RightMenuUIcontroll : MonoBehaviour
+{
+    public Button[] rightButtonList;
+    public Image[] rightButtonImgList;
+    public RightMenuUIAnimation[] rightButtonParentList;
+    public RightMenuControll rightMenuControll;
+
+    public Sprite[] zeroScene;
+    public Sprite[] oneScene;
+    public Sprite[] twoScene;
+    public Sprite[] threeScene;
+    public Sprite[] fourScene;
+    public Sprite[] fiveScene;
+
+    public static RightMenuUIcontroll instance;
+
+    public Sprite[] blackGround;
+
+    private void Awake()
+    {
+        instance = this;
+    }
+
+    public void DisabelALLButton()
+    {
+        for (int i = 0; i < rightButtonList.Length; i++)
+        {
+            rightButtonList[i].interactable = false;
+            PublicTools.DisableBtnColor(rightButtonParentList[i].circleBg.gameObject, rightButtonParentList[i].icon.gameObject, rightButtonParentList[i].border.gameObject);
+        }
+    }
+
+    public void InitRMUI(string num, bool isshow)
+    {
+
+        rightButtonList[int.Parse(num)].interactable = isshow;
+        if (isshow)
+        {
+            PublicTools.EnableBtnColor(rightButtonParentList[int.Parse(num)].circleBg.gameObject, rightButtonParentList[int.Parse(num)].icon.gameObject, rightButtonParentList[int.Parse(num)].border.gameObject);
+        }
+        //根据是否为权限显示内容，按钮恢复初始点击状态
+        if(int.Parse(num)!=1){
+            rightButtonParentList[int.Parse(num)].initLayerNum(0);
+        }
+    }
+
+    public void InitRMUI(string num, string layerNum, string layerLevel)
+    {
+        layerLevel = layerLevel.Replace("(", "");
+        layerLevel = layerLevel.Replace(")", "");
+        rightButtonParentList[int.Parse(num)].initLayerLevel(layerLevel);
+
+        rightButtonList[int.Parse(num)].interactable = true;
+        PublicTools.EnableBtnColor(rightButtonParentList[int.Parse(num)].circleBg.gameObject, rightButtonParentList[int.Parse(num)].icon.gameObject, rightButtonParentList[int.Parse(num)].border.gameObject);
+
+        if (int.Parse(num) != 1)
+        {
+            rightButtonParentList[int.Parse(num)].initLayerNum(int.Parse(layerNum));
+            rightButtonParentList[int.Parse(num)].ChangeChildrenBtnState();
+        }
+        else
+        {
+            //恒轴网和右侧菜单都是1 ，这里传给网格文件参数1
+            GugeViewChange.instance.ChangeState(1);
+        }
+    }
+
+    //右侧大菜单按钮点击展开功能
+    public void ClickControllBtn(RightMenuUIAnimation go)
+    {
+        if(!(UserStateS.instance.GetState(1)))
+        {
+            JObject data = new JObject();
+            data["PermissionDenied"] =  UserStateS.instance.userState.ToString();
+            Debug.Log(data.ToString());
+            UnityMessageManager.Instance.SendMessageToRN(new UnityMessage()
+            {
+                name = "PermissionDenied",
+                data = data,
+                callBack = msg => {
+                    Debug.Log("message : " + msg);
+                }
+            });
+            return;
+        }
+
+
+        bool isShow = go.transform.GetChild(1).GetChild(0).gameObject.activeSelf;
+        foreach (var item in rightButtonParentList)
+        {
+            if (item != go)
+            {
+                item.transform.GetChild(1).GetComponent<Button>().enabled = true;
+                item.ConsoleBtn();
+            }
+        }
+
+        if (!isShow)
+        {
+            go.ClickControllBtn();
+        }
+        else
+        {
+            go.ConsoleBtn();
+        }
+    }
+
+    //点击其他按钮关闭所有右侧菜单
+    public void CloseALLRightMenuChildren()
+    {
+        foreach (var item in rightButtonParentList)
+        {
+            item.ConsoleBtn();
+            item.transform.GetChild(1).GetComponent<Button>().enabled = true;
+        }
+    }
+
+    void Update()
+    {
+        if (Input.GetMouseButtonDown(0))//检测鼠标左键是否按下
+        {
+            RaycastHit hit;
+            Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+            if (Physics.Raycast(ray, out hit))
+            {
+                if (hit.transform.tag == "RightMenu")
+                {
+                    return;
+                }
+                else
+                {
+                    CloseALLRightMenuChildren();
+                }
+            }
+            else
+            {
+                CloseALLRightMenuChildren();
+            }
+        }
+    }
+
+    public void InitControllBtn()
+    {
+        for (int i = 2; i < rightButtonParentList.Length; i++)
+        {
+            rightButtonParentList[i].InitBtnChildren();
+        }
+    }
+
+    private int index;
+
+    //右侧菜单增加减少，点击
+    public void ClickAddBtn(RightMenuUIAnimation go)
+    {
+        index = 0;
+        if(UIFunction.instance.ImageNoModel)
+        {
+            UIFunction.instance.ImageNoModel.SetActive(false);
+        }
+        
+        RecordManager.instance.SaveRecord();
+        go.RightMenuData.nowLayerNo++;
+        go.ChangeChildrenBtnState();
+        rightMenuControll.ModelAdd(go.RightMenuData);
+    }
+
+    public void ClickReduceBtn(RightMenuUIAnimation go)
+    {
+        RecordManager.instance.SaveRecord();
+        go.RightMenuData.nowLayerNo--;
+        rightMenuControll.ModelReduce(go.RightMenuData);
+        go.ChangeChildrenBtnState();
+        index = 0;
+        //判断是否都减少到父级
+        foreach (var item in rightButtonParentList)
+        {
+            if (item.GetComponent<RightMenuData>().nowLayerNo == 0)
+            {
+                index++;
+            }
+        }
+        if (index == rightButtonList.Length && ModelControll.instance.orphanList.Count == 0)
+        {
+            UIFunction.instance.ImageNoModel.SetActive(true);
+        }
+    }
+
+
+    public string GetInitRMState()
+    {
+        string resultStr = GugeViewChange.instance.num.ToString();
+        resultStr += ",";
+        resultStr += GugeViewChange.instance.num.ToString();
+        for (int i = 2; i < rightButtonParentList.Length; i++)
+        {
+            resultStr += ",";
+            resultStr += rightButtonParentList[i].RightMenuData.nowLayerNo.ToString();
+        }
+        Debug.Log(resultStr);
+        return resultStr;
+    }
+
+    public string GetRMState()
+    {
+        string resultStr = GugeViewChange.instance.num.ToString();
+        resultStr += ",";
+        resultStr += GugeViewChange.instance.num.ToString();
+        for (int i = 2; i < rightButtonParentList.Length; i++)
+        {
+            resultStr += ",";
+            resultStr += rightButtonParentList[i].RightMenuData.nowLayerNo.ToString();
+        }
+        Debug.Log(resultStr);
+        return resultStr;
+    }
+
+    public void ReciveRMState(string listState)
+    {
+        string[] tempState = listState.Split(',');
+        int length = Mathf.Min(tempState.Length, rightButtonParentList.Length);
+
+        GugeViewChange.instance.ChangeState(int.Parse(tempState[1]));
+        for (int i = 2; i < length; i++)
+        {
+            rightButtonParentList[i].RightMenuData.nowLayerNo = int.Parse(tempState[i]);
+            rightButtonParentList[i].ChangeChildrenBtnState();
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Zalmelio_Analyze.ORM.core;
+
+public class SearchModelController : BasePanel
+{
+
+    public Transform listView;
+    public List<GameObject> listContent;
+    public GameObject modelItem;
+
+    public dao.ResRelationDao RelationDao = new dao.impl.ResRelationDaoImpl();
+
+    public GameObject SearchPanel_PC;
+    public Button Cancel;
+    public Button Cancel2;
+
+    void Awake()
+    {
+        Cancel.onClick.AddListener(() =>
+        {
+            UIManager.Instance.PopPanel();
+        });
+        Cancel2.onClick.AddListener(() =>
+        {
+            UIManager.Instance.PopPanel();
+        });
+
+    }
+
+    public void OnChangeInput(InputField inputField)
+    {
+       
+
+        DateTime startDate = DateTime.Now;
+        foreach (GameObject item in listContent)
+        {
+            GameObject.Destroy(item);
+        }
+        listContent.Clear();
+        DateTime stopDate = DateTime.Now;
+        Debug.LogError("时间:" + (stopDate - startDate));
+        var listRelations = RelationDao.LikeSubmodel(inputField.text);
+
+        foreach (var item in listRelations)
+        {
+            var model = item;
+            GameObject temp = GameObject.Instantiate(modelItem, listView);
+            temp.GetComponentInChildren<Text>().text = model["sm_ch_name"].ToString();
+            temp.SetActive(true);
+            temp.GetComponentInChildren<Button>().onClick.AddListener(() =>
+            {
+                ClickItem(model["sm_name"].ToString());
+            });
+
+            listContent.Add(temp);
+        }
+    }
+
+    void ClickItem(string names)
+    {
+        UIManager.Instance.PopPanel();
+        ModelSearch.instance.ModelSelectEvent(names);
+    }
+}
