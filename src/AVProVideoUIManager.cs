@@ -38,8 +38,7 @@ public class AVProVideoUIManager : MonoBehaviour
     {
         {
             var playpanelRectTransform = DisplayPanel.GetComponent<RectTransform>();
-            var rect = playpanelRectTransform.rect;
-            rect.width = _size.x;
+            playpanelRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, _size.x);
         }
 
         mSlider.minValue = 0f;

@@ -37,7 +37,7 @@ public class ActiveCode : MonoBehaviour
             JSONNode jsonNode = JSON.Parse(HttpHelper.HTTPJsonGet(HttpHelper.base_url_jiepou + "/ultimate/app/combo/useActiveCode?activeCode="+Uri.EscapeDataString(code)));
             if (jsonNode["code"] == 0)
             {
-                ToastManager.GetInstance().CreatToast(jsonNode.ToString().Replace("\"", ""));
+                ToastManager.GetInstance().CreatToast(jsonNode["msg"].ToString().Replace("\"", ""));
                 UserCombo.updateMemberCombo();
                 ActiveSuccess.SetActive(true);
             }

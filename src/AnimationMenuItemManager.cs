@@ -85,24 +85,24 @@ public class AnimationMenuItemManager : MonoBehaviour
                     () =>
                     {
                         RefrashElementButton(info_menus);
-                    }, CreateMessageButton(json["description"].ToString(), MainListViewParent, ++index));
+                    }, CreateMessageButton((string)json["description"], MainListViewParent, ++index));
 
                 yd_menus.InitData(
                     () =>
                     {
                         RefrashElementButton(yd_menus);
-                    }, CreateElementButton((string)json["yuandong_rn_list"], MainListViewParent, ++index));
+                    }, CreateElementButton((string)json["yuandong_rn_list"], MainListViewParent, index + ElementButtonList.Count));
                 xt_menus.InitData(
                     () =>
                     {
                         RefrashElementButton(xt_menus);
-                    }, CreateElementButton((string)json["xietong_rn_list"], MainListViewParent, ++index));
+                    }, CreateElementButton((string)json["xietong_rn_list"], MainListViewParent, index + ElementButtonList.Count));
                 jk_menus.InitData(
                     () =>
                     {
 
                         RefrashElementButton(jk_menus);
-                    }, CreateElementButton((string)json["jiekang_rn_list"], MainListViewParent, ++index));
+                    }, CreateElementButton((string)json["jiekang_rn_list"], MainListViewParent, index + ElementButtonList.Count));
 
                 AnimationMenuItemUIList.Add(info_menus);
                 AnimationMenuItemUIList.Add(yd_menus);
@@ -135,7 +135,7 @@ public class AnimationMenuItemManager : MonoBehaviour
             if (SplitArray[i].Trim() == "")
                 continue;
             GameObject ele_button = Instantiate(ElementButton, content);
-            ele_button.transform.SetSiblingIndex(index);
+            ele_button.transform.SetSiblingIndex(index++);
             string[] info = SplitArray[i].Split('#');
             ele_button.transform.GetComponentInChildren<Text>().text = info[0];
             ele_button.transform.GetComponent<Button>().onClick.AddListener(() =>

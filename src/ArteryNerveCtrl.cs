@@ -3,7 +3,6 @@ using UnityEngine;
 using Newtonsoft.Json;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using GameMessageCenter;
 using ZalmelioCommon;
 
 public class ArteryNerveCtrl : MonoBehaviour
@@ -29,6 +28,7 @@ public class ArteryNerveCtrl : MonoBehaviour
 
         if (!isArteryNerve) return;
         blankTimeSecond += Time.deltaTime;//用来判断点击空白处是否为点击而不是拖拽
+        dateTimeSecond += Time.deltaTime;
 
         if (Input.touchCount == 1 && !EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId) || Input.touchCount == 0 && !EventSystem.current.IsPointerOverGameObject())
         {
@@ -193,7 +193,7 @@ public class ArteryNerveCtrl : MonoBehaviour
         //将模型相关信息发送给RN
         ModelInfo info = new ModelInfo();
         ModelControll.instance.infoDic.TryGetValue(selectModel.name, out info);
-        string Chinese = info.Chinese;
+        string Chinese = info != null ? info.Chinese : selectModel.name;
         //发送消息给RN(点击模型之后显示点击模型相关信息)
         if (SceneManagement.instance.CurrentSubScene.SceneType == SceneTYPE.ARTERY_SUPPORT)
         {

@@ -86,7 +86,6 @@ public class BoneJieGou : MonoBehaviour
 
     }
     bool isNeedWait;
-    AssetBundle ab;
     public void Start()
     {
 
@@ -398,7 +397,7 @@ public class BoneJieGou : MonoBehaviour
     public void quitab()
     {
 
-        ab.Unload(true);
+        foreach (var tex in map_dic.Values) Destroy(tex); map_dic.Clear();
     }
 
     public void OpenSSPList()
@@ -495,11 +494,11 @@ public class BoneJieGou : MonoBehaviour
             return null;
         }
     }
-    //从资源包读取贴图
+    //从 StreamingAssets 读取贴图
     public Texture2D GetTexture(string name)
     {
         Texture2D tex = new Texture2D(1024, 1024);
-        return ab.LoadAsset<Texture2D>(name);
+        tex.LoadImage(File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, name))); return tex;
     }
 
 

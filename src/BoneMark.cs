@@ -75,7 +75,6 @@ public class BoneMark : MonoBehaviour
     Dictionary<string, Texture2D> map_dic = new Dictionary<string, Texture2D>();
 
     private bool isNeedWait = false;
-    private AssetBundle ab;
 
     public struct infodata
     {
@@ -371,7 +370,7 @@ public class BoneMark : MonoBehaviour
     /// </summary>
     public void quitab()
     {
-        ab.Unload(true);
+        foreach (var tex in map_dic.Values) Destroy(tex); map_dic.Clear();
     }
 
     public void OpenSSPList()
@@ -487,7 +486,7 @@ public class BoneMark : MonoBehaviour
     public Texture2D GetTexture(string name)
     {
         Texture2D tex = new Texture2D(1024, 1024);
-        return ab.LoadAsset<Texture2D>(name);
+        tex.LoadImage(File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, name))); return tex;
     }
 
     /// <summary>

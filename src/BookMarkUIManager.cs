@@ -112,6 +112,10 @@ public class BookMarkUIManager : MonoBehaviour
     public void InitNodeManager(ydjp_bookmark[] t_list)
     {
         print("书签初始化分类");
+        for (int i = 0; i < nodeMarkGroup.Count; i++)
+        {
+            nodeMarkGroup[i].Clear();
+        }
         for (int i = 0; i < t_list.Length; i++)
         {
             // For example, "a" becomes "A". Anything not among the 27 labels goes under "#".
@@ -230,7 +234,7 @@ public class BookMarkUIManager : MonoBehaviour
             }
         }
 
-        pos_y = Mathf.Clamp(pos_y, 0, gridFrame.rect.height - contentFrame.rect.height);
+        pos_y = Mathf.Clamp(pos_y, 0, Mathf.Max(0, gridFrame.rect.height - contentFrame.rect.height));
 
         gridFrame.anchoredPosition = new Vector2(gridFrame.anchoredPosition.x, pos_y);
     }

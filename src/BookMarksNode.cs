@@ -46,6 +46,22 @@ public class BookMarksNode : MonoBehaviour
     }
 
     /// <summary>
+    /// Empties the group, so a new sync does not add its bookmarks twice.
+    /// </summary>
+    public void Clear()
+    {
+        for (int i = 0; i < ChildList.Count; i++)
+        {
+            if (ChildList[i] != null)
+            {
+                Destroy(ChildList[i].gameObject);
+            }
+        }
+        ChildList.Clear();
+        bookmarks.Clear();
+    }
+
+    /// <summary>
     /// This is the group's own rect height, which SetScrollViewPosition adds up to find the scroll
     /// offset.
     /// </summary>

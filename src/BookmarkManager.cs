@@ -78,15 +78,15 @@ public class BookMarkManager : MonoBehaviour
             if (backbook != null)
             {
                 BookMarkUIManager.instance.Create_T(backbook);
-                BookMarkUIManager.instance.SetShotScreenActic(true);
             }
             else
             {
                 Debug.LogError("保存书签失败，网络原因");
             }
+            BookMarkUIManager.instance.SetShotScreenActic(true);
         }));
         // This runs as soon as the upload coroutine is started, before the server answers. The
-        // panel is reopened only in the success branch of the callback.
+        // callback reopens the panel whether the save succeeded or failed.
         isSaveComlete = true;
     }
     /// <summary>
@@ -238,8 +238,8 @@ public class BookMarkManager : MonoBehaviour
         request.uploadHandler = (UploadHandler)new UploadHandlerRaw(bodyRaw);
         request.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
         request.SetRequestHeader("Content-Type", "application/json");
-        // This timeout is also in seconds, so the save request may wait 10000 s.
-        request.timeout = 10000;
+        // This timeout is also in seconds.
+        request.timeout = 10;
         yield return request.SendWebRequest();
         if (request.isDone && String.IsNullOrEmpty(request.error))
         {

@@ -1,18 +1,12 @@
 using ZalmelioCommon;
-using com.unity.zalmelio.unityplugin;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
-using Zalmelio_Analyze_Model.ORM;
-using Zalmelio_Analyze_Model.utils;
-using Zalmelio_Analyze.ORM.core;
-using Zalmelio_Analyze_Model;
 using System.IO;
 using System;
 using Unity.UIWidgets.external.simplejson;
-using static UnityEngine.GraphicsBuffer;
 using static UI.PC.Tool.UserCombo;
 
 public class BuyVip : BasePanel
@@ -89,6 +83,7 @@ public class BuyVip : BasePanel
         BackBtn.GetComponentInChildren<Button>().onClick.AddListener(() =>
         {
             SetPayOrderActive(false);
+            IsStartCheck = false;
         });
         StartUse.GetComponentInChildren<Button>().onClick.AddListener(() =>
         {//打开工具启动界面
@@ -131,11 +126,13 @@ public class BuyVip : BasePanel
         IsStartCheck = true;
         timeLength = 2;
         CheckCount = 0;
+        CheckLength = 150; // about five minutes at one check every 2 s
     }
     private void t_Elapsed()
     {
         Debug.LogError("查询是否支付---" + orderNo);
 
+        if (++CheckCount >= CheckLength) IsStartCheck = false;
         var response = JSON.Parse(HttpHelper.HTTPJsonGet(HttpHelper.base_url_jiepou + "/pc/order/getOrderState?ordNo=" + orderNo));
         Debug.Log("查询到--" + response);
         if ((int)response["code"] == 0)

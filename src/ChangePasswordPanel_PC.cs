@@ -149,7 +149,7 @@ public class ChangePasswordPanel_PC : BasePanel
     /// <returns></returns>
     public void submit(string tell, string password, string code)
     {
-        CheckFrom(tell, password, code);
+        if (!CheckFrom(tell, password, code)) return;
         JSONNode vJSONNode = JSON.Parse(HttpHelper.HTTPJsonPost(HttpHelper.base_url_jiepou + "v1/app/member/updateTellPassword?tell=" + System.Uri.EscapeDataString(tell) + "&password=" + System.Uri.EscapeDataString(password) + "&code=" + System.Uri.EscapeDataString(code), ""));
         if (vJSONNode["code"] == 0)
         {
@@ -168,7 +168,7 @@ public class ChangePasswordPanel_PC : BasePanel
     private bool CheckFrom(string tell, string password, string code)
     {
         tell = tell.Trim();
-        password = tell.Trim();
+        password = password.Trim();
         if (tell.Length < 11 || tell == "" || tell.Length>20)
         {
             ToastManager.GetInstance().CreatToast("手机号验证失败!");

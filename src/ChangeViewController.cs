@@ -5,7 +5,6 @@ using System.Linq;
 using dao;
 using dao.impl;
 using DG.Tweening;
-using UIFrame;
 using UnityEngine;
 using UnityEngine.UI;
 using ZalmelioCommon;

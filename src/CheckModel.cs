@@ -126,9 +126,9 @@ public class CheckModel : MonoBehaviour
             else
             {
 
-                handerModel();
-
                 currIndexModel -= 1;
+
+                handerModel();
             }
 
 
@@ -145,9 +145,9 @@ public class CheckModel : MonoBehaviour
             else
             {
 
-                handerModel();
-
                 currIndexModel += 1;
+
+                handerModel();
 
             }
 
@@ -163,8 +163,8 @@ public class CheckModel : MonoBehaviour
 
         currList = RelationDao.getSubmodelList(arr[value]);
 
-        // maxIndexModel holds the list count, not the last index; with 5 models it is 5.
-        maxIndexModel = currList.Count;
+        // maxIndexModel holds the last index; with 5 models it is 4.
+        maxIndexModel = currList.Count - 1;
 
     }
 

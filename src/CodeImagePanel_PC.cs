@@ -32,7 +32,7 @@ public class CodeImagePanel_PC : BasePanel
         ImgUrl = HttpHelper.base_url_jiepou + "appCaptcha?uuid=" + uuid;
         CheckCodeBtn.onClick.AddListener(() => {
             uuid = Time.time + "";
-            ChangeImage(HttpHelper.base_url_jiepou + "appCaptcha?uuid=" + uuid);
+            ChangeImage(ImgUrl = HttpHelper.base_url_jiepou + "appCaptcha?uuid=" + uuid);
 
         });
         Enter.onClick.AddListener(OnEnterClick);

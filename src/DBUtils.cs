@@ -6,7 +6,7 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// Opens the SQLite file on Awake and releases the command and reader on destroy or quit. Every
+/// Opens the SQLite file on Awake and releases the command, reader and connection on destroy or quit. Every
 /// query method overwrites the shared command and reader fields, so only the last reader returned
 /// is closed here.
 /// </summary>
@@ -22,7 +22,7 @@ public class DBUtils : MonoBehaviour
     {
         if (_dbInstance == null)
         {
-           return new DBUtils();
+           _dbInstance = new DBUtils();
         }
         return _dbInstance;
     }
@@ -105,7 +105,7 @@ public class DBUtils : MonoBehaviour
         reader = command.ExecuteReader();
         return reader;
     }
-    private SqliteDataReader ExecuteQuery(string queryString, List<string> parameters)
+    public SqliteDataReader ExecuteQuery(string queryString, List<string> parameters)
     {
         if (connection == null)
         {
@@ -131,7 +131,7 @@ public class DBUtils : MonoBehaviour
         FieldInfo[] fieldInfos = _type.GetFields();
         for (int i = 0; i < fieldInfos.Length; i++)
         {
-            sqlQuery += " [ " + fieldInfos[i].Name + "] " + CS2DB(fieldInfos[i].FieldType) + ",";
+            sqlQuery += " [" + fieldInfos[i].Name + "] " + CS2DB(fieldInfos[i].FieldType) + ",";
         }
         sqlQuery = sqlQuery.TrimEnd(',') + ")";
         ExecuteQuery(sqlQuery);
@@ -282,6 +282,10 @@ public class DBUtils : MonoBehaviour
             reader.Close();
         }
         reader = null;
+        if (connection != null)
+        {
+            connection.Close();
+        }
         connection = null;
         Debug.Log("关闭数据库");
     }

@@ -207,7 +207,7 @@ public class GugeViewChange : MonoBehaviour
                 }
             });
 
-
+            UIFunction_PC.instance.SetLoading(false);
             yield break;
         }
 

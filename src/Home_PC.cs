@@ -1,6 +1,5 @@
 using System;
 using dao.utils;
-using dao.utils.vip;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.Serialization;
@@ -11,7 +10,6 @@ using Newtonsoft.Json;
 using System.Collections.Generic;
 using ZalmelioCommon;
 using Button = UnityEngine.UI.Button;
-using Networks;
 
 using Text = UnityEngine.UI.Text;
 using static ReactMessage;
@@ -86,7 +84,7 @@ JsonConvert.DeserializeObject<Dictionary<string, System.Object>>((string)res["mb
             PlayerPrefs.SetString("UnityLight", "5");
             Debug.LogError("服务器开小差了");
         }
-        switch (PlayerPrefs.GetString("UnityColor", "back"))
+        switch (PlayerPrefs.GetString("UnityColor", "black"))
         {
             case "black":
                 UnityMessageManager.Instance.ReactToPcMessage(SceneReactMessage.SetBgBlack, "", null); break;
@@ -116,7 +114,7 @@ JsonConvert.DeserializeObject<Dictionary<string, System.Object>>((string)res["mb
 
         UIManager.Instance.DisableAllPanel();
         //模型初始化
-        ModelControll.instance.ChangeView("YD0101047", isShowTopPanel: true, isShowLeftPanel: true, isShowRightPanel: true, isShowHeadHelp: true, isShowToolBar: true, show:false);
+        ModelControll.instance.ChangeView("YD0101047", true, true, true, true, true, false);
 
     }
 

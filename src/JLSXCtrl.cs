@@ -29,6 +29,8 @@ public class JLSXCtrl : MonoBehaviour
             return false;
         });
 
+        JLSXUI.jlRightMenuList.ForEach(entry => Destroy(entry.gameObject));
+        JLSXUI.jlRightMenuList.Clear();
         foreach (var item in list)
         {
             // Subtracting one makes id "1" select picture index 0; int.Parse throws on a

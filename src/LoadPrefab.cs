@@ -110,6 +110,11 @@ public class LoadPrefab : MonoBehaviour
         UnityMessageManager.Instance.SendMessageToRn(ReactMessage.FrameWorkMessage.unityStart, "");
     }
 
+    private void Start()
+    {
+        StartLoadPrefab();
+    }
+
     public void StartLoadPrefab()
     {
         Run_Quality quality = PublicData.instance.Quality;
@@ -619,7 +624,6 @@ public class LoadPrefab : MonoBehaviour
             underTest = underTest + item.assetName + "#";
             if (!loadedString.Contains(underTest))
             {
-                item.flag = LOAD_FLAG.NOEND;
                 this.currentNormalLoadList.Add(item);
             }
         }
@@ -710,4 +714,31 @@ public class LoadPrefab : MonoBehaviour
         }
         return assetName;
     }
+}
+
+public enum LOAD_FLAG
+{
+    FIRSTFIRST,
+    NOEND,
+    EMERGENCY_END,
+    NORMAL_END
+}
+
+public enum LOAD_MEMORY_SIZE
+{
+    LOW,
+    MEDIUM,
+    HIIGH
+}
+
+public enum LOAD_PHASE
+{
+    EMERGENCY,
+    NORMAL
+}
+
+public enum LOAD_STATE
+{
+    WAIT,
+    LOADING
 }

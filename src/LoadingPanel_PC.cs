@@ -3,7 +3,6 @@ using UnityEngine.UI;
 
 
 using UnityEngine.SceneManagement;
-using UnityEngine.XR.WSA;
 
 public class LoadingPanel_PC : BasePanel
 {

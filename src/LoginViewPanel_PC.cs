@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
-using cn.zgy.pro.math;
 using dao.utils;
 using Newtonsoft.Json;
 using Unity.UIWidgets.external.simplejson;
@@ -285,7 +284,7 @@ public class LoginViewPanel_PC : BasePanel
     public void cacheUser(JSONNode res)
     {
         PlayerPrefs.SetString("member",res["member"].ToString());
-        PlayerPrefs.SetString("token", res["token"].ToString());
+        PlayerPrefs.SetString("token", (string)res["token"]);
     }
 
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using UIFrame;
 using UnityEngine;
 using UnityEngine.UI;
 using ZalmelioCommon;
@@ -49,6 +48,7 @@ public class MainRoot : MonoBehaviour
 
     public void LoginCompleted()
     {
+        PublicData.instance.UserToken = PlayerPrefs.GetString("token");
         UIManager.Instance.PushPanel("Home_PC");
     }
     public void BackFirstPage()

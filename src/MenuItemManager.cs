@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using dao.utils;
-using Framework.Event;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UI.PC;
@@ -178,7 +177,7 @@ public class MenuItemManager : MonoBehaviour
             ButtonMenuItemUI itemUI = Instantiate(ButtonMenuItemPrefab, ButtonTrans).GetComponent<ButtonMenuItemUI>();
             ButtonMenuItemData itemData = new ButtonMenuItemData(item);
             itemUI.gameObject.SetActive(true);
-			string bzjgstr = "{\"ydjp_bzjg\":{\"id\":\"" + item["id"] + "\",\"sm_name\":\"" + item["sm_name"] + "\",\"sm_ch_name\":\"" + item["sm_ch_name"] + "\",\"sm_en_name\":\"" + item["sm_en_name"] + "\",\"mode_no\":\"" + item["mode_no"] + "\",\"r\":\"" + item["r"] + "\",\"g\":\"" + item["g"] + "\",\"b\":\"" + item["b"] + "\",\"description\":\"" + item["description"] + "\",\"camera_params\":\"" + item["camera_params"].ToString().Replace("\"", string.Empty) + "\",\"high_r\":\"" + item["high_r"] + "\",\"high_g\":\"" + item["high_g"] + "\",\"high_b\":\"" + item["high_b"] + "\",\"type\":\"" + item["type"] + "\"},\"ydjp_noun\":{\"nounNo\":\"\",\"camera_params\":\"\",\"camParentRot\":\"\",\"camParentPos\":\"\",\"nounName\":\"\",\"rm_list\":\"" + 1 + "\",\"layer_list\":\"\",\"collection_b\":\"\",\"nounType\":\"\",\"submodelList\":\"" + "{GXBZ_" + item["sm_name"] + ":-1}" + "\",\"cameraDistance\":\"\",\"secondLoad\":\"\",\"sceneType\":\"\"}}";
+			string bzjgstr = "{\"ydjp_bzjg\":{\"id\":\"" + item["id"] + "\",\"sm_name\":\"" + item["sm_name"] + "\",\"sm_ch_name\":\"" + item["sm_ch_name"] + "\",\"sm_en_name\":\"" + item["sm_en_name"] + "\",\"model_no\":\"" + item["model_no"] + "\",\"r\":\"" + item["r"] + "\",\"g\":\"" + item["g"] + "\",\"b\":\"" + item["b"] + "\",\"description\":\"" + item["description"] + "\",\"camera_params\":\"" + item["camera_params"].ToString().Replace("\"", string.Empty) + "\",\"high_r\":\"" + item["high_r"] + "\",\"high_g\":\"" + item["high_g"] + "\",\"high_b\":\"" + item["high_b"] + "\",\"type\":\"" + item["type"] + "\"},\"ydjp_noun\":{\"nounNo\":\"\",\"camera_params\":\"\",\"camParentRot\":\"\",\"camParentPos\":\"\",\"nounName\":\"\",\"rm_list\":\"" + 1 + "\",\"layer_list\":\"\",\"collection_b\":\"\",\"nounType\":\"\",\"submodelList\":\"" + "{GXBZ_" + item["sm_name"] + ":-1}" + "\",\"cameraDistance\":\"\",\"secondLoad\":\"\",\"sceneType\":\"\"}}";
 			itemUI.InitData(itemData, () => {
 				UIFunction_PC.instance.SetLoading(true);
                 UnityMessageManager.Instance.ReactToPcMessage(ReactMessage.SceneReactMessage.chooseGXBZ,bzjgstr,()=>{
@@ -200,7 +199,7 @@ public class MenuItemManager : MonoBehaviour
             ButtonMenuItemUI uItem = Instantiate(ButtonMenuItemPrefab, ButtonTrans).GetComponent<ButtonMenuItemUI>();
             ButtonMenuItemData itemData = new ButtonMenuItemData(item);
             uItem.gameObject.SetActive(true);
-			string bzjgstr = "{\"ydjp_bzjg\":{\"id\":\"" + item["id"] + "\",\"sm_name\":\"" + item["sm_name"] + "\",\"sm_ch_name\":\"" + item["sm_ch_name"] + "\",\"sm_en_name\":\"" + item["sm_en_name"] + "\",\"mode_no\":\"" + item["mode_no"] + "\",\"r\":\"" + item["r"] + "\",\"g\":\"" + item["g"] + "\",\"b\":\"" + item["b"] + "\",\"description\":\"" + item["description"] + "\",\"camera_params\":\"" + item["camera_params"].ToString().Replace("\"", string.Empty) + "\",\"high_r\":\"" + item["high_r"] + "\",\"high_g\":\"" + item["high_g"] + "\",\"high_b\":\"" + item["high_b"] + "\",\"type\":\"" + item["type"] + "\"},\"ydjp_noun\":{\"nounNo\":\"\",\"camera_params\":\"\",\"camParentRot\":\"\",\"camParentPos\":\"\",\"nounName\":\"\",\"rm_list\":\"" + 1 + "\",\"layer_list\":\"\",\"collection_b\":\"\",\"nounType\":\"\",\"submodelList\":\"" + "{GXJG_" + item["sm_name"] + ":-1}" + "\",\"cameraDistance\":\"\",\"secondLoad\":\"\",\"sceneType\":\"\"}}";
+			string bzjgstr = "{\"ydjp_bzjg\":{\"id\":\"" + item["id"] + "\",\"sm_name\":\"" + item["sm_name"] + "\",\"sm_ch_name\":\"" + item["sm_ch_name"] + "\",\"sm_en_name\":\"" + item["sm_en_name"] + "\",\"model_no\":\"" + item["model_no"] + "\",\"r\":\"" + item["r"] + "\",\"g\":\"" + item["g"] + "\",\"b\":\"" + item["b"] + "\",\"description\":\"" + item["description"] + "\",\"camera_params\":\"" + item["camera_params"].ToString().Replace("\"", string.Empty) + "\",\"high_r\":\"" + item["high_r"] + "\",\"high_g\":\"" + item["high_g"] + "\",\"high_b\":\"" + item["high_b"] + "\",\"type\":\"" + item["type"] + "\"},\"ydjp_noun\":{\"nounNo\":\"\",\"camera_params\":\"\",\"camParentRot\":\"\",\"camParentPos\":\"\",\"nounName\":\"\",\"rm_list\":\"" + 1 + "\",\"layer_list\":\"\",\"collection_b\":\"\",\"nounType\":\"\",\"submodelList\":\"" + "{GXJG_" + item["sm_name"] + ":-1}" + "\",\"cameraDistance\":\"\",\"secondLoad\":\"\",\"sceneType\":\"\"}}";
 			uItem.InitData(itemData, () => {
 				UIFunction_PC.instance.SetLoading(true);
                 UnityMessageManager.Instance.ReactToPcMessage(ReactMessage.SceneReactMessage.chooseGXJG,bzjgstr,()=>{

@@ -43,6 +43,7 @@ public class MenuItemUI : MonoBehaviour
 
                 SP_array[1] = Sprite.Create(tex2, new Rect(0, 0, tex2.width, tex2.height), Vector2.zero);
                 menuSprite.color = new Color(1, 1, 1, 1);
+                menuSprite.sprite = SP_array[isChoosed ? 0 : 1];
             }));
         }));
         

@@ -118,20 +118,12 @@ public class ModelControll : MonoBehaviour
     }
 
     /// <summary>
-    /// 设置多选模式
+    /// 设置/读取多选模式
     /// </summary>
-    /// <param name="select"></param>
-    public void set_Multi_Selection(bool select)
+    public bool Multi_Selection
     {
-        is_multi_Mode = select;
-    }
-    /// <summary>
-    /// 读取多选模式状态
-    /// </summary>
-    /// <returns></returns>
-    public bool get_Multi_Selection()
-    {
-        return is_multi_Mode;
+        set { is_multi_Mode = value; }
+        get { return is_multi_Mode; }
     }
 
     /// <summary>
@@ -486,20 +478,17 @@ public class ModelControll : MonoBehaviour
         }
         else
         {
-            // Restoring reads the parallel lists by the index in thismodel, then destroys the
-            // pivots and empties all four lists.
-            for (int i = 0; i < thismodel.Length; i++)
+            // Restoring reads the parallel lists by pivot, each holding its model as child 0, then
+            // destroys the pivots and empties all four lists.
+            for (int i = 0; i < emptyGames.Count; i++)
             {
                 try
                 {
-                    Model itemModel = allModelData[thismodel[i].name];
-                    if (itemModel.isActive)
-                    {
-                        itemModel.transform.SetParent(parentGame[i]);
-                        Destroy(emptyGames[i]);
-                        itemModel.transform.localPosition = positionGroup[i];
-                        itemModel.transform.localRotation = Quaternion.Euler(rotationGroup[i]);
-                    }
+                    Transform itemModel = emptyGames[i].transform.GetChild(0);
+                    itemModel.SetParent(parentGame[i]);
+                    Destroy(emptyGames[i]);
+                    itemModel.localPosition = positionGroup[i];
+                    itemModel.localRotation = Quaternion.Euler(rotationGroup[i]);
                 }
                 catch { }
             }
@@ -1133,7 +1122,7 @@ public class ModelControll : MonoBehaviour
         int length = models.Length;//总个数
         for (int i = 0; i < length; i++)
         {
-            if (allModelData.ContainsKey(name[i]))
+            if (allModelData.ContainsKey(name[i]) && allModelData[name[i]] == models[i])
             {
                 allModelData.Remove(name[i]);
                 allModels.Remove(models[i]);
@@ -1174,6 +1163,7 @@ public class ModelControll : MonoBehaviour
             {
                 ModelInfo modelInfo = new ModelInfo();
                 modelInfo.ModelName = item.sm_name;
+                modelInfo.model_Id = item.sm_name;
                 modelInfo.English = item.sm_en_name;
                 modelInfo.littleMap = item.partion_name;
                 modelInfo.position = item.position;
@@ -1322,9 +1312,9 @@ public class ModelControll : MonoBehaviour
     /// <param name="isshow"></param>
     public void ChangeModelShowStateByName(string[] names, bool isshow)
     {
-        // Model names of the current selection, each followed by '#'. Selected models are never
+        // Model names of the current selection, each between '#'. Selected models are never
         // shown or hidden by this method.
-        string selectAll = "";
+        string selectAll = "#";
         foreach (var item in selection_scene_model_name)
         {
             selectAll += item.name + "#";
@@ -1338,7 +1328,7 @@ public class ModelControll : MonoBehaviour
                     if (isshow)
                     {
                         allModelData[names[i]].showNum++;
-                        if (!selectAll.Contains(names[i])) //不在选中物体中
+                        if (!selectAll.Contains("#" + names[i] + "#")) //不在选中物体中
                         {
                             if (!allModelData[names[i]].gameObject.activeSelf)
                             {
@@ -1356,7 +1346,7 @@ public class ModelControll : MonoBehaviour
                         allModelData[names[i]].showNum--;
                         if (allModelData[names[i]].showNum <= 0)
                         {
-                            if (!selectAll.Contains(names[i]))
+                            if (!selectAll.Contains("#" + names[i] + "#"))
                             {
                                 if (allModelData[names[i]].gameObject.activeSelf)
                                 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Zalmelio_Analyze_Model.ORM;
 using Unity.UIWidgets.external.simplejson;
 using Newtonsoft.Json;
 
@@ -25,8 +24,8 @@ public class MyOrder : MonoBehaviour
 
     void Start()
     {
-        loadOrderList("");
         NotData.SetActive(false);
+        loadOrderList("");
         initTabBtn();
     }
 

@@ -31,7 +31,7 @@ public class PublicData : MonoBehaviour
     public PlatForm platform = PlatForm.Android;
 
    
-    public static string server_ip = "http://203.0.113.10:8003/zalmelio-jiepao-test/";
+    public static string server_ip = HttpHelper.base_url_jiepou;
 
     private void Awake()
     {

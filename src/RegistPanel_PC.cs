@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using dao.utils;
 using Newtonsoft.Json;
 using Unity.UIWidgets.external.simplejson;
 using UnityEngine;
@@ -164,6 +165,8 @@ public class RegistPanel_PC : BasePanel
     {
         // Elements are created only when code is 0. The identity panel opens even on failure, with
         // no choices in it.
+        foreach (IdentityElement old in infoDic.Values) Destroy(old.gameObject);
+        infoDic.Clear();
         JSONNode modelTens = JSON.Parse(HttpHelper.HTTPJsonGet(HttpHelper.base_url_jiepou + "v1/app/member/getAllIdentity?state=enabled&business=anatomymaster"));
         if (modelTens["code"] == 0)
         {
@@ -234,7 +237,7 @@ public class RegistPanel_PC : BasePanel
     public void cacheUser(JSONNode res)
     {
         PlayerPrefs.SetString("member", res["member"].ToString());
-        PlayerPrefs.SetString("token", res["token"].ToString());
+        PlayerPrefs.SetString("token", (string)res["token"]);
     }
 
    
@@ -251,7 +254,7 @@ public class RegistPanel_PC : BasePanel
             {"password",UserPassword.text },
             {"passwordConfirm",UserPassword.text },
             {"mbRegSource", "pc"},
-            {"mbIdentity",GetState("Identity").ToString()},
+            {"mbIdentity",StringUtils.ToStr(GetState("Identity"))},
             {"recommendTell", ""},
             {"mobLinkParams",""},
             {"deviceId","uuid"},

@@ -64,6 +64,8 @@ public class RightMenuControll : MonoBehaviour
             RightMenuUIcontroll.DisabelALLButton();
             for (int i = 0; i < rm_list_list.Length; i++)
             {
+                RightMenuData data = RightMenuUIcontroll.rightButtonParentList[int.Parse(rm_list_list[i])].RightMenuData;
+                data.nowLayerDataList = data.rmData.Keys.OrderBy(k => k).ToList();
                 RightMenuUIcontroll.InitRMUI(rm_list_list[i],true);
             }            
             RightMenuUIcontroll.InitControllBtn();

@@ -21,7 +21,7 @@ public class SceneModels : MonoBehaviour
     private Dictionary<String, float> ModelDisplayFormartDic;//模型显示状态
     private Dictionary<String, Vector3> scope_scene_model_position = new Dictionary<string, Vector3>();//模型初始位置
     // 专业关系映射
-    private Dictionary<String, List<Model>> modelToRelation;
+    private Dictionary<String, List<Model>> modelToRelation = new Dictionary<String, List<Model>>();
     // 是否多选
     private bool is_multi_Mode;
     // 是否爆炸
@@ -186,7 +186,7 @@ public class SceneModels : MonoBehaviour
     {
         is_multi_Mode = false;
         isSplit = false;
-        if (instance != null)
+        if (instance != null && instance != this)
         {
             DestroyImmediate(instance.gameObject, true);
         }
@@ -799,15 +799,15 @@ public class SceneModels : MonoBehaviour
         {
             selection_scene_model_name.Add(m);
             //发送消息到RN
-            var jsonValue = new Newtonsoft.Json.Linq.JObject();
-            UnityMessageManager.Instance.SendMessageToRn(ReactMessage.SceneInnerMessage.addMutiChooseElements, "");
+            var jsonValue = new Newtonsoft.Json.Linq.JObject { ["ModelName"] = m.name };
+            UnityMessageManager.Instance.SendMessageToRn(ReactMessage.SceneInnerMessage.addMutiChooseElements, jsonValue);
             m.BecomeDisplay();
             m.BecomeHight();
         }
         else
         {
             //发送消息到RN
-            UnityMessageManager.Instance.SendMessageToRn(ReactMessage.SceneInnerMessage.removeMutiChooseElements, "");
+            UnityMessageManager.Instance.SendMessageToRn(ReactMessage.SceneInnerMessage.removeMutiChooseElements, new Newtonsoft.Json.Linq.JObject { ["ModelName"] = m.name });
             selection_scene_model_name.Remove(m);
             m.BecomeNormal();
         }

@@ -48,7 +48,7 @@ public class Set : BasePanel
         });
 
         Slider.GetComponent<Slider>().onValueChanged.AddListener(delegate (float value) {
-            defultLight = value.ToString();
+            defultLight = Mathf.RoundToInt(value).ToString();
         });
 
         saveBtn.GetComponent<Button>().onClick.AddListener(() =>{

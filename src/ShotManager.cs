@@ -177,9 +177,9 @@ public class ShotManager : MonoBehaviour
         mark.mdatas = saveDatas;
         mark.touch_Params = GetModelPosition();
         mark.right_layer = RightMenuUIcontroll.instance.GetRMState();
-        mark.is_multi_Mode = ModelControll.instance.get_Multi_Selection();
+        mark.is_multi_Mode = ModelControll.instance.Multi_Selection;
         mark.noneName = PublicData.instance.ydjpNoun.nounNo;
-        mark.selection = ModelControll.instance.get_selection_list();
+        mark.selection = new List<Model>(ModelControll.instance.get_selection_list());
         mark.littleModels = CameraSynchronization.instance.GetLittleMapState();
         return mark;
     }
@@ -256,7 +256,7 @@ public class ShotManager : MonoBehaviour
             if (ms_trans.isTrans)
             {
                 ModelControll.instance.IsChooseModelByNameSelect(ms_trans.name);
-               UIFunction.instance.fade();
+               ModelControll.instance.Fade();
             }
 
         }

@@ -49,6 +49,12 @@ public class SocketTest : MonoBehaviour
         try
         {
             int count = socket.EndReceive(ar);//获取数据大小
+            // Zero bytes: the server closed the connection, so no further receive is armed.
+            if (count == 0)
+            {
+                socket.Close();
+                return;
+            }
             string str = Encoding.UTF8.GetString(readBuff, 0, count);
             // Clears the log once it passes 300 characters, so only recent messages are kept.
             if (recvStr.Length > 300)

@@ -1,6 +1,5 @@
 using Assets.Scripts.Repository;
 using DB_Classes;
-using Model;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -78,7 +77,7 @@ public class TestADDprefab : MonoBehaviour
     {
        
         ModelControll.instance.InitAllModel();//初始化所有模型
-        ModelControll.instance.GetCurrentModelData("YD0101047");//选择展示模型
+        ModelControll.instance.GetCurrentModelData(ModelControll.instance.SetSceneType("YD0101047").submodelList);//选择展示模型
         ModelControll.instance.InitModelState();//初始化模型组状态
 
         RightMenuControll.instance.InitRightMenu();//初始化菜单UI

@@ -5,11 +5,8 @@ using UnityEngine.Timeline;
 using UnityEngine.Playables;
 using Assets.Scripts.Repository;
 
-using Com.Rainwolf.Reactnativeunitybridge;
 using Newtonsoft.Json.Linq;
-using GameControllerPure;
 using UnityEngine.EventSystems;
-using GameControllerOperation;
 
 public class TimeLineController : MonoBehaviour
 {
@@ -131,6 +128,7 @@ public class TimeLineController : MonoBehaviour
             }
         }
         SetShowPLayOrPauseBtn(false);
+        current_am_no = am_no;
         ModelControll.instance.ChangeView(am_no, false, false, false, false, false, false, OnAnimPrefabAssetLoaded);
         InitAnim(am_no);
     }
@@ -221,7 +219,7 @@ public class TimeLineController : MonoBehaviour
             string tempselectname = initSelectModelName;
             if (isMirrorState)
             {
-                tempselectname = initSelectModelName.Replace("L", "R");
+                tempselectname = initSelectModelName.Replace("_L", "_R");
                 SetMirrorModel(true);
             }
             else
@@ -419,8 +417,8 @@ public class TimeLineController : MonoBehaviour
         {
             ClickHighlightControl();
             float startvalueslider, endvalueslider;
-            startvalueslider = (angleStartTimer - initTime) / endtime;
-            endvalueslider = (angleEndTimer - initTime) / endtime;
+            startvalueslider = (angleStartTimer - initTime) / (endtime - initTime);
+            endvalueslider = (angleEndTimer - initTime) / (endtime - initTime);
             if (isStart)
             {
                 if (time < endtime)
@@ -470,6 +468,7 @@ public class TimeLineController : MonoBehaviour
         {
             RenderNobsJrMesh();
             blankTimeSecond += Time.deltaTime;
+            dateTimeSecond += Time.deltaTime;
             if (EventSystem.current == null) return;
             if ((Input.touchCount == 1 && !EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
             || (Input.touchCount == 0 && !EventSystem.current.IsPointerOverGameObject()))
@@ -774,11 +773,11 @@ public class TimeLineController : MonoBehaviour
             {
                 yuandongJRList[mindex].GetComponent<Model>().BecomeYDHigh();
             }
-            else if (uiFunction.canvasAnimEntity.jrAnimBtnElements[0].layer == 1 && xindex != -1)
+            else if (uiFunction.canvasAnimEntity.jrAnimBtnElements[1].layer == 1 && xindex != -1)
             {
                 xietongJRList[xindex].GetComponent<Model>().BecomeXTHigh();
             }
-            else if (uiFunction.canvasAnimEntity.jrAnimBtnElements[0].layer == 1 && jindex != -1)
+            else if (uiFunction.canvasAnimEntity.jrAnimBtnElements[2].layer == 1 && jindex != -1)
             {
                 jiekangJRList[jindex].GetComponent<Model>().BecomeJKHigh();
             }
@@ -803,7 +802,7 @@ public class TimeLineController : MonoBehaviour
                 {
                     ModelControll.instance.infoDic.TryGetValue(jrnew.name, out m);
                 }
-                string jrchname = m.Chinese;
+                string jrchname = m != null ? m.Chinese : jrnew.name;
                 if (isMirrorState)
                 {
                     jrchname = jrchname.Split('_')[0] + "_左";
@@ -827,7 +826,7 @@ public class TimeLineController : MonoBehaviour
                 {
                     ModelControll.instance.infoDic.TryGetValue(jrnew.name, out m);
                 }
-                string jrchname = m.Chinese;
+                string jrchname = m != null ? m.Chinese : jrnew.name;
                 if (isMirrorState)
                 {
                     jrchname = jrchname.Split('_')[0] + "_左";

@@ -20,7 +20,7 @@ public class TimeLineSliderCtrl : MonoBehaviour
     public void Drag()
     {
         var sliderValue = UIFunction.instance.canvasAnimEntity.animslider.value;
-        TimeLineController.instance.pad.time = sliderValue * TimeLineController.instance.endtime + TimeLineController.instance.initTime;
+        TimeLineController.instance.pad.time = sliderValue * (TimeLineController.instance.endtime - TimeLineController.instance.initTime) + TimeLineController.instance.initTime;
         TimeLineController.instance.pad.Evaluate();
     }
 
@@ -28,8 +28,8 @@ public class TimeLineSliderCtrl : MonoBehaviour
     public void PointerUp()
     {
         var sliderValue = UIFunction.instance.canvasAnimEntity.animslider.value;
-        TimeLineController.instance.pad.time = sliderValue * TimeLineController.instance.endtime + TimeLineController.instance.initTime;
-        TimeLineController.instance.time = sliderValue * TimeLineController.instance.endtime + TimeLineController.instance.initTime;
+        TimeLineController.instance.pad.time = sliderValue * (TimeLineController.instance.endtime - TimeLineController.instance.initTime) + TimeLineController.instance.initTime;
+        TimeLineController.instance.time = sliderValue * (TimeLineController.instance.endtime - TimeLineController.instance.initTime) + TimeLineController.instance.initTime;
         TimeLineController.instance.pad.Evaluate();
     }
 }

@@ -362,7 +362,7 @@ public class UIFunction : MonoBehaviour
             canvas_main.SetActive(false);
             Canvas_publicTools.SetActive(true);
             canvasIsoEntity.gameObject.SetActive(true);
-            if (ModelControll.instance.selection_scene_model_name_count > 1)
+            if (ModelControll.instance.get_selection_scene_model_name_count() > 1)
             {
                 canvasIsoEntity.buttonBoom.SetActive(true);
             }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UI.PC;
-using UI.PublicBaseElements;
 
 /// <summary>
 /// PC-side scene controls: the message panel, back and exit buttons, the loading lock and moving

@@ -71,7 +71,7 @@ public class UnityMessageManager : MonoBehaviour
 	}
 
 	public void   SendMessageToRN(string message){
-
+		if (Enum.IsDefined(typeof(ReactMessage.SceneInnerMessage), message)) { SendMessageToRN(new UnityMessage { name = message }); return; }
 		if (Application.platform == RuntimePlatform.Android) {
 			try {
 
@@ -90,7 +90,10 @@ public class UnityMessageManager : MonoBehaviour
 	/// </summary>
 	/// <param name="message">Message.</param>
 	public void SendMessageToRN(UnityMessage message){
-		
+		// Sent out with a fresh id; the callback waits for the "end" answer with that id.
+		int id = generateId();
+		if (message.callBack != null) waitCallbackMessageMap[id] = message;
+		SendMessageToRN(MessagePrefix + JsonConvert.SerializeObject(new { id, seq = "", message.name, message.data }));
 		if (!Enum.IsDefined(typeof(ReactMessage.SceneInnerMessage),message.name))
 		{
             if (!Enum.IsDefined(typeof(ReactMessage.FrameWorkMessage),message.name)) {
@@ -201,7 +204,7 @@ public class UnityMessageManager : MonoBehaviour
 			}break;
 		case ReactMessage.SceneInnerMessage.ClickBlank://点击空白
 			{
-				UIFunction_PC.instance.SetMessagePanelActive_PC(ModelControll.instance.get_Multi_Selection(),true);
+				UIFunction_PC.instance.SetMessagePanelActive_PC(ModelControll.instance.Multi_Selection,true);
 			}break;
 		case ReactMessage.SceneInnerMessage.OpenMuscleAnimation://肌肉动画
 			{
@@ -252,8 +255,8 @@ public class UnityMessageManager : MonoBehaviour
 		default:
 			break;
 		}
-
-       
+		// Handled here, as React Native would: answer it.
+		onRNMessage(MessagePrefix + JsonConvert.SerializeObject(new { id, seq = "end", message.name, message.data }));
 	}
  
 
@@ -389,7 +392,6 @@ public class UnityMessageManager : MonoBehaviour
 
 		case ReactMessage.SceneReactMessage.changeSubmodel:   //模块切换
 		{
-                GugeViewChange.instance.num = 0;
                 GugeViewChange.instance.Start();
 
                 if (CFDControll.instance != null)
@@ -609,7 +611,7 @@ public class UnityMessageManager : MonoBehaviour
 			//设置书签名字
 		case ReactMessage.SceneReactMessage.MarkName:
 			print ("get new name :"+ handler.getData<string>());
-			GetNameEvent (handler.getData<string>());
+			GetNameEvent?.Invoke (handler.getData<string>());
 			break;
 		case ReactMessage.SceneReactMessage.UserPremission:
 			Debug.Log(handler.getData<string>());

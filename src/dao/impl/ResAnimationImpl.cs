@@ -20,7 +20,7 @@ namespace dao.impl {
                     { "am_id", read["am_id"] },
                     { "am_no", read["am_no"] },
                      { "am_ch_name", read["am_ch_name"] },
-                     { "description", read["am_id"] },
+                     { "description", read["description"] },
                      { "yuandong_list", read["yuandong_list"] },
                      { "range", read["range"] },
                      { "yundongguanjie", read["yundongguanjie"] },

@@ -1,0 +1,202 @@
+// Stand-in for the Unity engine (UnityEngine.Transform): position, rotation and scale of an object, its parent and
+// ordered children; world values are composed from the local values up the parent chain.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform parentTransform;
+        internal readonly List<Transform> children = new List<Transform>();
+        Vector3 m_localPosition = Vector3.zero;
+        Quaternion m_localRotation = Quaternion.identity;
+        Vector3 m_localScale = Vector3.one;
+
+        internal Transform() { }
+
+        // Used when a plain Transform is replaced by a RectTransform: takes its place in the hierarchy.
+        internal void TakeOver(Transform old)
+        {
+            m_localPosition = old.m_localPosition;
+            m_localRotation = old.m_localRotation;
+            m_localScale = old.m_localScale;
+            parentTransform = old.parentTransform;
+            if (parentTransform != null) parentTransform.children[parentTransform.children.IndexOf(old)] = this;
+            children.AddRange(old.children);
+            foreach (Transform c in children) c.parentTransform = this;
+            old.children.Clear();
+            old.parentTransform = null;
+        }
+
+        internal virtual void CopyFrom(Transform source)
+        {
+            m_localPosition = source.m_localPosition;
+            m_localRotation = source.m_localRotation;
+            m_localScale = source.m_localScale;
+        }
+
+        public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
+        public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
+        public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
+        public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+
+        public Vector3 position
+        {
+            get { return parentTransform == null ? m_localPosition : parentTransform.TransformPoint(m_localPosition); }
+            set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+        }
+        public Quaternion rotation
+        {
+            get { return parentTransform == null ? m_localRotation : parentTransform.rotation * m_localRotation; }
+            set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+        }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 lossyScale
+        {
+            get { return parentTransform == null ? m_localScale : Vector3.Scale(parentTransform.lossyScale, m_localScale); }
+        }
+
+        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+        public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
+        public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
+
+        public Matrix4x4 localToWorldMatrix
+        {
+            get
+            {
+                Matrix4x4 local = Matrix4x4.TRS(m_localPosition, m_localRotation, m_localScale);
+                return parentTransform == null ? local : parentTransform.localToWorldMatrix * local;
+            }
+        }
+        public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
+
+        // Local space of this transform -> world space.
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            Vector3 inParent = m_localPosition + m_localRotation * Vector3.Scale(m_localScale, p);
+            return parentTransform == null ? inParent : parentTransform.TransformPoint(inParent);
+        }
+        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            Vector3 inParent = parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
+            Vector3 r = Quaternion.Inverse(m_localRotation) * (inParent - m_localPosition);
+            return new Vector3(Divide(r.x, m_localScale.x), Divide(r.y, m_localScale.y), Divide(r.z, m_localScale.z));
+        }
+        public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
+        static float Divide(float a, float b) { return b == 0f ? 0f : a / b; }
+        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+
+
+        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
+        public void Translate(Vector3 translation, Space relativeTo)
+        {
+            position += relativeTo == Space.World ? translation : TransformDirection(translation);
+        }
+        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
+        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
+        public void Translate(Vector3 translation, Transform relativeTo)
+        {
+            position += relativeTo == null ? translation : relativeTo.TransformDirection(translation);
+        }
+
+        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            Quaternion q = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self) localRotation = m_localRotation * q;
+            else rotation = q * rotation;
+        }
+        public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
+        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
+        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
+        public void Rotate(Vector3 axis, float angle, Space relativeTo)
+        {
+            if (relativeTo == Space.Self) localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
+            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+        }
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            Quaternion q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
+
+        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
+        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
+        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            Vector3 dir = worldPosition - position;
+            if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir, worldUp);
+        }
+
+        // Hierarchy
+        public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
+        public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
+        public int childCount { get { return children.Count; } }
+
+        public void SetParent(Transform p) { SetParent(p, true); }
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (p == parentTransform || destroyed) return;
+            for (Transform t = p; t != null; t = t.parentTransform) if (t == this) return;
+            Vector3 wp = position; Quaternion wr = rotation; Vector3 ws = lossyScale;
+            bool wasActive = go.activeInHierarchy;
+            if (parentTransform != null) parentTransform.children.Remove(this);
+            parentTransform = p;
+            if (p != null) p.children.Add(this);
+            if (worldPositionStays)
+            {
+                localRotation = p == null ? wr : Quaternion.Inverse(p.rotation) * wr;
+                localPosition = p == null ? wp : p.InverseTransformPoint(wp);
+                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+                localScale = new Vector3(Divide(ws.x, ps.x), Divide(ws.y, ps.y), Divide(ws.z, ps.z));
+            }
+            if (wasActive != go.activeInHierarchy) Engine.HierarchyActivationChanged(go);
+        }
+
+        public Transform GetChild(int index)
+        {
+            if (go.isPlaceholder)
+                while (children.Count <= index) Placeholder.NewChild(this, "Child" + children.Count);
+            return children[index];
+        }
+
+        // By name or "a/b" path below this transform, inactive children included.
+        public Transform Find(string n)
+        {
+            Transform t = this;
+            foreach (string part in n.Split('/'))
+            {
+                if (part.Length == 0) continue;
+                Transform next = null;
+                foreach (Transform c in t.children) if (c.go.name == part) { next = c; break; }
+                if (next == null && t.go.isPlaceholder) next = Placeholder.NewChild(t, part);
+                if (next == null) return null;
+                t = next;
+            }
+            return t;
+        }
+
+        public int GetSiblingIndex() { return parentTransform == null ? Engine.RootIndex(this) : parentTransform.children.IndexOf(this); }
+        public void SetSiblingIndex(int index)
+        {
+            if (parentTransform == null) { Engine.SetRootIndex(this, index); return; }
+            List<Transform> l = parentTransform.children;
+            l.Remove(this);
+            l.Insert(index < 0 ? 0 : index > l.Count ? l.Count : index, this);
+        }
+        public void SetAsFirstSibling() { SetSiblingIndex(0); }
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+
+        public void DetachChildren()
+        {
+            foreach (Transform c in children.ToArray()) c.SetParent(null, true);
+        }
+
+        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
+    }
+}
