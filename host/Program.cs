@@ -9,7 +9,7 @@ public static class Program
     public static int Main(string[] args)
     {
         Scene.Build(Array.IndexOf(args, "--web") >= 0 ? MainConfig.WebInterface : MainConfig.MasterPC);
-        Engine.RunSeconds(1);
+        Engine.RunSeconds(5); // the start: the first models load and the login panel comes up
         string line;
         while (!Engine.QuitRequested && (line = Console.In.ReadLine()) != null)
         {

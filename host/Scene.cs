@@ -1,5 +1,5 @@
 // The scene's root objects, as the Unity scene holds them: MainRoot, the singletons the code reaches through
-// .instance, the account panels (found by name, inactive until pushed), and the objects the code finds by name.
+// .instance, the account panels (root objects found by name, inactive until pushed), and the objects the code finds by name.
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -37,24 +37,23 @@ public static class Scene
 
     public static void Build(MainConfig config)
     {
+        Models.Register();
         var camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         new GameObject("EventSystem").AddComponent<EventSystem>();
         new GameObject("Button-Reset").AddComponent<Button>();
-        foreach (var name in Named) new GameObject(name);
+        foreach (var name in Named) Engine.Placeholder(name);
         var root = new GameObject("MainRoot");
         root.SetActive(false);
         root.AddComponent<MainRoot>().mainConfig = config;
         root.SetActive(true);
-        foreach (var type in Singletons) new GameObject(type.Name).AddComponent(type);
-        var canvas = new GameObject("Canvas");
-        canvas.AddComponent<Canvas>();
+        foreach (var type in Singletons) Engine.Placeholder(type.Name).AddComponent(type);
         foreach (var (name, type) in Panels)
         {
-            var panel = new GameObject(name);
-            panel.transform.SetParent(canvas.transform);
+            var panel = Engine.Placeholder(name);
             panel.SetActive(false);
+            panel.AddComponent<CanvasGroup>();
             panel.AddComponent(type);
         }
     }

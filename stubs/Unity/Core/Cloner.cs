@@ -167,7 +167,9 @@ namespace UnityEngine
     // Unity fills a script's serialized fields from the scene. The stand-in gives each such field of a program
     // script that is still null, when its object first becomes active: for an engine component, a new child named
     // after the field holding one (a UI control built as the GameObject > UI menu builds it); for GameObject, a new
-    // child; for a program component, the scene's one (inactive ones too), else a new object with it.
+    // child; for a program component, the scene's one (inactive ones too), else a new inactive child with it (a part
+    // of the owner's UI that the code shows when it needs it); for a string, "".
+    // The new children are blank placeholders of the scene's content (see AssetRegistry).
     internal static class FieldFiller
     {
         const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -181,7 +183,7 @@ namespace UnityEngine
                 List<FieldInfo> l = new List<FieldInfo>();
                 for (Type t = type; t != null && t.Assembly != engine; t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(Declared))
-                        if (Cloner.IsSerialized(f) && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
+                        if (Cloner.IsSerialized(f) && (f.FieldType == typeof(GameObject) || f.FieldType == typeof(string) || typeof(Component).IsAssignableFrom(f.FieldType)))
                             l.Add(f);
                 fs = l.ToArray();
                 cache[type] = fs;
@@ -203,6 +205,7 @@ namespace UnityEngine
 
         static object Make(MonoBehaviour owner, Type type, string fieldName)
         {
+            if (type == typeof(string)) return "";
             if (type == typeof(GameObject)) return NewChild(owner, fieldName);
             if (type.Assembly == engine)
             {
@@ -214,12 +217,14 @@ namespace UnityEngine
             }
             foreach (Object found in Engine.FindObjects(type, true)) return found;
             if (type.IsAbstract) return null;
-            return new GameObject(type.Name).AddComponent(type);
+            GameObject holder = NewChild(owner, fieldName);
+            holder.SetActive(false);
+            return holder.AddComponent(type);
         }
 
         static GameObject NewChild(MonoBehaviour owner, string name)
         {
-            GameObject g = new GameObject(name);
+            GameObject g = new GameObject(name) { isPlaceholder = true };
             g.transform.SetParent(owner.transform, false);
             return g;
         }

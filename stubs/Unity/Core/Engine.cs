@@ -4,7 +4,9 @@
 // Objects made before the first Step (the host building the scene) wake up together in that Step, as a loaded scene
 // does; from then on Awake/OnEnable run at once, as in Unity.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -28,10 +30,30 @@ namespace UnityEngine
 
         internal static bool InStep { get { return phase != Phase.Outside; } }
 
+        // Web requests under way: while any is, frames keep pace with real time so that replies arrive within
+        // the frames that a script waits.
+        internal static int pendingRequests;
+
+        // Unity's main-thread context: what other threads post runs in the frame.
+        sealed class MainThreadContext : SynchronizationContext
+        {
+            internal readonly ConcurrentQueue<(SendOrPostCallback, object)> posted = new ConcurrentQueue<(SendOrPostCallback, object)>();
+            public override void Post(SendOrPostCallback d, object state) { posted.Enqueue((d, state)); }
+            internal void RunPosted()
+            {
+                while (posted.TryDequeue(out var p)) p.Item1(p.Item2);
+            }
+        }
+        static readonly MainThreadContext context = new MainThreadContext();
+
         // ---- the loop ----
         public static void Step()
         {
+            // The scene loads: Unity fills the serialized fields of every script, inactive ones too.
+            if (!running) foreach (GameObject g in objects.ToArray()) foreach (Component c in g.components.ToArray()) if (c is MonoBehaviour m) FieldFiller.Fill(m);
             running = true;
+            if (SynchronizationContext.Current != context) SynchronizationContext.SetSynchronizationContext(context);
+            if (Volatile.Read(ref pendingRequests) > 0) Thread.Sleep((int)(FrameTime * 1000));
             Input.BeginFrame();
             phase = Phase.Start;
             FlushPending();
@@ -40,6 +62,7 @@ namespace UnityEngine
             phase = Phase.Update;
             ForLive(Lifecycle.Update);
             Invokes.Run();
+            context.RunPosted();
             Coroutines.Run(false);
             RaiseCompletedOperations();
             phase = Phase.Late;
@@ -93,6 +116,12 @@ namespace UnityEngine
                     if (!g.destroyed && !g.isAsset && g.transform.parentTransform == null) l.Add(g);
                 return l;
             }
+        }
+
+        // A scene object whose content is unknown here: a blank placeholder (see AssetRegistry), for the host.
+        public static GameObject Placeholder(string name)
+        {
+            return new GameObject(name) { isPlaceholder = true };
         }
 
         // An object of the scene, active or inactive, by name or "A/B/C" path (an active one preferred).

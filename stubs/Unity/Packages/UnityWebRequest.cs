@@ -46,6 +46,7 @@ namespace UnityEngine.Networking
         {
             if (operation != null) throw new InvalidOperationException("UnityWebRequest has already been sent");
             operation = new UnityWebRequestAsyncOperation(this);
+            Interlocked.Increment(ref Engine.pendingRequests);
             Task.Run(Run);
             return operation;
         }
@@ -79,6 +80,7 @@ namespace UnityEngine.Networking
                 failure = "Cannot resolve destination host (" + e.Message + ")";
             }
             error = failure;
+            Interlocked.Decrement(ref Engine.pendingRequests);
             operation.Complete();
         }
     }
