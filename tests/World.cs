@@ -77,7 +77,7 @@ public static class Backend
         server.BeginOutputReadLine();
         AppDomain.CurrentDomain.ProcessExit += (_, _) => server.Kill();
         using var client = new HttpClient();
-        for (int i = 0; i < 100; i++)
+        for (int i = 0; i < 600 && !server.HasExited; i++)
         {
             try
             {
@@ -89,7 +89,7 @@ public static class Backend
                 Thread.Sleep(100);
             }
         }
-        throw new InvalidOperationException("the back-end stand-in did not start: " + dll);
+        throw new InvalidOperationException("the back-end stand-in did not start: " + dll + "\n" + string.Join("\n", Output));
     }
 
     /// <summary>What the back-end stand-in printed (the SMS and captcha codes it "sends", its requests).</summary>
