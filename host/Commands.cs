@@ -20,7 +20,7 @@ public static class Commands
                 return;
             case "click":
                 var target = Find(arg);
-                var toggle = target.GetComponent<Toggle>();
+                var toggle = target.GetComponents<Toggle>().FirstOrDefault(); // a placeholder would add one when asked
                 if (toggle != null) toggle.isOn = !toggle.isOn;
                 else target.GetComponent<Button>().onClick.Invoke();
                 break;

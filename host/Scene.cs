@@ -1,6 +1,7 @@
 // The scene's root objects, as the Unity scene holds them: MainRoot, the singletons the code reaches through
 // .instance, the account panels (root objects found by name, inactive until pushed), and the objects the code finds by name.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -15,7 +16,7 @@ public static class Scene
         typeof(TimeLineController), typeof(GugeViewChange), typeof(ThemeController), typeof(RecordManager),
         typeof(CFDControll), typeof(RightMenuControll), typeof(MenuItemManager), typeof(ModelSearch),
         typeof(BookMarkUIManager), typeof(BookMarkManager), typeof(dramline),
-        typeof(ArteryNerveCtrl), typeof(StartStopTest), typeof(SplitMode), typeof(BoneMark), typeof(BoneJieGou),
+        typeof(ArteryNerveCtrl), typeof(SplitMode),
         typeof(SceneEvenrimentSetting), typeof(BoxControll), typeof(LoadingManager), typeof(ARControll),
         typeof(ScreenChange), typeof(GXBZProduct), typeof(JLSXCtrl), typeof(AnimationMenuItemManager),
     };
@@ -56,5 +57,251 @@ public static class Scene
             panel.AddComponent<CanvasGroup>();
             panel.AddComponent(type);
         }
+        MuscleAnimation();
+        WireModelView();
+        WireBoneStepper();
+        Bookmarks(Engine.Find("BookMarkUIManager").GetComponent<BookMarkUIManager>());
+    }
+
+    // The bone stepper: its levels' nouns, its add/reduce buttons stepping by one, the right menu's level sprites,
+    // and the viewers of levels 2-4 (start/stop, bone structure, bone landmark) on ctrlList objects that stay
+    // inactive until the stepper steps into them; UIFunction's reset finds them (and GXBZProduct) by index.
+    static void WireBoneStepper()
+    {
+        var stepper = Engine.Find("GugeViewChange").GetComponent<GugeViewChange>();
+        stepper.SubmodelList = new[] { "YD0101047", "QZDZL001", "GXJG0001", "GXBZ0002" };
+        stepper.addBtn = stepper.transform.GetChild(2).gameObject.AddComponent<Button>();
+        stepper.addBtn.onClick.AddListener(() => stepper.change(1));
+        stepper.reduceBtn = stepper.transform.GetChild(3).gameObject.AddComponent<Button>();
+        stepper.reduceBtn.onClick.AddListener(() => stepper.change(-1));
+        var menu = Engine.Find("RightMenuUIcontroll").GetComponent<RightMenuUIcontroll>();
+        menu.oneScene = new Sprite[2];
+        menu.fourScene = new Sprite[5];
+        stepper.ctrlList = new[] { typeof(StartStopTest), typeof(BoneJieGou), typeof(BoneMark) }.Select(type =>
+        {
+            var viewer = Inactive(type.Name);
+            viewer.AddComponent(type);
+            return viewer;
+        }).ToArray();
+        var gxbz = Engine.Find("GXBZProduct");
+        Engine.Find("UIFunction").GetComponent<UIFunction>().GXBZCtrl = new[] { stepper.ctrlList[0], stepper.ctrlList[2], stepper.ctrlList[1], gxbz };
+        Engine.Find("ModelControll").GetComponent<ModelControll>().GXBZCtrl = gxbz;
+        // References the scene leaves empty, which the code fills once the sub-scene's models are loaded.
+        var load = Engine.Find("LoadPrefab").GetComponent<LoadPrefab>();
+        load.guge = load.gugeBZ = load.gugeJG = None();
+        var cfd = Engine.Find("CFDControll").GetComponent<CFDControll>();
+        cfd.cp = None().transform;
+        cfd.qiuP = cfd.showskinmodel = None();
+        var ar = Engine.Find("ARControll").GetComponent<ARControll>();
+        ar.go = None();
+        ar.oldui = new System.Collections.Generic.List<GameObject>();
+    }
+
+    // A reference field set to None in the scene: an object that compares equal to null (Unity's fake null).
+    static GameObject None()
+    {
+        var none = new GameObject("None");
+        UnityEngine.Object.DestroyImmediate(none);
+        return none;
+    }
+
+    /// <summary>The model view's scene wiring: right menu buttons, tool buttons, UI lists, CFD canvases.</summary>
+    static void WireModelView()
+    {
+        var rightMenu = Engine.Find("RightMenuManager").transform;
+        var items = new RightMenuUIAnimation[6];
+        for (int i = 0; i < items.Length; i++)
+        {
+            var item = Engine.Placeholder("RightMenuButton" + i);
+            item.transform.SetParent(rightMenu);
+            item.AddComponent<Button>();
+            items[i] = item.AddComponent<RightMenuUIAnimation>();
+            items[i].RightMenuData = item.AddComponent<RightMenuData>();
+        }
+        var menu = Engine.Find("RightMenuUIcontroll").GetComponent<RightMenuUIcontroll>();
+        menu.rightButtonParentList = items;
+        menu.rightButtonList = items.Select(item => item.GetComponent<Button>()).ToArray();
+        menu.zeroScene = new Sprite[5];
+        menu.twoScene = new Sprite[5];
+        menu.threeScene = new Sprite[5];
+        menu.fiveScene = new Sprite[5];
+        Engine.Find("RightMenuControll").GetComponent<RightMenuControll>().RightMenuData = items.Select(item => item.RightMenuData).ToArray();
+        var ui = Engine.Find("UIFunction").GetComponent<UIFunction>();
+        ui.ToolsUI = new[] { Engine.Placeholder("ToolsClosed"), Engine.Placeholder("ToolsOpen") };
+        ui.isMan = false; // the screen starts not cleared
+        ui.canvasSplitEntity = Inactive("CanvasSplit").AddComponent<CanvasSplitEntity>();
+        ui.canvasSplitEntity.lockBtnImage = Control<Image>(ui.canvasSplitEntity.gameObject, "LockBtn");
+        ui.canvasSplitEntity.lockSprites = new Sprite[2];
+        for (int i = 0; i < 6; i++) ui.uiList.Add(Engine.Placeholder("UI" + i));
+        ui.uiList.Add(rightMenu.gameObject);
+        var tools = new GameObject("ToolsGO_PC").AddComponent<RectTransform>();
+        Engine.Find("UIFunction_PC").GetComponent<UIFunction_PC>().ToolsGO = tools;
+        new GameObject("Button-Split").AddComponent<Button>().transform.SetParent(tools);
+        Engine.Find("Button-Reset").transform.SetParent(tools);
+        Engine.Find("SplitMode").GetComponent<SplitMode>().skinList = new System.Collections.Generic.List<GameObject>();
+        Engine.Placeholder("MouseTrack").AddComponent<MouseTrack>();
+        Engine.Find("ModelControll").GetComponent<ModelControll>().CFDCanvas = new[] { Inactive("CFDCanvas0"), Inactive("CFDCanvas1") };
+
+        // The search panel: its input field lists the matching parts, one button (a copy of modelItem) each.
+        var search = Engine.Find("SearchPanel_PC").GetComponent<SearchModelController>();
+        search.listContent = new System.Collections.Generic.List<GameObject>();
+        search.modelItem = Template(search.gameObject, "ModelItem");
+        var searchInput = Control<InputField>(search.gameObject, "SearchInput");
+        searchInput.onEndEdit.AddListener(_ => search.OnChangeInput(searchInput));
+        // The model library panel: a title and a row of items (copies of the templates) per group.
+        var library = Engine.Find("ChangeView_PC").GetComponent<ChangeViewController>();
+        library.structList = new System.Collections.Generic.List<GameObject>();
+        library.mobLibList = new System.Collections.Generic.List<GameObject>();
+        library.FyNameTitle = Template(library.gameObject, "FyNameTitle");
+        library.ModelList = Template(library.gameObject, "ModelList");
+        library.ModelItem = Template(library.gameObject, "LibModelItem");
+        // The model check tool, its remark typed in RemarkInput.
+        var check = Engine.Placeholder("CheckModel").AddComponent<CheckModel>();
+        check.RemarkInput = Control<InputField>(check.gameObject, "RemarkInput").gameObject;
+        check.RemarkInput.GetComponent<InputField>().onEndEdit.AddListener(_ => check.OnChangeInput(check.RemarkInput.GetComponent<InputField>()));
+    }
+
+    /// <summary>A prefab: a Button with an Image child 0 and a Text child 1.</summary>
+    static GameObject Template(GameObject parent, string name)
+    {
+        var template = Control<Button>(parent, name).gameObject;
+        Control<Image>(template, "Icon");
+        Control<Text>(template, "Text");
+        template.transform.SetParent(null);
+        AssetRegistry.Register(name, template);
+        return template;
+    }
+
+    static T Control<T>(GameObject parent, string name) where T : Component
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent.transform);
+        return child.AddComponent<T>();
+    }
+
+    static GameObject Inactive(string name)
+    {
+        var placeholder = Engine.Placeholder(name);
+        placeholder.SetActive(false);
+        return placeholder;
+    }
+
+    // The muscle-animation canvas (inactive until an animation opens): play and pause buttons, the prime mover,
+    // synergist and antagonist buttons (three looks each), the slider with TimeLineSliderCtrl for its pointer events,
+    // the hide and fade buttons; and the inactive templates that AnimationMenuItemManager instantiates.
+    static void MuscleAnimation()
+    {
+        var timeline = Engine.Find("TimeLineController").GetComponent<TimeLineController>();
+        var theme = Engine.Find("ThemeController").GetComponent<ThemeController>();
+        if (theme.themeConfigs == null)
+        {
+            theme.themeConfigs = new System.Collections.Generic.List<ThemeConfig>();
+            foreach (ThemeType type in Enum.GetValues(typeof(ThemeType)))
+            {
+                var config = ScriptableObject.CreateInstance<ThemeConfig>();
+                config.themeType = type;
+                theme.themeConfigs.Add(config);
+            }
+            theme.runTimeThemeConfig = theme.themeConfigs[0];
+        }
+        var canvas = new GameObject("CanvasAnim");
+        canvas.SetActive(false);
+        var entity = canvas.AddComponent<CanvasAnimEntity>();
+        entity.playAndPauseBtns = new[] { Child(canvas, "PlayBtn", timeline.AnimPlay), Child(canvas, "PauseBtn", timeline.AnimPause) };
+        entity.jrAnimBtnElements = new JRAnimBtnElement[3];
+        for (int i = 0; i < 3; i++)
+        {
+            int group = i;
+            var element = Child(canvas, "JRAnimBtn" + i, () => timeline.ChangeJrsColor(group)).AddComponent<JRAnimBtnElement>();
+            element.WhiteSprites = new Sprite[3];
+            element.GreyBlackSprites = new Sprite[3];
+            for (int look = 0; look < 3; look++)
+            {
+                element.WhiteSprites[look] = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+                element.GreyBlackSprites[look] = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+            }
+            entity.jrAnimBtnElements[i] = element;
+        }
+        var slider = new GameObject("AnimSlider");
+        slider.transform.SetParent(canvas.transform);
+        entity.animslider = slider.AddComponent<Slider>();
+        slider.AddComponent<TimeLineSliderCtrl>();
+        canvas.AddComponent<AnimationMenuitemUIManager>();
+
+        var menu = Engine.Find("AnimationMenuItemManager").GetComponent<AnimationMenuItemManager>();
+        menu.ButtonMenuItem = Child(menu.gameObject, "ButtonMenuItem", null);
+        PersistentCall.Add(menu.ButtonMenuItem.GetComponent<Button>(), menu.ButtonMenuItem.AddComponent<AnimationButtonMenuItemUI>(), "OnClick");
+        menu.MenuPanel = Child(menu.gameObject, "MenuPanel", null);
+        foreach (var name in new[] { "info", "yuandong", "xietong", "jiekang" }) Child(menu.MenuPanel, name, null).AddComponent<AnimationMenuItemUI>();
+        menu.ElementButton = Child(menu.gameObject, "ElementButton", null);
+        Child(menu.ElementButton, "Text", null).AddComponent<Text>();
+        foreach (var template in new[] { menu.ButtonMenuItem, menu.MenuPanel, menu.ElementButton }) template.SetActive(false);
+    }
+
+    static GameObject Child(GameObject parent, string name, UnityEngine.Events.UnityAction click)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent.transform);
+        child.AddComponent<Image>();
+        child.AddComponent<Button>().onClick.AddListener(click ?? (() => { }));
+        return child;
+    }
+
+    // The bookmark panel: its letter group, entry and index prefabs, the list, and the buttons that open it, add,
+    // edit and close it.
+    static void Bookmarks(BookMarkUIManager ui)
+    {
+        var entry = Engine.Placeholder("Bookmark");
+        var element = entry.AddComponent<BookMarkUIElement>();
+        element.thisBtn = entry.GetComponent<Button>();
+        element.delete = BookmarkPart(entry, "delete");
+        element.renameBtn = BookmarkPart(entry, "renameBtn").GetComponent<Button>();
+        element.rename_txt = BookmarkPart(element.renameBtn.gameObject, "Text").GetComponent<Text>();
+        element.nameText = BookmarkPart(entry, "nameText").GetComponent<InputField>();
+        element.Pre_image = BookmarkPart(entry, "Pre_image").GetComponent<Image>();
+        element.rawimage = BookmarkPart(entry, "rawimage").GetComponent<RawImage>();
+        element.WriteIcon = BookmarkPart(entry, "WriteIcon");
+        element.delete.SetActive(false);
+        PersistentCall.Add(element.thisBtn, element, "ReadBookMark");
+        PersistentCall.Add(element.delete.GetComponent<Button>(), element, "Delete");
+        PersistentCall.Add(element.renameBtn, element, "OpenInputInReact");
+        var group = Engine.Placeholder("Bookmarks").AddComponent<BookMarksNode>();
+        group.Label = BookmarkPart(group.gameObject, "Label").GetComponent<Text>();
+        group.T_instance = entry;
+        var index = Engine.Placeholder("RightItem").AddComponent<RightItem>();
+        index.label = index.GetComponent<Text>();
+        PersistentCall.Add(index.GetComponent<Button>(), index, "ClickBtn");
+        AssetRegistry.Register("Bookmark", entry);
+        AssetRegistry.Register("Bookmarks", group.gameObject);
+        AssetRegistry.Register("RightItem", index.gameObject);
+        ui.Bookmarks = group.gameObject;
+        ui.RightItem = index.gameObject;
+        ui.MainUICanvas = Engine.Placeholder("MainUICanvas");
+        ui.MainBookMarkUI = BookmarkPart(ui.MainUICanvas, "MainBookMarkUI");
+        ui.MainBookMarkUI.SetActive(false);
+        ui.contentFrame = BookmarkPart(ui.MainBookMarkUI, "Scroll").GetComponent<RectTransform>();
+        ui.gridFrame = BookmarkPart(ui.contentFrame.gameObject, "Grid").GetComponent<RectTransform>();
+        ui.MainMarkParent = ui.BookmarkParent = ui.gridFrame;
+        ui.RightItemParent = BookmarkPart(ui.MainBookMarkUI, "Index").transform;
+        ui.AddBookmarkSprite = BookmarkButton(ui.MainBookMarkUI, "Add", ui.Add);
+        ui.EditorSprite = BookmarkButton(ui.MainBookMarkUI, "Edit", ui.EditorBookmarkList);
+        ui.EditorComplieSprite = BookmarkButton(ui.MainBookMarkUI, "Done", ui.EditorBookmarkList);
+        ui.EditorComplieSprite.SetActive(false);
+        BookmarkButton(ui.MainBookMarkUI, "Back", ui.Back);
+        BookmarkButton(ui.MainUICanvas, "Button-Bookmark", ui.OpenBookmarkUI);
+    }
+
+    static GameObject BookmarkPart(GameObject parent, string name)
+    {
+        var part = Engine.Placeholder(name);
+        part.transform.SetParent(parent.transform, false);
+        return part;
+    }
+
+    static GameObject BookmarkButton(GameObject parent, string name, UnityEngine.Events.UnityAction click)
+    {
+        var button = BookmarkPart(parent, name);
+        button.GetComponent<Button>().onClick.AddListener(click);
+        return button;
     }
 }

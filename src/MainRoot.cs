@@ -48,7 +48,6 @@ public class MainRoot : MonoBehaviour
 
     public void LoginCompleted()
     {
-        PublicData.instance.UserToken = PlayerPrefs.GetString("token");
         UIManager.Instance.PushPanel("Home_PC");
     }
     public void BackFirstPage()

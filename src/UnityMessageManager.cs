@@ -384,7 +384,7 @@ public class UnityMessageManager : MonoBehaviour
 
 		//以下是通过这个函数，自己去做判断，switch匹配一个个的执行，不用RN去分这么多行为
 
-        
+        if (!Enum.IsDefined(typeof(ReactMessage.SceneReactMessage), handler.name)) return;
 
         ReactMessage.SceneReactMessage type = (ReactMessage.SceneReactMessage)System.Enum.Parse(typeof(ReactMessage.SceneReactMessage), handler.name);
 		switch (type) {

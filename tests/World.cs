@@ -26,6 +26,9 @@ public static class World
                 if (field.FieldType == type && !type.IsValueType && !field.IsLiteral && !field.IsInitOnly) field.SetValue(null, null);
             }
         }
+        SceneManagement.instance = new SceneManagement(); // made by its field initializer, never again
+        HideFadeController.Instance = new HideFadeController(); // likewise
+        CameraParamsOpera.instance = new CameraParamsOpera(); // likewise
         Scene.Build(config);
     }
 

@@ -18,6 +18,8 @@ INSERT INTO ydjp_noun VALUES
   '{"HuanZhuiC1":1,"ShuZhuiC2":1,"JingZhuiC3":1}', '', 'skeletal_3', 'ALL_BONE_SIGN'),
  ('GXJG0001', '', '', '', '骨性结构', '1', '', '', '', '', '',
   '{"HuanZhuiC1":1,"ShuZhuiC2":1,"JingZhuiC3":1}', '', 'skeletal_2', 'ALL_BONE_STRUCTRURE'),
+ ('QZDZL001', '', '', '', '肌肉起止点', '1,2', '', '', '', '', '',
+  '{"HuanZhuiC1":1,"ShuZhuiC2":1,"JingZhuiC3":1,"SanJiaoJi_R_01":1}', '', 'skeletal_4', 'ALL_START_STOP'),
  ('MXST101F', '', '', '', '颈部骨骼', '1', '', '', '', '', '',
   '{"HuanZhuiC1":1,"ShuZhuiC2":1,"JingZhuiC3":1,"Di1LeiGu_R":1}', '', '', 'MODELS'),
  ('PSJFB001', '', '', '', '皮神经分布', '3', '', '', '', '', '',

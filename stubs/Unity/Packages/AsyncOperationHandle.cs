@@ -54,7 +54,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
             completed += _ => Finish();
         }
 
-        public override bool isDone { get { return finished || Engine.Frame >= readyFrame; } }
+        public override bool isDone { get { return finished || Engine.Frame > readyFrame || (Engine.InStep && Engine.Frame == readyFrame); } }
 
         void Finish()
         {

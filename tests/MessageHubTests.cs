@@ -1,0 +1,155 @@
+// The message hub: commands from the React Native side (the host's `rn`), the UnityMessages the program's UI sends
+// and handles itself, the PC's back button and exit prompt, and the VIP gate on a model click.
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using ZalmelioCommon;
+
+public class MessageHubTests
+{
+    static Model Part(string name) => ModelControll.instance.allModelData[name];
+
+    static string Logged(System.Action action)
+    {
+        var saved = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(saved);
+        }
+        return log.ToString();
+    }
+
+    [Fact]
+    public void SelectionCommands_SelectHideAndShowTheNamedParts()
+    {
+        World.Start(MainConfig.WebInterface);
+        World.Run("rn UserPremission UserStatusNormal");
+        World.Run("rn selectSubmodel HuanZhuiC1");
+        Assert.True(Part("HuanZhuiC1").isSeleted);
+        World.Run("rn selectModels ShuZhuiC2,JingZhuiC3");
+        Assert.True(Part("ShuZhuiC2").isSeleted && Part("JingZhuiC3").isSeleted);
+        World.Run("rn hideModels ShuZhuiC2");
+        Assert.False(Part("ShuZhuiC2").isActive);
+        World.Run("rn modelList HuanZhuiC1,JingZhuiC3");
+        Assert.True(Part("HuanZhuiC1").isActive && Part("JingZhuiC3").isActive);
+        Assert.False(Part("Di1LeiGu_R").isActive);
+        World.Run("rn MultiSelectionOpen x");
+        Assert.True(ModelControll.instance.Multi_Selection);
+        World.Run("rn MultiSelectionClose x");
+        Assert.False(ModelControll.instance.Multi_Selection);
+    }
+
+    [Fact]
+    public void ViewCommands_ChangeTheViewHideFadeAndIsolateTheSelection()
+    {
+        World.Start(MainConfig.WebInterface);
+        World.Run("rn UserPremission UserStatusNormal");
+        World.Run("rn changeSubmodel MXST101F");
+        Assert.Equal("MXST101F", PublicData.instance.ydjpNoun.nounNo);
+        World.Run("rn selectSubmodel JingZhuiC3");
+        World.Run("rn hideSel x");
+        Assert.False(Part("JingZhuiC3").isActive);
+        World.Run("rn selectSubmodel HuanZhuiC1");
+        World.Run("rn alphaOther x");
+        Assert.True(Part("ShuZhuiC2").isTranslucent);
+        World.Run("rn hideOther x");
+        Assert.False(Part("ShuZhuiC2").isActive);
+        Assert.True(Part("HuanZhuiC1").isActive);
+        World.Run("rn alphaSel x");
+        Assert.True(Part("HuanZhuiC1").isTranslucent);
+        World.Run("rn iso x");
+        Assert.Equal(SceneTYPE.ISOLATE, SceneManagement.instance.CurrentSubScene.SceneType);
+        World.Run("rn back x");
+        Assert.Null(SceneManagement.instance.CurrentSubScene);
+    }
+
+    [Fact]
+    public void StateCommands_SetPermissionTokenLightAndAnswerLoadReady()
+    {
+        World.Start(MainConfig.WebInterface);
+        World.Run("rn UserPremission UserStatusTourist");
+        Assert.Equal(UserStateS.UserState.UserStatusTourist, UserStateS.instance.userState);
+        World.Run("rn SendUserData {\"token\":\"rn-token\"}");
+        Assert.Equal("rn-token", PublicData.instance.UserToken);
+        Assert.Equal("rn-token", PlayerPrefs.GetString("token"));
+        World.Run("rn SetLightValue 4");
+        Assert.Equal(0.8f, SceneEvenrimentSetting.instance.SceneLight.color.r, 3);
+        // The reply goes out as a UnityMessage whose callback runs on the answer with the same id.
+        string log = Logged(() => World.Run("rn IsLoadReady x"));
+        Assert.Contains("message : {", log);
+        Assert.Contains("\"value\": \"true\"", log);
+        // A name the hub does not know is dropped.
+        World.Run("rn noSuchCommand x");
+    }
+
+    [Fact]
+    public void UnityMessages_AreHandledHereAndAnswered()
+    {
+        World.Start();
+        object answer = "none";
+        UnityMessageManager.Instance.SendMessageToRN(new UnityMessage { name = "title", callBack = data => answer = data });
+        Assert.Null(answer);
+        answer = "none";
+        UnityMessageManager.Instance.SendMessageToRN(new UnityMessage { name = "noSuchMessage", callBack = data => answer = data });
+        Assert.Equal("none", answer);
+
+        // The bone viewers pass AcuMessage through ToSixteen; the PC handler parses it.
+        var acu = new JObject { ["AcuMessage"] = Zalmelio_DirFiles.ToSixteen(JsonConvert.SerializeObject(new { description = "寰椎前弓" })) };
+        UnityMessageManager.Instance.SendMessageToRn(ReactMessage.SceneInnerMessage.GXJG, acu);
+        Assert.Equal("寰椎前弓", MenuItemManager.Instance.SimpleContent.GetComponentInChildren<Text>().text);
+        var ssp = new JObject { ["AcuMessage"] = Zalmelio_DirFiles.ToSixteen(JsonConvert.SerializeObject(new { start_desc = "枕骨", stop_desc = "" })) };
+        UnityMessageManager.Instance.SendMessageToRn(ReactMessage.SceneInnerMessage.SSP, ssp);
+        Assert.Contains("枕骨", MenuItemManager.Instance.SimpleContent.GetComponentInChildren<Text>().text);
+        Assert.Contains("无", MenuItemManager.Instance.SimpleContent.GetComponentInChildren<Text>().text);
+
+        UnityMessageManager.Instance.SendMessageToRN("openSearch");
+        Engine.RunSeconds(1);
+        Assert.True(World.Find("SearchPanel_PC").activeSelf);
+    }
+
+    [Fact]
+    public void ModelClick_WithoutVip_OpensThePurchasePrompt()
+    {
+        World.Start();
+        UserStateS.instance.userState = UserStateS.UserState.UserStatusNormal;
+        UnityMessageManager.Instance.ReactToPcMessage(ReactMessage.SceneReactMessage.selectSubmodel, "HuanZhuiC1");
+        Assert.True(Part("HuanZhuiC1").isSeleted);
+        var prompt = UIFunction_PC.instance.logoutPanel;
+        Assert.True(prompt.gameObject.activeSelf);
+        Assert.Contains("VIP", prompt.ShowMsg.text);
+        prompt.EnterBtn.onClick.Invoke();
+        Engine.RunSeconds(1);
+        Assert.True(World.Find("My_PC").activeSelf);
+        Assert.False(prompt.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Back_LeavesTheSubScene_ThenTheExitPromptGoesHome()
+    {
+        World.Start();
+        UnityMessageManager.Instance.ReactToPcMessage(ReactMessage.SceneReactMessage.iso, "",
+            () => UIFunction_PC.instance.SetSubSceneBack());
+        Engine.RunSeconds(1);
+        Assert.Equal(SceneTYPE.ISOLATE, SceneManagement.instance.CurrentSubScene.SceneType);
+        Assert.True(UIFunction_PC.instance.BackBtn.activeSelf);
+        UIFunction_PC.instance.BackBtn.GetComponent<Button>().onClick.Invoke();
+        Engine.RunSeconds(1);
+        Assert.Null(SceneManagement.instance.CurrentSubScene);
+        Assert.False(UIFunction_PC.instance.BackBtn.activeSelf);
+
+        UIFunction_PC.instance.FirstPageBtn.GetComponent<Button>().onClick.Invoke();
+        var prompt = UIFunction_PC.instance.logoutPanel;
+        Assert.Equal("确定退出平台?", prompt.ShowMsg.text);
+        prompt.EnterBtn.onClick.Invoke();
+        Engine.RunSeconds(1);
+        Assert.True(World.Find("Home_PC").activeSelf);
+    }
+}

@@ -1,0 +1,314 @@
+// The model view: loading, opening a view by noun, selecting, hide/fade/isolate/explode, undo, reset, split,
+// the search and library panels, the check tool, cursor picking, turning and zooming, clear screen, tools, draw mode.
+using Assets.Scripts.Repository;
+using DB_Classes;
+using Microsoft.Data.Sqlite;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ModelViewTests
+{
+    static Model M(string name) => ModelControll.instance.allModelData[name];
+
+    static void Rn(string name, string data = "x") => World.Run($"rn {name} {data}");
+
+    static string[] Shown() => ModelControll.instance.allModelData.Values.Where(m => m.isActive).Select(m => m.name).OrderBy(n => n).ToArray();
+
+    /// <summary>Adds a view to the working copy of the content database.</summary>
+    static void Noun(string no, string submodels, string secondLoad = "")
+    {
+        var repository = new DbRepository<ydjp_noun>();
+        repository.CreateDb(PublicData.instance.dbPath);
+        repository.Insert(new ydjp_noun
+        {
+            nounNo = no, nounName = no, rm_list = "1", layer_list = "", rm_layerlist_list = "", rm_repeat = "", camera_params = "",
+            camParentRot = "", camParentPos = "", collection_b = "", nounType = "", cameraDistance = "",
+            submodelList = submodels, secondLoad = secondLoad, sceneType = "MODELS",
+        });
+        repository.Close();
+    }
+
+    static void Tap(string name)
+    {
+        World.Run("tap " + name);
+    }
+
+    [Fact]
+    public void ChangeViewShowsTheNounsSubmodelsInTheirStatesAndResetsCameraAndUndo()
+    {
+        World.Start(MainConfig.WebInterface);
+        Assert.Equal("YD0101047", SceneManagement.instance.CurrentMainScene.GetSceneName());
+        Tap("HuanZhuiC1");
+        Rn("hideSel");
+        Assert.True(UIFunction.instance.RecoverBtn.interactable);
+        TouchCtrl.instance.mMoveObject.transform.localScale = Vector3.one * 3;
+        Noun("TEST0001", "{HuanZhuiC1:1,SanJiaoJi_R_01:2,QianXieJiaoJi_R:0}");
+        Rn("changeSubmodel", "TEST0001");
+        Assert.Equal(new[] { "HuanZhuiC1", "SanJiaoJi_R_01" }, Shown());
+        Assert.True(M("SanJiaoJi_R_01").isTranslucent);
+        Assert.False(M("HuanZhuiC1").isTranslucent || M("HuanZhuiC1").isSeleted);
+        Assert.Equal(SceneTYPE.MODELS, SceneManagement.instance.CurrentMainScene.SceneType);
+        Assert.Equal("TEST0001", SceneManagement.instance.CurrentMainScene.GetSceneName());
+        Assert.Equal(Vector3.one, TouchCtrl.instance.mMoveObject.transform.localScale);
+        Assert.Equal(TouchCtrl.instance.mMoveObject.transform.GetChild(0), LoadPrefab.instance.modelParent.parent);
+        Assert.False(UIFunction.instance.RecoverBtn.interactable);
+        Assert.Empty(ModelControll.instance.get_selection_list());
+    }
+
+    [Fact]
+    public void SecondLoadBringsANounsPrefabAndUnloadsOldOnesBeyondThree()
+    {
+        World.Start(MainConfig.WebInterface);
+        for (int i = 1; i <= 5; i++)
+        {
+            Models.Register("Extra" + i, new[] { "ExtraPart" + i });
+            Noun("EXTRA000" + i, "{ExtraPart" + i + ":1,HuanZhuiC1:1}", "Extra" + i);
+            Rn("changeSubmodel", "EXTRA000" + i);
+            Assert.Equal(new[] { "ExtraPart" + i, "HuanZhuiC1" }, Shown());
+            Assert.True(LoadPrefab.instance.getLoadReady());
+        }
+        Assert.False(ModelControll.instance.allModelData.ContainsKey("ExtraPart1"));
+        Assert.Null(World.Find("Extra1(Clone)"));
+        Assert.True(ModelControll.instance.allModelData.ContainsKey("ExtraPart5"));
+        Assert.True(ModelControll.instance.allModelData.ContainsKey("HuanZhuiC1"));
+    }
+
+    [Fact]
+    public void TapSelectsHighlightsAndPublishesTheChineseNameTapAgainDeselects()
+    {
+        World.Start(MainConfig.WebInterface);
+        Tap("HuanZhuiC1");
+        Assert.True(M("HuanZhuiC1").isSeleted);
+        Assert.Equal(Model.HightColor, M("HuanZhuiC1").GetComponent<Renderer>().material.color);
+        Assert.Equal("寰椎", CheckModel.currModel["Chinese"].ToString());
+        Assert.True(World.Find("MessagePanel_PC").activeSelf);
+        Tap("ShuZhuiC2");
+        Assert.False(M("HuanZhuiC1").isSeleted);
+        Assert.Equal(new[] { M("ShuZhuiC2") }, ModelControll.instance.get_selection_list());
+        Engine.RunSeconds(1);
+        Tap("ShuZhuiC2");
+        Assert.False(M("ShuZhuiC2").isSeleted);
+        Assert.Empty(ModelControll.instance.get_selection_list());
+        Assert.NotEqual(Model.HightColor, M("ShuZhuiC2").GetComponent<Renderer>().material.color);
+    }
+
+    [Fact]
+    public void MultiSelectKeepsEachTappedPartAndALinkedGroupComesInWhole()
+    {
+        World.Start(MainConfig.WebInterface);
+        Models.Register("Linked", new[] { "SanJiaoJi_R_02" });
+        Noun("LINK0001", "{SanJiaoJi_R_01:1,SanJiaoJi_R_02:1,SanJiaoJi_R_03:1,HuanZhuiC1:1}", "Linked");
+        Rn("changeSubmodel", "LINK0001");
+        Tap("SanJiaoJi_R_02");
+        Assert.Equal(new[] { "SanJiaoJi_R_01", "SanJiaoJi_R_02", "SanJiaoJi_R_03" }, ModelControll.instance.get_selection_list().Select(m => m.name));
+        Assert.True(M("SanJiaoJi_R_02").isSeleted);
+        Rn("MultiSelectionOpen");
+        Tap("HuanZhuiC1");
+        Assert.True(M("HuanZhuiC1").isSeleted && M("SanJiaoJi_R_02").isSeleted);
+        Assert.Equal(4, ModelControll.instance.get_selection_scene_model_name_count());
+        Engine.RunSeconds(1);
+        Tap("HuanZhuiC1");
+        Assert.False(M("HuanZhuiC1").isSeleted);
+        Assert.Equal(3, ModelControll.instance.get_selection_scene_model_name_count());
+        Rn("MultiSelectionClose");
+        Assert.Empty(ModelControll.instance.get_selection_list());
+    }
+
+    [Fact]
+    public void HideHideOthersFadeFadeOthersAndUndoBringsEachStepBack()
+    {
+        World.Start(MainConfig.WebInterface);
+        var all = Shown();
+        Tap("HuanZhuiC1");
+        Rn("hideSel");
+        Assert.False(M("HuanZhuiC1").isActive);
+        UIFunction.instance.BackLastStep();
+        Assert.Equal(all, Shown());
+        Assert.True(M("HuanZhuiC1").isSeleted);
+        Assert.Equal(new[] { M("HuanZhuiC1") }, ModelControll.instance.get_selection_list());
+        Rn("hideOther");
+        Assert.Equal(new[] { "HuanZhuiC1" }, Shown());
+        Rn("hideOther");
+        Assert.Equal(all, Shown());
+        Rn("alphaSel");
+        Assert.True(M("HuanZhuiC1").isTranslucent);
+        Rn("alphaSel");
+        Assert.False(M("HuanZhuiC1").isTranslucent);
+        Rn("alphaOther");
+        Assert.True(M("ShuZhuiC2").isTranslucent && M("XieFangJi_R_01").isTranslucent);
+        Assert.False(M("HuanZhuiC1").isTranslucent);
+        UIFunction.instance.BackLastStep();
+        Assert.False(M("ShuZhuiC2").isTranslucent);
+        Assert.True(M("HuanZhuiC1").isSeleted);
+    }
+
+    [Fact]
+    public void IsolateShowsOnlyTheSelectionZoomsToItExplodesAndBackRestores()
+    {
+        World.Start(MainConfig.WebInterface);
+        var all = Shown();
+        Rn("MultiSelectionOpen");
+        Tap("HuanZhuiC1");
+        Tap("Di1LeiGu_R");
+        var huan = M("HuanZhuiC1").transform;
+        var place = huan.localPosition;
+        Rn("iso");
+        Assert.Equal(SceneTYPE.ISOLATE, SceneManagement.instance.CurrentSubScene.SceneType);
+        Assert.Equal(new[] { "Di1LeiGu_R", "HuanZhuiC1" }, Shown());
+        // centred on the middle of the two parts' stored positions (0,0.3,0) and (-0.2,0,0)
+        Assert.Equal(new Vector3(0.1f, -0.15f, 0), TouchCtrl.instance.mMoveObject.transform.GetChild(0).localPosition);
+        Assert.True(UIFunction.instance.canvasIsoEntity.buttonBoom.activeSelf);
+        ModelControll.instance.BoomAll(false);
+        Engine.RunFrames(2);
+        Assert.Equal(2, ModelControll.instance.emptyGames.Count);
+        Assert.Contains(huan.parent.gameObject, ModelControll.instance.emptyGames);
+        Assert.True(UIFunction.instance.canvasIsoEntity.buttonClearboom.activeSelf);
+        Rn("back");
+        Assert.Null(SceneManagement.instance.CurrentSubScene);
+        Assert.Equal(all, Shown());
+        Assert.Equal(place, huan.localPosition);
+        Assert.Empty(ModelControll.instance.emptyGames);
+    }
+
+    [Fact]
+    public void ResetBringsBackTheViewAndSingleSelection()
+    {
+        World.Start(MainConfig.WebInterface);
+        var all = Shown();
+        Rn("MultiSelectionOpen");
+        Tap("HuanZhuiC1");
+        Rn("hideSel");
+        TouchCtrl.instance.mMoveObject.transform.rotation = Quaternion.Euler(0, 90, 0);
+        World.Run("click Button-Reset");
+        Assert.Equal(all, Shown());
+        Assert.False(ModelControll.instance.Multi_Selection);
+        Assert.Equal(Quaternion.identity, TouchCtrl.instance.mMoveObject.transform.rotation);
+        Assert.False(UIFunction.instance.RecoverBtn.interactable);
+    }
+
+    [Fact]
+    public void SplitModeDragsAPartDoubleTapPutsItBackAndCloseRestoresAll()
+    {
+        World.Start(MainConfig.WebInterface);
+        var part = M("HuanZhuiC1").transform;
+        var place = part.localPosition;
+        World.Run("click Button-Split");
+        Assert.Equal(SceneTYPE.SPLIT, SceneManagement.instance.CurrentSubScene.SceneType);
+        Physics.SetTapTarget(part.gameObject);
+        Input.SetMousePosition(new Vector3(100, 100, 0));
+        Input.SetMouseButton(0, true);
+        Engine.RunFrames(2);
+        Input.SetMousePosition(new Vector3(300, 200, 0));
+        Engine.RunFrames(2);
+        Input.SetMouseButton(0, false);
+        Engine.RunSeconds(1);
+        Assert.NotEqual(place, part.localPosition);
+        UIFunction.instance.CloseSplitMode();
+        Assert.Equal(place, part.localPosition);
+        Assert.Null(SceneManagement.instance.CurrentSubScene);
+        Assert.False(SplitMode.isSpliteMode);
+    }
+
+    [Fact]
+    public void SearchPanelListsMatchingPartsAndSelectsTheOneClicked()
+    {
+        World.Start(MainConfig.WebInterface);
+        Rn("openSearch", "");
+        UIManager.Instance.PushPanel("SearchPanel_PC");
+        World.Run("type SearchPanel_PC/SearchInput 三角肌");
+        var items = World.Get<SearchModelController>("SearchPanel_PC").listContent;
+        Assert.Equal(new[] { "三角肌前部(右)", "三角肌后部(右)" }, items.Select(item => item.GetComponentInChildren<Text>().text).OrderBy(t => t));
+        World.Run("type SearchPanel_PC/SearchInput 斜角");
+        Assert.Single(items);
+        items[0].GetComponent<Button>().onClick.Invoke();
+        Assert.True(M("QianXieJiaoJi_R").isSeleted);
+        Assert.Equal("前斜角肌(右)", CheckModel.currModel["Chinese"].ToString());
+        Assert.False(World.Find("SearchPanel_PC").activeSelf);
+    }
+
+    [Fact]
+    public void ModelLibrarySwitchesToTheClickedModule()
+    {
+        World.Start(MainConfig.WebInterface);
+        UIManager.Instance.PushPanel("ChangeView_PC");
+        Engine.RunFrames(2);
+        var item = World.Find("ChangeView_PC").GetComponentsInChildren<Button>().First(b => b.GetComponentInChildren<Text>()?.text == "颈部骨骼");
+        item.onClick.Invoke();
+        Engine.RunSeconds(1);
+        Assert.Equal("MXST101F", SceneManagement.instance.CurrentMainScene.GetSceneName());
+        Assert.Equal(new[] { "Di1LeiGu_R", "HuanZhuiC1", "JingZhuiC3", "ShuZhuiC2" }, Shown());
+    }
+
+    [Fact]
+    public void CheckToolBrowsesACategoryAndSavesTheRemarkLocallyAndOnTheBackend()
+    {
+        World.Start(MainConfig.WebInterface);
+        var check = World.Get<CheckModel>("CheckModel");
+        World.Run("key DownArrow");
+        Assert.Equal("ShuZhuiC2", check.smName.GetComponent<Text>().text);
+        Assert.True(M("ShuZhuiC2").isSeleted);
+        World.Run("key UpArrow");
+        Assert.Equal("HuanZhuiC1", check.smName.GetComponent<Text>().text);
+        World.Run("key UpArrow");
+        Assert.Equal(0, check.currIndexModel);
+        for (int i = 0; i < 5; i++) World.Run("key DownArrow");
+        Assert.Equal(check.maxIndexModel, check.currIndexModel);
+        string remark = "裂缝" + Guid.NewGuid().ToString("N");
+        World.Run("type CheckModel/RemarkInput " + remark);
+        check.Save.GetComponent<Button>().onClick.Invoke();
+        using var db = new SqliteConnection("Data Source=" + Application.streamingAssetsPath + "/db/fensaro-ydjp.db");
+        db.Open();
+        var command = db.CreateCommand();
+        command.CommandText = "select sm_name from ydjp_check_error where remark = $r";
+        command.Parameters.AddWithValue("$r", remark);
+        Assert.Equal("Di1LeiGu_R", command.ExecuteScalar());
+        lock (Backend.Output) Assert.Contains(Backend.Output, line => line.Contains(remark));
+    }
+
+    [Fact]
+    public void WheelZoomsDragTurnsAndTheCursorToolPicksAModel()
+    {
+        World.Start(MainConfig.WebInterface);
+        var move = TouchCtrl.instance.mMoveObject.transform;
+        Input.SetAxis("Mouse ScrollWheel", 0.5f);
+        Engine.Step();
+        Input.SetAxis("Mouse ScrollWheel", 0);
+        Assert.Equal(1.5f, move.localScale.x, 3);
+        Physics.SetTapTarget(null);
+        Input.SetMousePosition(Vector3.zero);
+        Input.SetMouseButton(0, true);
+        Engine.Step();
+        Input.SetMousePosition(new Vector3(100, 0, 0));
+        Engine.Step();
+        Input.SetMouseButton(0, false);
+        Engine.Step();
+        Assert.Equal(330f, move.eulerAngles.y, 1);
+    }
+
+    [Fact]
+    public void ClearScreenHidesTheUiToolboxNeedsVipAndDrawModeStopsPicking()
+    {
+        World.Start(MainConfig.WebInterface);
+        var ui = UIFunction.instance;
+        var clear = Engine.Placeholder("ClearBtn").AddComponent<ClearBtnState>();
+        clear.btnStates = new[] { Engine.Placeholder("Cleared"), Engine.Placeholder("NotCleared") };
+        ui.ClearBtnClick(clear);
+        Assert.All(ui.uiList, go => Assert.False(go.activeSelf));
+        ui.ClearBtnClick(null);
+        Assert.True(ui.uiList[6].activeSelf);
+        UserStateS.instance.userState = UserStateS.UserState.UserStatusNormal;
+        ui.ClickTools();
+        Assert.False(ui.ToolsGO.activeSelf);
+        UserStateS.instance.userState = UserStateS.UserState.UserStatusVip;
+        ui.ClickTools();
+        Assert.True(ui.ToolsGO.activeSelf);
+        Rn("voicePaint");
+        Assert.True(ui.canvasDrawLineEntity.gameObject.activeSelf);
+        Assert.False(ModelClickController.instance.enabled);
+        Tap("HuanZhuiC1");
+        Assert.False(M("HuanZhuiC1").isSeleted);
+        ui.EnterOrExitprintingModel(false);
+        Assert.True(ModelClickController.instance.enabled);
+    }
+}
