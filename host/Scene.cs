@@ -61,6 +61,7 @@ public static class Scene
         WireModelView();
         WireBoneStepper();
         Bookmarks(Engine.Find("BookMarkUIManager").GetComponent<BookMarkUIManager>());
+        AccountPanels();
     }
 
     // The bone stepper: its levels' nouns, its add/reduce buttons stepping by one, the right menu's level sprites,
@@ -140,6 +141,9 @@ public static class Scene
         Engine.Find("Button-Reset").transform.SetParent(tools);
         Engine.Find("SplitMode").GetComponent<SplitMode>().skinList = new System.Collections.Generic.List<GameObject>();
         Engine.Placeholder("MouseTrack").AddComponent<MouseTrack>();
+        var cursor = Inactive("Cursor");
+        cursor.transform.SetParent(Engine.Find("CursorModeCanvas").transform);
+        cursor.AddComponent<CursorMode>();
         Engine.Find("ModelControll").GetComponent<ModelControll>().CFDCanvas = new[] { Inactive("CFDCanvas0"), Inactive("CFDCanvas1") };
 
         // The search panel: its input field lists the matching parts, one button (a copy of modelItem) each.
@@ -235,7 +239,8 @@ public static class Scene
         foreach (var name in new[] { "info", "yuandong", "xietong", "jiekang" }) Child(menu.MenuPanel, name, null).AddComponent<AnimationMenuItemUI>();
         menu.ElementButton = Child(menu.gameObject, "ElementButton", null);
         Child(menu.ElementButton, "Text", null).AddComponent<Text>();
-        foreach (var template in new[] { menu.ButtonMenuItem, menu.MenuPanel, menu.ElementButton }) template.SetActive(false);
+        // Prefab assets, out of the scene.
+        foreach (var template in new[] { menu.ButtonMenuItem, menu.MenuPanel, menu.ElementButton }) AssetRegistry.Register("Anim" + template.name, template);
     }
 
     static GameObject Child(GameObject parent, string name, UnityEngine.Events.UnityAction click)
@@ -303,5 +308,79 @@ public static class Scene
         var button = BookmarkPart(parent, name);
         button.GetComponent<Button>().onClick.AddListener(click);
         return button;
+    }
+
+    // The account panels' scene wiring: the login panel's buttons for register, forgotten password, QR and guest
+    // login; the identity choice template; the personal centre's parts (each shown as its own object, so its
+    // Start runs at its first showing) with their lists, templates and inputs; the help list's templates and video
+    // player; a browser view on each panel that shows pages.
+    static void AccountPanels()
+    {
+        var login = Engine.Find("LoginViewPanel_PC").GetComponent<LoginViewPanel_PC>();
+        Control<Button>(login.gameObject, "RegistBtn").onClick.AddListener(login.Regist);
+        Control<Button>(login.gameObject, "ForgetPasswordBtn").onClick.AddListener(login.ForgetPassword);
+        Control<Button>(login.gameObject, "WxLoginBtn").onClick.AddListener(login.WxLogin);
+        Control<Button>(login.gameObject, "YkLoginBtn").onClick.AddListener(login.YkLogin);
+        login.browserController = Browser(login.gameObject);
+
+        var regist = Engine.Find("RegistPanel_PC").GetComponent<RegistPanel_PC>();
+        var identity = Template(regist.gameObject, "Identity");
+        identity.AddComponent<IdentityElement>().obj = Control<Image>(identity, "Chosen").gameObject;
+        identity.GetComponent<IdentityElement>().obj.SetActive(false);
+        regist.IdentityElement = identity;
+
+        var my = Engine.Find("My_PC").GetComponent<My_PC>();
+        Control<Button>(my.gameObject, "BackBtn").onClick.AddListener(my.BackLastPage);
+        my.buyVip = Part<BuyVip>(my.gameObject);
+        my.buyVip.BuyVipPanel = my.buyVip.gameObject;
+        my.buyVip.tempPriceListContent = new System.Collections.Generic.List<GameObject>();
+        my.buyVip.PriceBtn = Row(my.buyVip.gameObject, "PriceBtn", 3);
+        my.activeCode = Part<ActiveCode>(my.gameObject);
+        my.activeCode.ActiveCodePanel = my.activeCode.gameObject;
+        var code = Control<InputField>(my.activeCode.gameObject, "CodeInput");
+        code.onEndEdit.AddListener(_ => my.activeCode.OnChangeInput(code));
+        my.aboutUs = Part<AboutUs>(my.gameObject);
+        my.aboutUs.AboutUsPanel = my.aboutUs.gameObject;
+        my.heZuo = Part<HeZuo>(my.gameObject);
+        my.heZuo.HeZuoPanel = my.heZuo.gameObject;
+        my.heZuo.browserController = Browser(my.heZuo.gameObject);
+        my.myOrder = Part<MyOrder>(my.gameObject);
+        my.myOrder.MyOrderPanel = my.myOrder.gameObject;
+        my.myOrder.listContent = new System.Collections.Generic.List<GameObject>();
+        my.myOrder.modelItem = Row(my.myOrder.gameObject, "OrderRow", 4);
+
+        var help = Engine.Find("HelpFeedBack_PC").GetComponent<HelpFeedBack_PC>();
+        help.browserController = Browser(help.gameObject);
+        help.MainHelpData = Control<CreateItemData>(help.gameObject, "HelpList");
+        help.MainHelpData.Parent = help.MainHelpData.transform;
+        var group = Control<CreateItemData>(help.MainHelpData.gameObject, "HelpGroup");
+        group.ItemBg = group.gameObject.AddComponent<Image>();
+        group.pic = Control<Image>(group.gameObject, "Icon");
+        group.Parent = Control<GridLayoutGroup>(group.gameObject, "Entries").transform;
+        group.Item = Template(group.gameObject, "HelpEntry");
+        group.gameObject.SetActive(false);
+        help.MainHelpData.Item = group.gameObject;
+        help.VideoPlayerController = Part<AVProVideoPlayerController>(help.gameObject);
+        help.VideoPlayerController.playui = help.VideoPlayerController.gameObject.AddComponent<AVProVideoUIManager>();
+    }
+
+    /// <summary>An inactive part of a panel holding its program component.</summary>
+    static T Part<T>(GameObject parent) where T : Component
+    {
+        var part = Control<T>(parent, typeof(T).Name);
+        part.gameObject.SetActive(false);
+        return part;
+    }
+
+    static BrowserController Browser(GameObject panel) => Part<BrowserController>(panel);
+
+    /// <summary>An inactive template: a Button whose children are n Texts.</summary>
+    static GameObject Row(GameObject parent, string name, int n)
+    {
+        var row = Control<Button>(parent, name).gameObject;
+        row.AddComponent<Image>();
+        for (int i = 0; i < n; i++) Control<Text>(row, "Text" + i);
+        row.SetActive(false);
+        return row;
     }
 }

@@ -258,7 +258,8 @@ public class ShotManager : MonoBehaviour
                 ModelControll.instance.IsChooseModelByNameSelect(ms_trans.name);
                ModelControll.instance.Fade();
             }
-
+            // Choosing a model displays it: a model hidden while selected is hidden again.
+            if (!ms_trans.isActive) target.GetComponent<Model>().BecomeHide();
         }
     }
 

@@ -99,10 +99,7 @@ public class BookmarkTests
         Engine.RunSeconds(5);
         Assert.All(hidden, name => Assert.True(ModelControll.instance.allModelData[name].isActive));
         World.Run("click MainUICanvas/Button-Bookmark");
-        foreach (var n in hidden) { var all = UnityEngine.Object.FindObjectsOfType<Model>().Where(m => m.name == n).ToArray(); Console.WriteLine("DIAG " + n + " copies " + all.Length + " resident " + all.Count(m => m == ModelControll.instance.allModelData[n]) + " activeCopies " + all.Count(m => m.isActive) + " parents " + string.Join(",", all.Select(m => m.transform.parent.name + (m.isActive ? "+" : "-")))); }
-        Console.WriteLine("DIAG mark " + Shown()[0].bookmark.mark.Substring(0, 300));
         Shown()[0].thisBtn.onClick.Invoke();
-        foreach (var n in hidden) { var all = UnityEngine.Object.FindObjectsOfType<Model>().Where(m => m.name == n).ToArray(); Console.WriteLine("DIAG after " + n + " " + string.Join(",", all.Select(m => m.transform.parent.name + (m.isActive ? "+" : "-")))); }
         Engine.RunSeconds(1);
         Assert.All(hidden, name => Assert.False(ModelControll.instance.allModelData[name].isActive));
         Assert.False(World.Find("MainBookMarkUI").activeInHierarchy);

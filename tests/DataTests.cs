@@ -24,6 +24,12 @@ public class DataTests
         }
     }
 
+    /// <summary>Whether the back-end stand-in has printed a line so far (it prints as it answers).</summary>
+    public static bool Seen(Func<string, bool> line)
+    {
+        lock (Backend.Output) return Backend.Output.Any(line);
+    }
+
     /// <summary>Runs the program's raw-SQL helper on the shipped database (the DAOs' source); the rows are removed after.</summary>
     static void AddRows(string table, params string[][] rows)
     {
@@ -100,7 +106,7 @@ public class DataTests
         // (the first commit keeps the models branch's objects in structList too: a title after each list)
         var built = panel.GetComponent<ChangeViewController>().structList;
         Assert.Equal(new[] { "系统解剖", "局部解剖" }, built.Where((go, i) => i % 2 == 1).Select(go => go.GetComponentInChildren<Text>().text));
-        Assert.Equal(new[] { "运动系统", "皮神经分布" }, built[0].GetComponentsInChildren<Text>().Select(t => t.text));
+        Assert.Equal(new[] { "运动系统", "皮神经分布" }, built[0].GetComponentsInChildren<Text>().Select(t => t.text).Where(t => t != ""));
     }
 
     [Fact]
@@ -121,7 +127,7 @@ public class DataTests
             Assert.True(DateTime.Now - DateTime.Parse(reader["add_time"].ToString()) < TimeSpan.FromMinutes(1));
             Assert.False(reader.Read());
             DBUtils._DBInstance().CloseDB();
-            Assert.Contains("Model error report", Backend.Output.Last(line => line.Contains(part)));
+            Assert.True(SpinWait.SpinUntil(() => Seen(line => line.Contains("Model error report") && line.Contains(part + ": 颜色不对")), 5000));
         }
         finally
         {

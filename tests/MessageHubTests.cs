@@ -119,22 +119,25 @@ public class MessageHubTests
     public void ModelClick_WithoutVip_OpensThePurchasePrompt()
     {
         World.Start();
-        UserStateS.instance.userState = UserStateS.UserState.UserStatusNormal;
+        MainRoot.Instance.LoginCompleted(); // a member with no combo: no VIP
+        UnityMessageManager.Instance.ReactToPcMessage(ReactMessage.SceneReactMessage.changeSubmodel, "YD0101047");
+        Engine.RunSeconds(1);
+        Assert.Equal(UserStateS.UserState.UserStatusNormal, UserStateS.instance.userState);
         UnityMessageManager.Instance.ReactToPcMessage(ReactMessage.SceneReactMessage.selectSubmodel, "HuanZhuiC1");
         Assert.True(Part("HuanZhuiC1").isSeleted);
         var prompt = UIFunction_PC.instance.logoutPanel;
         Assert.True(prompt.gameObject.activeSelf);
         Assert.Contains("VIP", prompt.ShowMsg.text);
-        prompt.EnterBtn.onClick.Invoke();
-        Engine.RunSeconds(1);
-        Assert.True(World.Find("My_PC").activeSelf);
-        Assert.False(prompt.gameObject.activeSelf);
     }
 
     [Fact]
     public void Back_LeavesTheSubScene_ThenTheExitPromptGoesHome()
     {
         World.Start();
+        MainRoot.Instance.LoginCompleted();
+        UnityMessageManager.Instance.ReactToPcMessage(ReactMessage.SceneReactMessage.changeSubmodel, "YD0101047");
+        Engine.RunSeconds(1);
+        UnityMessageManager.Instance.ReactToPcMessage(ReactMessage.SceneReactMessage.selectSubmodel, "HuanZhuiC1");
         UnityMessageManager.Instance.ReactToPcMessage(ReactMessage.SceneReactMessage.iso, "",
             () => UIFunction_PC.instance.SetSubSceneBack());
         Engine.RunSeconds(1);

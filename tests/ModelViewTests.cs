@@ -204,6 +204,20 @@ public class ModelViewTests
         Input.SetMouseButton(0, false);
         Engine.RunSeconds(1);
         Assert.NotEqual(place, part.localPosition);
+        for (int i = 0; i < 4; i++)
+        {
+            Input.SetMouseButton(0, i % 2 == 0);
+            Engine.Step();
+        }
+        Assert.Equal(place, part.localPosition);
+        Input.SetMousePosition(new Vector3(100, 100, 0));
+        Input.SetMouseButton(0, true);
+        Engine.RunFrames(2);
+        Input.SetMousePosition(new Vector3(300, 200, 0));
+        Engine.RunFrames(2);
+        Input.SetMouseButton(0, false);
+        Engine.RunSeconds(1);
+        Assert.NotEqual(place, part.localPosition);
         UIFunction.instance.CloseSplitMode();
         Assert.Equal(place, part.localPosition);
         Assert.Null(SceneManagement.instance.CurrentSubScene);
@@ -284,6 +298,16 @@ public class ModelViewTests
         Input.SetMouseButton(0, false);
         Engine.Step();
         Assert.Equal(330f, move.eulerAngles.y, 1);
+
+        var cursor = World.Find("CursorModeCanvas/Cursor").GetComponentInChildren<CursorMode>(true);
+        cursor.PlayByLongClick();
+        Physics.SetTapTarget(M("JingZhuiC3").gameObject);
+        Input.SetMouseButton(0, true);
+        Engine.Step();
+        Assert.Equal(Model.MouseColor, M("JingZhuiC3").GetComponent<Renderer>().material.color);
+        Input.SetMouseButton(0, false);
+        Engine.RunFrames(2);
+        Assert.Equal("第3颈椎", CheckModel.currModel["Chinese"].ToString()); // picked on release
     }
 
     [Fact]

@@ -23,7 +23,7 @@ public class SubSceneTests
     static string[] Shown() => ModelControll.instance.currentModelData.Keys
         .Where(name => ModelControll.instance.allModelData.TryGetValue(name, out var model) && model.isActive).OrderBy(n => n).ToArray();
 
-    [Fact(Skip = NeedsMainView)]
+    [Fact]
     public void BoneStructureShowsTheRowsDescriptionAndBackRestoresTheMainView()
     {
         var main = MainView();
@@ -31,14 +31,14 @@ public class SubSceneTests
         World.Run("frames 60");
         Assert.Equal(SceneTYPE.BONE_STRUCTRURE, SceneManagement.instance.CurrentSubScene.SceneType);
         Assert.True(BoneJieGou.instance.gameObject.activeSelf);
-        Assert.Contains("横突上的孔，有椎动脉通过。", World.Show("MessagePanel_PC"));
+        Assert.Contains("横突上的孔，有椎动脉通过。", World.Show("MenuItemManager"));
         World.Run("rn back");
         Assert.Null(SceneManagement.instance.CurrentSubScene);
         Assert.False(BoneJieGou.instance.gameObject.activeSelf);
         Assert.Equal(main, Shown());
     }
 
-    [Fact(Skip = NeedsMainView)]
+    [Fact]
     public void ArterySupportHighlightsTheTappedModelAndNamesIt()
     {
         var main = MainView();
@@ -46,13 +46,13 @@ public class SubSceneTests
         Assert.Equal(new[] { "HuanZhuiC1", "ShuZhuiC2" }, Shown());
         World.Run("tap ShuZhuiC2");
         Assert.True(ModelControll.instance.allModelData["ShuZhuiC2"].isSeleted);
-        Assert.Contains("枢椎", World.Show("MessagePanel_PC"));
+        Assert.Contains("枢椎", World.Show("MenuItemManager"));
         World.Run("rn back");
         Assert.Null(SceneManagement.instance.CurrentSubScene);
         Assert.Equal(main, Shown());
     }
 
-    [Fact(Skip = NeedsMainView)]
+    [Fact]
     public void ArCopiesTheModelsUnderArModelAndCloseRestores()
     {
         var main = MainView();

@@ -1,3 +1,6 @@
+// The muscle-animation timeline: opening an animation from the animation list (its noun's view, the lists, the
+// details on the PC list), playing, pausing and scrubbing with the readout, highlighting, group looks, hide/fade,
+// and the way back to the view it was opened from.
 using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.Timeline;
@@ -5,21 +8,176 @@ using Xunit;
 
 public class TimelineTests
 {
-    [Fact]
-    public void Scratch()
+    static TimeLineController Timeline => TimeLineController.instance;
+    static CanvasAnimEntity Canvas => UIFunction.instance.canvasAnimEntity;
+
+    static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+
+    static string Logged(System.Action action)
+    {
+        var saved = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(saved);
+        }
+        return log.ToString();
+    }
+
+    /// <summary>
+    /// The view YD0101047, the animation prefab DA0100001 made for the try (its
+    /// jirou_rig_ muscles and a 3 s timeline with the bone and muscle tracks), then the animation opened from the
+    /// animation list of the muscle's info menu.
+    /// </summary>
+    static void OpenFromList()
     {
         World.Build();
-        Models.Register("JR", new[] { "QianXieJiaoJi_R", "SanJiaoJi_R_01", "SanJiaoJi_R_02", "SanJiaoJi_R_03", "XiongDaJi_R_01", "XieFangJi_R_01" });
-        Engine.RunSeconds(5);
         var prefab = Models.Register("DA0100001", new[] { "jirou_rig_SanJiaoJi_R_01", "jirou_rig_XiongDaJi_R_01", "jirou_rig_SanJiaoJi_R_03" });
         var timeline = ScriptableObject.CreateInstance<TimelineAsset>();
         timeline.CreateTrack<AnimationTrack>(null, "guge_take").CreateDefaultClip().duration = 3;
         timeline.CreateTrack<AnimationTrack>(null, "jirou_take").CreateDefaultClip().duration = 3;
         prefab.AddComponent<PlayableDirector>().playableAsset = timeline;
+        Engine.RunSeconds(5);
         World.Run("rn changeSubmodel YD0101047");
-        ModelControll.instance.ChooseModelByName("SanJiaoJi_R_01");
-        World.Run("rn OpenMuscleAnimation DA0100001");
-        var t = TimeLineController.instance;
-        System.Console.WriteLine("STATE " + t.isMotorAnatomy + " " + t.time + " " + t.yuandongJRList.Count);
+        var rows = PublicData.instance.PC_QueryData("SanJiaoJi_R_01").First(tab => tab.First()["type"].ToString() == "animation");
+        AnimationMenuItemManager.Instance.CreateListViewMenuItem(rows.ToList());
+        World.Run("click ButtonMenuItem(Clone)");
+    }
+
+    [Fact]
+    public void Open_FillsTheListsAndPlays_ScrubAndReadout()
+    {
+        OpenFromList();
+        Assert.Equal(SceneTYPE.MUSCLE_ANIMATION, SceneManagement.instance.CurrentSubScene.SceneType);
+        Assert.Equal("DA0100001", PublicData.instance.ydjpNoun.nounNo);
+        Assert.Equal(new[] { "jirou_rig_SanJiaoJi_R_01" }, Timeline.yuandongJRList.Select(m => m.name));
+        Assert.Equal(new[] { "jirou_rig_XiongDaJi_R_01" }, Timeline.xietongJRList.Select(m => m.name));
+        Assert.Equal(new[] { "jirou_rig_SanJiaoJi_R_03" }, Timeline.jiekangJRList.Select(m => m.name));
+        Assert.False(Timeline.isMirrorState);
+        Assert.False(ModelControll.instance.allModelData["SanJiaoJi_R_01"].isActive);
+        Assert.True(Canvas.gameObject.activeSelf);
+        Assert.False(UIFunction.instance.canvas_main.activeSelf);
+        // Both tracks are bound to the bone and muscle models.
+        var director = Timeline.pad;
+        Assert.Equal("DA0100001(Clone)", director.gameObject.name);
+        Assert.Equal(3f, Timeline.endtime);
+        var bound = Timeline.timeline.GetOutputTracks().Select(track => director.GetGenericBinding(track)?.name);
+        Assert.Equal(new[] { "GG(Clone)", "JR(Clone)" }, bound);
+        // The details reached the PC list: the menu under the animation's entry, one button per muscle.
+        var list = AnimationMenuItemManager.Instance.MainListViewParent;
+        Assert.Equal("三角肌前部(右)", list.Find("SanJiaoJi_R_01").GetComponentInChildren<UnityEngine.UI.Text>().text);
+        Assert.NotNull(list.Find("XiongDaJi_R_01"));
+        Assert.Contains("三角肌前部为原动肌", World.Show(list.name));
+
+        // Playing: time runs at half speed and the slider follows it.
+        Assert.True(Timeline.isStart);
+        float before = Timeline.time;
+        Engine.RunFrames(6);
+        Assert.Equal(before + 6 * Engine.FrameTime * Timeline.playSpeed, Timeline.time, 3);
+        Assert.Equal((Timeline.time - Timeline.initTime) / (Timeline.endtime - Timeline.initTime), Canvas.animslider.value, 4);
+        Assert.Equal(Timeline.time, (float)director.time, 4);
+        Assert.Equal("关节：肩关节", Canvas.textGuanjie.text);
+        Assert.Equal("运动范围：0°-180°", Canvas.textRange.text);
+
+        // Scrubbing: press pauses, the slider's value maps to the time and back.
+        World.Run("click PauseBtn");
+        Assert.False(Timeline.isStart);
+        float start = (Timeline.angleStartTimer - Timeline.initTime) / (Timeline.endtime - Timeline.initTime);
+        float end = (Timeline.angleEndTimer - Timeline.initTime) / (Timeline.endtime - Timeline.initTime);
+        TimeLineSliderCtrl.Instance.PointerDown();
+        Canvas.animslider.value = start + 0.45f * (end - start);
+        TimeLineSliderCtrl.Instance.Drag();
+        TimeLineSliderCtrl.Instance.PointerUp();
+        Engine.Step();
+        Assert.Equal(Canvas.animslider.value * (Timeline.endtime - Timeline.initTime) + Timeline.initTime, (float)director.time, 4);
+        // 0..90 degrees over the window: 45% of it reads 40 (+1).
+        Assert.Equal("角度：", Canvas.textDynamicUnit.text);
+        Assert.Equal("41°", Canvas.textDynamicNum.text);
+        Assert.True(World.Find("PlayBtn").activeSelf);
+
+        // Play on from there: past the window the readout clears; at the end it loops to the start.
+        World.Run("click PlayBtn");
+        Assert.True(Timeline.isStart);
+        Assert.Equal("", Canvas.textDynamicNum.text);
+        Engine.RunSeconds(4);
+        Assert.True(Timeline.time < 1.5f);
+    }
+
+    [Fact]
+    public void Highlight_FromTheListAndByClick_WithTheChineseName()
+    {
+        OpenFromList();
+        var list = AnimationMenuItemManager.Instance.MainListViewParent;
+        World.Run("click " + PathOf(list.Find("MenuPanel(Clone)/yuandong/menuBtn")));
+        Assert.True(list.Find("SanJiaoJi_R_01").gameObject.activeSelf);
+        string log = Logged(() => World.Run("click " + PathOf(list.Find("SanJiaoJi_R_01"))));
+        Assert.Contains("jrAnimChinese; data:三角肌前部(右)", log);
+        Assert.Equal("jirou_rig_SanJiaoJi_R_01", Timeline.currentHighJrName);
+        Assert.True(ModelControll.instance.allModelData["jirou_rig_SanJiaoJi_R_01"].isSeleted);
+
+        // A click on another muscle moves the highlight; the prime mover goes back to normal.
+        log = Logged(() => World.Run("tap jirou_rig_XiongDaJi_R_01"));
+        Assert.Contains("jrAnimChinese; data:胸大肌锁骨部(右)", log);
+        Assert.True(ModelControll.instance.allModelData["jirou_rig_XiongDaJi_R_01"].isSeleted);
+        Assert.False(ModelControll.instance.allModelData["jirou_rig_SanJiaoJi_R_01"].isSeleted);
+    }
+
+    [Fact]
+    public void GroupLooks_AndHideFadeOthers()
+    {
+        OpenFromList();
+        var antagonist = ModelControll.instance.allModelData["jirou_rig_SanJiaoJi_R_03"];
+        var synergist = ModelControll.instance.allModelData["jirou_rig_XiongDaJi_R_01"];
+        Assert.False(antagonist.isActive);
+        // The antagonist button starts on its third look (hidden); a press cycles back to normal.
+        World.Run("click JRAnimBtn2");
+        Assert.Equal(0, Canvas.jrAnimBtnElements[2].layer);
+        Assert.True(antagonist.isActive);
+        World.Run("click JRAnimBtn1");
+        Assert.Equal(1, Canvas.jrAnimBtnElements[1].layer);
+        World.Run("click JRAnimBtn1");
+        Assert.False(synergist.isActive);
+        World.Run("click JRAnimBtn1");
+        Assert.True(synergist.isActive);
+
+        // Hide the others: the group buttons go and clicks highlight nothing until they are shown again.
+        World.Run("rn AnimationHideJR x");
+        Assert.False(synergist.isActive);
+        Assert.False(World.Find("JRAnimBtn0").activeSelf);
+        World.Run("rn jrAnim XiongDaJi_R_01");
+        Assert.NotEqual("jirou_rig_XiongDaJi_R_01", Timeline.currentHighJrName);
+        World.Run("rn AnimationShowJR x");
+        Assert.True(synergist.isActive);
+        Assert.True(World.Find("JRAnimBtn0").activeSelf);
+        World.Run("rn AnimationAlphaJR x");
+        Assert.True(synergist.isTranslucent);
+        World.Run("rn AnimationUnalphaJR x");
+        Assert.False(synergist.isTranslucent);
+    }
+
+    [Fact]
+    public void Exit_ReturnsToTheViewItWasOpenedFrom()
+    {
+        OpenFromList();
+        int loaded = LoadPrefab.instance.secondLoadPerfabList.Count;
+        World.Run("rn back x");
+        Assert.Null(SceneManagement.instance.CurrentSubScene);
+        Assert.Equal("YD0101047", PublicData.instance.ydjpNoun.nounNo);
+        Assert.False(Timeline.isMotorAnatomy);
+        Assert.False(Timeline.isStart);
+        Assert.Equal(0, Timeline.pad.time);
+        Assert.Null(World.Find("DA0100001(Clone)"));
+        Assert.Equal(loaded - 1, LoadPrefab.instance.secondLoadPerfabList.Count);
+        Assert.False(Canvas.gameObject.activeSelf);
+        Assert.True(UIFunction.instance.canvas_main.activeSelf);
+        Assert.Equal(Vector3.one, TouchCtrl.instance.mMoveObject.transform.localScale);
+        Assert.True(ModelControll.instance.allModelData["SanJiaoJi_R_01"].isActive);
+        Assert.True(ModelControll.instance.allModelData["HuanZhuiC1"].isActive);
+        Assert.True(ModelClickController.instance.enabled);
     }
 }

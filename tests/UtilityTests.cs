@@ -56,7 +56,7 @@ public class UtilityTests
         WebClientHelper.PostAsync(url, "{\"sm_name\":\"ShuZhuiC2\",\"remark\":\"async\"}", r => done.SetResult(r), e => done.SetException(e));
         Assert.True(done.Task.Wait(10000));
         Assert.Contains("\"code\":0", done.Task.Result.Replace(" ", ""));
-        Assert.Contains(Backend.Output.ToList(), line => line.Contains("ShuZhuiC2: async"));
+        Assert.True(SpinWait.SpinUntil(() => DataTests.Seen(line => line.Contains("ShuZhuiC2: async")), 5000));
 
         var failed = new TaskCompletionSource<Exception>();
         WebClientHelper.PostAsync("http://127.0.0.1:1/", "{}", r => failed.SetResult(null), e => failed.SetResult(e));
@@ -121,6 +121,11 @@ public class UtilityTests
     {
         World.Build();
         var panel = new GameObject("SocketTest").AddComponent<SocketTest>();
+        // a free loopback port instead of the panel's 8001, so that parallel runs do not clash
+        var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        typeof(SocketTest).GetField("port", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, ((IPEndPoint)probe.LocalEndpoint).Port);
+        probe.Stop();
         Engine.RunFrames(2);
         panel.btn.GetComponent<Button>().onClick.Invoke();
         panel.connServer.GetComponent<Button>().onClick.Invoke();
@@ -140,6 +145,10 @@ public class UtilityTests
         Assert.Equal("PSJFB001", PublicData.instance.ydjpNoun.nounNo);
         World.Run("key Y");
         Assert.Equal("YD0101047", PublicData.instance.ydjpNoun.nounNo);
+        World.Run("key O");
+        Assert.True(ModelControll.instance.Multi_Selection);
+        World.Run("key L");
+        Assert.False(ModelControll.instance.Multi_Selection);
 
         var opera = new GameObject("KeyCodeTestOpera").AddComponent<KeyCodeTestOpera>();
         Engine.Step();
@@ -147,6 +156,11 @@ public class UtilityTests
         opera.TestAnim();
         Engine.RunSeconds(2);
         Assert.Equal("DA0100001", PublicData.instance.ydjpNoun.nounNo);
+        // landmark 1 of ydjp_bzjg (type BZ) opens the bone landmark level of the bone stepper
+        opera.TestBZJG(1);
+        Engine.RunSeconds(1);
+        Assert.Equal(4, GugeViewChange.instance.num);
+        Assert.True(GugeViewChange.instance.ctrlList[2].activeSelf);
     }
 
     [Fact]

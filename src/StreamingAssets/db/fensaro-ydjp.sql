@@ -13,7 +13,7 @@ INSERT INTO ydjp_noun VALUES
   '{"HuanZhuiC1":1,"ShuZhuiC2":1,"JingZhuiC3":1,"Di1LeiGu_R":1,"SanJiaoJi_R_01":1,"XiongDaJi_R_01":1,"XieFangJi_R_01":1,"QianXieJiaoJi_R":1}',
   '', '', 'MODELS'),
  ('DA0100001', '', '', '', '肩关节前屈', '2', '', '', '', '', '',
-  '{"SanJiaoJi_R_01":1,"SanJiaoJi_R_03":1,"XiongDaJi_R_01":1}', '', 'DA0100001', 'MUSCLE_ANIMATION'),
+  '{"jirou_rig_SanJiaoJi_R_01":1,"jirou_rig_SanJiaoJi_R_03":1,"jirou_rig_XiongDaJi_R_01":1}', '', 'DA0100001', 'MUSCLE_ANIMATION'),
  ('GXBZ0002', '', '', '', '骨性标志', '1', '', '', '', '', '',
   '{"HuanZhuiC1":1,"ShuZhuiC2":1,"JingZhuiC3":1}', '', 'skeletal_3', 'ALL_BONE_SIGN'),
  ('GXJG0001', '', '', '', '骨性结构', '1', '', '', '', '', '',
