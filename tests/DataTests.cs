@@ -44,19 +44,29 @@ public class DataTests
     }
 
     [Fact]
-    public void APartAddedToTheDatabaseComesBackThroughTheInfoMenuQueryAndTheSearch() => OnShippedDatabase(() =>
+    public void AViewAndPartAddedToTheDatabaseComeBackThroughTheLibraryTheViewTheInfoQueryAndTheSearch() => OnShippedDatabase(() =>
     {
-        World.Build();
-        Engine.Step();
-        AddRows("ydjp_submodel", new[] { "CeShiJi_L", "测试肌(左)", "Test muscle (left)", "", "肌肉", "2", "arm", "2", "(0,0,0)" });
-        AddRows("ydjp_res_relation",
-            new[] { "901", "CeShiJi_L", "text", "释义", "fy.png", "fy_sel.png", "", "", "测试肌的释义" },
-            new[] { "902", "CeShiJi_L", "SSP", "起止点", "", "", "", "", "{\"load_model_list\":\"CeShiJi_L\",\"mod_name\":\"CeShiJi_L\",\"start_desc\":\"起\",\"stop_desc\":\"止\"}" },
-            new[] { "903", "CeShiJi_L", "NBZ", "骨性标志", "", "", "", "", "[{\"id\":\"7\",\"sm_name\":\"CeShi_BZ\",\"model_no\":\"CeShiJi_L\"}]" },
-            new[] { "904", "CeShiJi_L", "videoList", "视频", "", "", "视频一", "v1.png", "http://127.0.0.1/v1.mp4" },
-            new[] { "905", "CeShiJi_L", "videoList", "视频", "", "", "视频二", "v2.png", "http://127.0.0.1/v2.mp4" });
         try
         {
+            // added before the program starts, as a new user's database would hold them
+            AddRows("ydjp_noun", new[] { "CS000001", "", "", "", "测试视图", "2", "", "", "", "", "", "{\"CeShiJi_L\":1}", "", "", "MODELS" });
+            AddRows("ydjp_model_lib", new[] { "901", "models", "测试库", "测试视图", "", "CS000001" });
+            AddRows("ydjp_submodel", new[] { "CeShiJi_L", "测试肌(左)", "Test muscle (left)", "", "肌肉", "2", "arm", "2", "(0,0,0)" });
+            AddRows("ydjp_res_relation",
+                new[] { "901", "CeShiJi_L", "text", "释义", "fy.png", "fy_sel.png", "", "", "测试肌的释义" },
+                new[] { "902", "CeShiJi_L", "SSP", "起止点", "", "", "", "", "{\"load_model_list\":\"CeShiJi_L\",\"mod_name\":\"CeShiJi_L\",\"start_desc\":\"起\",\"stop_desc\":\"止\"}" },
+                new[] { "903", "CeShiJi_L", "NBZ", "骨性标志", "", "", "", "", "[{\"id\":\"7\",\"sm_name\":\"CeShi_BZ\",\"model_no\":\"CeShiJi_L\"}]" },
+                new[] { "904", "CeShiJi_L", "videoList", "视频", "", "", "视频一", "v1.png", "http://127.0.0.1/v1.mp4" },
+                new[] { "905", "CeShiJi_L", "videoList", "视频", "", "", "视频二", "v2.png", "http://127.0.0.1/v2.mp4" });
+            World.Start();
+            var lib = (IEnumerable<IGrouping<string, Dictionary<string, object>>>)PublicData.instance.RelationDao.GetModelLibList()["models"];
+            var entry = lib.Single(g => g.Key == "测试库").Single();
+            Assert.Equal(("测试视图", "CS000001"), (entry["model_name"].ToString(), entry["app_id"].ToString()));
+            ModelControll.instance.ChangeView(entry["app_id"].ToString());
+            Engine.RunSeconds(2);
+            Assert.Equal("测试视图", PublicData.instance.ydjpNoun.nounName);
+            Assert.Equal(new[] { "CeShiJi_L" }, ModelControll.instance.currentModelData.Keys);
+
             var tabs = PublicData.instance.PC_QueryData("CeShiJi_L").ToList();
             Assert.Equal(new[] { "释义", "起止点", "骨性标志", "视频" }, tabs.Select(g => g.Key));
             var text = tabs[0].First();
@@ -80,6 +90,8 @@ public class DataTests
         }
         finally
         {
+            RemoveRows("ydjp_noun", "nounNo", "CS000001");
+            RemoveRows("ydjp_model_lib", "app_id", "CS000001");
             RemoveRows("ydjp_submodel", "sm_name", "CeShiJi_L");
             RemoveRows("ydjp_res_relation", "sm_name", "CeShiJi_L");
         }

@@ -29,10 +29,7 @@ public class ModelViewTests
         repository.Close();
     }
 
-    static void Tap(string name)
-    {
-        World.Run("tap " + name);
-    }
+    static void Tap(string name) => World.Run("tap " + name);
 
     [Fact]
     public void ChangeViewShowsTheNounsSubmodelsInTheirStatesAndResetsCameraAndUndo()
@@ -228,8 +225,7 @@ public class ModelViewTests
     public void SearchPanelListsMatchingPartsAndSelectsTheOneClicked()
     {
         World.Start(MainConfig.WebInterface);
-        Rn("openSearch", "");
-        UIManager.Instance.PushPanel("SearchPanel_PC");
+        UIFunction.instance.OpenSearch();
         World.Run("type SearchPanel_PC/SearchInput 三角肌");
         var items = World.Get<SearchModelController>("SearchPanel_PC").listContent;
         Assert.Equal(new[] { "三角肌前部(右)", "三角肌后部(右)" }, items.Select(item => item.GetComponentInChildren<Text>().text).OrderBy(t => t));
@@ -245,7 +241,7 @@ public class ModelViewTests
     public void ModelLibrarySwitchesToTheClickedModule()
     {
         World.Start(MainConfig.WebInterface);
-        UIManager.Instance.PushPanel("ChangeView_PC");
+        UIFunction.instance.SelectModelBtnClick(); // the model library
         Engine.RunFrames(2);
         var item = World.Find("ChangeView_PC").GetComponentsInChildren<Button>().First(b => b.GetComponentInChildren<Text>()?.text == "颈部骨骼");
         item.onClick.Invoke();

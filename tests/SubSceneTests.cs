@@ -8,9 +8,9 @@ public class SubSceneTests
     // model view's wiring, issue 5) at the time of writing: unskip once it opens.
     const string NeedsMainView = "needs the main view to open (UIFunction.SelfClearBtnClick wiring, issue 5)";
 
-    const string Jg = "{\"ydjp_noun\":{\"nounNo\":\"GXJG0001\",\"secondLoad\":\"skeletal_2\",\"sceneType\":\"ALL_BONE_STRUCTRURE\"," +
+    const string Jg = "{\"ydjp_noun\":{\"nounNo\":\"GXJG0001\",\"rm_list\":\"1\",\"secondLoad\":\"skeletal_2\",\"sceneType\":\"ALL_BONE_STRUCTRURE\"," +
         "\"submodelList\":\"{\\\"HuanZhuiC1\\\":1,\\\"ShuZhuiC2\\\":1,\\\"JingZhuiC3\\\":1}\"},\"ydjp_bzjg\":{\"id\":2," +
-        "\"sm_name\":\"JingZhuiC3_HengTuKong\",\"type\":\"JG\",\"r\":\"0.6\",\"g\":\"0.2\",\"b\":\"0.4\",\"description\":\"横突上的孔，有椎动脉通过。\"}}";
+        "\"sm_name\":\"JingZhuiC3_HengTuKong\",\"type\":\"JG\",\"r\":\"0.6\",\"g\":\"0.2\",\"b\":\"0.4\",\"description\":\"横突上的孔，有椎动脉通过。\",\"camera_params\":\"{\\\"camera_pos\\\":{\\\"x\\\":0,\\\"y\\\":0,\\\"z\\\":-3},\\\"camera_parent_rot\\\":{\\\"x\\\":0,\\\"y\\\":90,\\\"z\\\":0},\\\"camera_parent_pos\\\":{\\\"x\\\":0,\\\"y\\\":1.4,\\\"z\\\":0}}\"}}";
 
     /// <summary>The main view YD0101047, opened as the home page does; returns its shown models.</summary>
     static string[] MainView()
@@ -31,7 +31,7 @@ public class SubSceneTests
         World.Run("frames 60");
         Assert.Equal(SceneTYPE.BONE_STRUCTRURE, SceneManagement.instance.CurrentSubScene.SceneType);
         Assert.True(BoneJieGou.instance.gameObject.activeSelf);
-        Assert.Contains("横突上的孔，有椎动脉通过。", World.Show("MenuItemManager"));
+        Assert.Contains("横突上的孔，有椎动脉通过。", World.Show("MenuItemManager/SimpleContent"));
         World.Run("rn back");
         Assert.Null(SceneManagement.instance.CurrentSubScene);
         Assert.False(BoneJieGou.instance.gameObject.activeSelf);
@@ -46,7 +46,7 @@ public class SubSceneTests
         Assert.Equal(new[] { "HuanZhuiC1", "ShuZhuiC2" }, Shown());
         World.Run("tap ShuZhuiC2");
         Assert.True(ModelControll.instance.allModelData["ShuZhuiC2"].isSeleted);
-        Assert.Contains("枢椎", World.Show("MenuItemManager"));
+        Assert.Contains("枢椎", World.Show("MenuItemManager/SimpleContent"));
         World.Run("rn back");
         Assert.Null(SceneManagement.instance.CurrentSubScene);
         Assert.Equal(main, Shown());

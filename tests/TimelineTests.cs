@@ -70,9 +70,9 @@ public class TimelineTests
         Assert.Equal(new[] { "GG(Clone)", "JR(Clone)" }, bound);
         // The details reached the PC list: the menu under the animation's entry, one button per muscle.
         var list = AnimationMenuItemManager.Instance.MainListViewParent;
-        Assert.Equal("三角肌前部(右)", list.Find("SanJiaoJi_R_01").GetComponentInChildren<UnityEngine.UI.Text>().text);
+        Assert.Equal("三角肌前部(右)", list.Find("SanJiaoJi_R_01").GetComponentInChildren<UnityEngine.UI.Text>(true).text);
         Assert.NotNull(list.Find("XiongDaJi_R_01"));
-        Assert.Contains("三角肌前部为原动肌", World.Show(list.name));
+        Assert.Contains(list.GetComponentsInChildren<UnityEngine.UI.Text>(true), text => text.text.StartsWith("三角肌前部为原动肌"));
 
         // Playing: time runs at half speed and the slider follows it.
         Assert.True(Timeline.isStart);
@@ -104,7 +104,7 @@ public class TimelineTests
         World.Run("click PlayBtn");
         Assert.True(Timeline.isStart);
         Assert.Equal("", Canvas.textDynamicNum.text);
-        Engine.RunSeconds(4);
+        Engine.RunSeconds(6);
         Assert.True(Timeline.time < 1.5f);
     }
 

@@ -28,10 +28,10 @@ public class UtilityTests
             db.Insert(new DbUtilsProbe { id = 1, name = "一", size = 1.5f });
             db.InsertValues("DbUtilsProbe", new[] { "2", "it's", "2" });
             db.UpdataData("DbUtilsProbe", new[] { "name", "二" }, new[] { "id", "2" });
+            // the columns carry the field names as written, so the row is found by them
             var reader = db.SelectData("DbUtilsProbe", new[] { "name", "size" }, new[] { "id", "2" });
             Assert.True(reader.Read());
             Assert.Equal(("二", 2.0), (reader["name"], Convert.ToDouble(reader["size"])));
-            // columns carry the field names as written, so a row is found by them
             Assert.Equal(new[] { "1", "一", "1.5", "2", "二", "2" }, db.GetDataBySqlQuery("DbUtilsProbe", null));
             db.DeleteValues("DbUtilsProbe", new[] { "id", "1" });
             Assert.Equal(new[] { "2", "二", "2" }, db.GetDataBySqlQuery("DbUtilsProbe", null));
