@@ -32,8 +32,7 @@ public static class Scene
 
     static readonly string[] Named =
     {
-        "MessagePanel_PC", "GameObejct-ModelParent", "RightMenuManager", "XiaoRen", "CursorModeCanvas", "ARModel",
-        "Location", "Refresh",
+        "MessagePanel_PC", "GameObejct-ModelParent", "RightMenuManager", "XiaoRen", "CursorModeCanvas",
     };
 
     public static void Build(MainConfig config)
@@ -60,7 +59,10 @@ public static class Scene
         MuscleAnimation();
         WireModelView();
         WireBoneStepper();
+        WireSubScenes();
         Bookmarks(Engine.Find("BookMarkUIManager").GetComponent<BookMarkUIManager>());
+        InfoMenu();
+        RightMenuAndAcu();
         AccountPanels();
     }
 
@@ -96,6 +98,42 @@ public static class Scene
         var ar = Engine.Find("ARControll").GetComponent<ARControll>();
         ar.go = None();
         ar.oldui = new System.Collections.Generic.List<GameObject>();
+    }
+
+    // The sub-scenes' other scene parts: the stepper's level data (the bone button of the right menu), the models'
+    // parent the bone viewers broadcast their mark colours to, the trigger-point scene's button pairs and looks, the
+    // AR prefab (Void3DUIScript over ARModel, Location and Refresh) and the isolate zoom box (four trigger sides).
+    static void WireSubScenes()
+    {
+        Engine.Find("GugeViewChange").GetComponent<GugeViewChange>().rightMenuData = Engine.Find("RightMenuButton1").GetComponent<RightMenuData>();
+        Engine.Find("LoadPrefab").GetComponent<LoadPrefab>().modelParent = Engine.Find("GameObejct-ModelParent").transform;
+        var cfd = Engine.Find("CFDControll").GetComponent<CFDControll>();
+        Image[] Pair(string name) => new[] { Control<Image>(cfd.gameObject, name + "0"), Control<Image>(cfd.gameObject, name + "1") };
+        (cfd.tongQuBtn, cfd.musclebut, cfd.skinBtn) = (Pair("TongQuBtn"), Pair("MuscleBtn"), Pair("SkinBtn"));
+        cfd.controllUI = Pair("ControllUI").Select(image => image.gameObject).ToArray();
+        cfd.messageUI = Pair("MessageUI").Select(image => image.gameObject).ToArray();
+        (cfd.tongQuUI, cfd.muscleUI, cfd.skinUI) = (new Sprite[2], new Sprite[2], new Sprite[2]);
+        var ar = Engine.Find("ARControll").GetComponent<ARControll>();
+        ar.ARPrefab = Prefab("ARPrefab", "ARModel", "Location", "Refresh");
+        ar.ARPrefab.AddComponent<Void3DUIScript>();
+        ar.ARPrefab.transform.Find("Refresh").gameObject.AddComponent<Button>();
+        var box = Engine.Find("BoxControll").GetComponent<BoxControll>();
+        box.BoxPrefab = Prefab("BoxPrefab", "Left", "Right", "Up", "Down");
+        foreach (Transform side in box.BoxPrefab.transform)
+        {
+            side.tag = "box";
+            side.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            side.gameObject.AddComponent<boxTrigger>();
+        }
+    }
+
+    /// <summary>A prefab (kept out of the scene) with blank children.</summary>
+    static GameObject Prefab(string name, params string[] children)
+    {
+        var prefab = new GameObject(name);
+        AssetRegistry.Register(name, prefab);
+        foreach (var child in children) new GameObject(child).transform.SetParent(prefab.transform);
+        return prefab;
     }
 
     // A reference field set to None in the scene: an object that compares equal to null (Unity's fake null).
@@ -324,7 +362,7 @@ public static class Scene
         login.browserController = Browser(login.gameObject);
 
         var regist = Engine.Find("RegistPanel_PC").GetComponent<RegistPanel_PC>();
-        var identity = Template(regist.gameObject, "Identity");
+        var identity = Prefab(Template(regist.gameObject, "Identity"));
         identity.AddComponent<IdentityElement>().obj = Control<Image>(identity, "Chosen").gameObject;
         identity.GetComponent<IdentityElement>().obj.SetActive(false);
         regist.IdentityElement = identity;
@@ -334,7 +372,7 @@ public static class Scene
         my.buyVip = Part<BuyVip>(my.gameObject);
         my.buyVip.BuyVipPanel = my.buyVip.gameObject;
         my.buyVip.tempPriceListContent = new System.Collections.Generic.List<GameObject>();
-        my.buyVip.PriceBtn = Row(my.buyVip.gameObject, "PriceBtn", 3);
+        my.buyVip.PriceBtn = Prefab(Row(my.buyVip.gameObject, "PriceBtn", 3));
         my.activeCode = Part<ActiveCode>(my.gameObject);
         my.activeCode.ActiveCodePanel = my.activeCode.gameObject;
         var code = Control<InputField>(my.activeCode.gameObject, "CodeInput");
@@ -347,7 +385,7 @@ public static class Scene
         my.myOrder = Part<MyOrder>(my.gameObject);
         my.myOrder.MyOrderPanel = my.myOrder.gameObject;
         my.myOrder.listContent = new System.Collections.Generic.List<GameObject>();
-        my.myOrder.modelItem = Row(my.myOrder.gameObject, "OrderRow", 4);
+        my.myOrder.modelItem = Prefab(Row(my.myOrder.gameObject, "OrderRow", 4));
 
         var help = Engine.Find("HelpFeedBack_PC").GetComponent<HelpFeedBack_PC>();
         help.browserController = Browser(help.gameObject);
@@ -357,11 +395,16 @@ public static class Scene
         group.ItemBg = group.gameObject.AddComponent<Image>();
         group.pic = Control<Image>(group.gameObject, "Icon");
         group.Parent = Control<GridLayoutGroup>(group.gameObject, "Entries").transform;
-        group.Item = Template(group.gameObject, "HelpEntry");
-        group.gameObject.SetActive(false);
-        help.MainHelpData.Item = group.gameObject;
+        group.Item = Prefab(Template(group.gameObject, "HelpEntry"));
+        help.MainHelpData.Item = Prefab(group.gameObject);
         help.VideoPlayerController = Part<AVProVideoPlayerController>(help.gameObject);
         help.VideoPlayerController.playui = help.VideoPlayerController.gameObject.AddComponent<AVProVideoUIManager>();
+
+        var set = Engine.Find("Set_PC").GetComponent<Set>();
+        var light = Control<Slider>(set.gameObject, "Slider");
+        light.minValue = 1; // UnityLight 1-10
+        light.maxValue = 10;
+        set.Slider = light.gameObject;
     }
 
     /// <summary>An inactive part of a panel holding its program component.</summary>
@@ -374,6 +417,14 @@ public static class Scene
 
     static BrowserController Browser(GameObject panel) => Part<BrowserController>(panel);
 
+    /// <summary>A template made a prefab: out of the scene, its copies active.</summary>
+    static GameObject Prefab(GameObject template)
+    {
+        template.SetActive(true);
+        AssetRegistry.Register(template.name, template);
+        return template;
+    }
+
     /// <summary>An inactive template: a Button whose children are n Texts.</summary>
     static GameObject Row(GameObject parent, string name, int n)
     {
@@ -382,5 +433,60 @@ public static class Scene
         for (int i = 0; i < n; i++) Control<Text>(row, "Text" + i);
         row.SetActive(false);
         return row;
+    }
+
+    // The part info menu: its tab and button templates (MenuItemUI, ButtonMenuItemUI, clicks as the prefabs store
+    // them), the button grid prefab, the text panel holding ContentText; the video's download progress with its
+    // cancel button, and the video panel: the player (MediaPlayer, controller) and its controls.
+    static void InfoMenu()
+    {
+        var menu = Engine.Find("MenuItemManager").GetComponent<MenuItemManager>();
+        var tab = Inactive("MenuItem").AddComponent<MenuItemUI>();
+        tab.menuBtn = tab.GetComponent<Button>();
+        tab.menuSprite = tab.GetComponent<Image>();
+        PersistentCall.Add(tab.menuBtn, tab, "OnClick");
+        menu.MenuItemPrefab = tab.gameObject;
+        var button = Inactive("ButtonMenuItem").AddComponent<ButtonMenuItemUI>();
+        button.ClickBtn = button.GetComponent<Button>();
+        button.this_image = button.GetComponent<Image>();
+        PersistentCall.Add(button.ClickBtn, button, "OnClick");
+        menu.ButtonMenuItemPrefab = button.gameObject;
+        menu.ButtonMenuContentPrefab = Engine.Placeholder("ButtonMenuContent");
+        AssetRegistry.Register("ButtonMenuContent", menu.ButtonMenuContentPrefab);
+        menu.MessageContentPrefab = BookmarkPart(menu.gameObject, "MessageContent");
+        menu.MessageContentPrefab.SetActive(false);
+        menu.ContentText = BookmarkPart(menu.MessageContentPrefab, "ContentText").GetComponent<Text>();
+        menu.VideoPanelProgress = Inactive("VideoPanelProgress").AddComponent<ShowProgress>();
+        BookmarkButton(menu.VideoPanelProgress.gameObject, "Cancel", () => menu.CancelDownLoad(menu.VideoPanelProgress.gameObject));
+        var video = Engine.Placeholder("VideoPanel").AddComponent<AVProVideoUIManager>();
+        video.playPanel = BookmarkPart(video.gameObject, "PlayPanel");
+        video.playPanel.SetActive(false);
+        video.Playbutton = BookmarkButton(video.playPanel, "Play", video.PlayOrPause).GetComponent<Button>();
+        BookmarkButton(video.playPanel, "Close", video.Close);
+        video.mSlider = BookmarkPart(video.playPanel, "Seek").GetComponent<Slider>();
+        video.mSlider.onValueChanged.AddListener(_ => video.OnVideoSeekSlider());
+        video.time = BookmarkPart(video.playPanel, "Time").GetComponent<Text>();
+        menu.AvProVideoPlayerController = BookmarkPart(video.gameObject, "Player").AddComponent<AVProVideoPlayerController>();
+    }
+
+    // The right layer menu's buttons (open a menu, add and remove a layer) and the ACU group menu: its entry prefab
+    // (JLRightMenuUICtrl) and pictures.
+    static void RightMenuAndAcu()
+    {
+        var menu = Engine.Find("RightMenuUIcontroll").GetComponent<RightMenuUIcontroll>();
+        for (int i = 0; i < menu.rightButtonParentList.Length; i++)
+        {
+            var item = menu.rightButtonParentList[i];
+            menu.rightButtonList[i].onClick.AddListener(() => menu.ClickControllBtn(item));
+            item.addBtn = BookmarkButton(item.gameObject, "Add", () => menu.ClickAddBtn(item)).GetComponent<Button>();
+            item.reduceBtn = BookmarkButton(item.gameObject, "Reduce", () => menu.ClickReduceBtn(item)).GetComponent<Button>();
+        }
+        var acu = Engine.Placeholder("JLSXUI").AddComponent<JLSXUICtrl>();
+        acu.rightMenuPicList = Enumerable.Range(0, 10).Select(_ => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)).ToArray();
+        var entry = Engine.Placeholder("ACUMenuEntry").AddComponent<JLRightMenuUICtrl>();
+        entry.addButSprite = new[] { Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero), Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero) };
+        entry.selectButSprite = new[] { Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero), Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero) };
+        AssetRegistry.Register("ACUMenuEntry", entry.gameObject);
+        acu.rightMenuPrefab = entry.gameObject;
     }
 }

@@ -440,7 +440,7 @@ public class GugeViewChange : MonoBehaviour
                     {
                         SceneManagement.instance.SetCurrentSubScene("startstop", SceneTYPE.START_STOP);
 
-                        ModelControll.instance.SaveMainScene();
+                        ShotManager.instance.SaveMainSceneShot();
 
                         StartStopTest.instance.info = name;
 
@@ -455,6 +455,8 @@ public class GugeViewChange : MonoBehaviour
 
                 if (!string.IsNullOrEmpty(name))
                 {
+                    ShotManager.instance.SaveMainSceneShot();
+
                     SceneManagement.instance.SetCurrentSubScene("startstop", SceneTYPE.START_STOP);
 
                     StartStopTest.instance.info = name;

@@ -345,7 +345,7 @@ public class AccountTests
 
         World.Build();
         PlayerPrefs.SetString("token", "0123456789abcdef0123456789abcdef");
-        Engine.RunSeconds(5);
+        for (int i = 0; i < 300 && !Shown("LoginViewPanel_PC"); i++) Engine.Step();
         Assert.True(Shown("LoginViewPanel_PC"));
         Assert.False(Shown("Home_PC"));
         Assert.Equal("", PlayerPrefs.GetString("token"));
@@ -377,7 +377,7 @@ public class AccountTests
         var browser = World.Get<BrowserController>("LoginViewPanel_PC/BrowserController");
         Assert.True(browser.gameObject.activeSelf);
         Assert.Contains("ultimate/pc/login/qrPage?key=", browser.url);
-        World.Run("frames 1800");
+        for (int i = 0; i < 70 && browser.gameObject.activeSelf; i++) World.Run("frames 30"); // polls every 2 s, 30 times
         Assert.Contains("微信登录超时", Toasts());
         Assert.False(browser.gameObject.activeSelf);
         Assert.True(Shown("LoginViewPanel_PC"));

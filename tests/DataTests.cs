@@ -82,7 +82,7 @@ public class DataTests
             // the search panel lists the parts whose Chinese or model name holds the text
             var found = PublicData.instance.RelationDao.LikeSubmodel("测试").ToList();
             Assert.Equal(("CeShiJi_L", "测试肌(左)"), (found.Single()["sm_name"].ToString(), found.Single()["sm_ch_name"].ToString()));
-            Assert.Equal(new[] { "SanJiaoJi_R_01", "SanJiaoJi_R_03" },
+            Assert.Equal(new[] { "SanJiaoJi_R_01", "SanJiaoJi_R_02", "SanJiaoJi_R_03" },
                 PublicData.instance.RelationDao.LikeSubmodel("SanJiao").Select(row => row["sm_name"].ToString()).OrderBy(s => s));
             // a quote in the text is a value, not SQL
             Assert.Empty(PublicData.instance.RelationDao.LikeSubmodel("' or '1'='1"));

@@ -228,7 +228,7 @@ public class ModelViewTests
         UIFunction.instance.OpenSearch();
         World.Run("type SearchPanel_PC/SearchInput 三角肌");
         var items = World.Get<SearchModelController>("SearchPanel_PC").listContent;
-        Assert.Equal(new[] { "三角肌前部(右)", "三角肌后部(右)" }, items.Select(item => item.GetComponentInChildren<Text>().text).OrderBy(t => t));
+        Assert.Equal(new[] { "三角肌中部(右)", "三角肌前部(右)", "三角肌后部(右)" }, items.Select(item => item.GetComponentInChildren<Text>().text).OrderBy(t => t));
         World.Run("type SearchPanel_PC/SearchInput 斜角");
         Assert.Single(items);
         items[0].GetComponent<Button>().onClick.Invoke();

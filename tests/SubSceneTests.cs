@@ -1,21 +1,21 @@
+// The sub-scenes, each entered by its message or button from the main view YD0101047, one action, and left.
+using System;
 using System.Linq;
+using Assets.Scripts.Repository;
+using DB_Classes;
+using Newtonsoft.Json;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class SubSceneTests
 {
-    // Each test opens the main view first; that ChangeView throws in UIFunction.ClearBtnClick (clearBtn unwired, the
-    // model view's wiring, issue 5) at the time of writing: unskip once it opens.
-    const string NeedsMainView = "needs the main view to open (UIFunction.SelfClearBtnClick wiring, issue 5)";
-
-    const string Jg = "{\"ydjp_noun\":{\"nounNo\":\"GXJG0001\",\"rm_list\":\"1\",\"secondLoad\":\"skeletal_2\",\"sceneType\":\"ALL_BONE_STRUCTRURE\"," +
-        "\"submodelList\":\"{\\\"HuanZhuiC1\\\":1,\\\"ShuZhuiC2\\\":1,\\\"JingZhuiC3\\\":1}\"},\"ydjp_bzjg\":{\"id\":2," +
-        "\"sm_name\":\"JingZhuiC3_HengTuKong\",\"type\":\"JG\",\"r\":\"0.6\",\"g\":\"0.2\",\"b\":\"0.4\",\"description\":\"横突上的孔，有椎动脉通过。\",\"camera_params\":\"{\\\"camera_pos\\\":{\\\"x\\\":0,\\\"y\\\":0,\\\"z\\\":-3},\\\"camera_parent_rot\\\":{\\\"x\\\":0,\\\"y\\\":90,\\\"z\\\":0},\\\"camera_parent_pos\\\":{\\\"x\\\":0,\\\"y\\\":1.4,\\\"z\\\":0}}\"}}";
-
     /// <summary>The main view YD0101047, opened as the home page does; returns its shown models.</summary>
-    static string[] MainView()
+    static string[] MainView(Action content = null)
     {
-        World.Start();
+        World.Build();
+        content?.Invoke();
+        Engine.RunSeconds(5);
         World.Run("rn changeSubmodel YD0101047");
         return Shown();
     }
@@ -23,18 +23,73 @@ public class SubSceneTests
     static string[] Shown() => ModelControll.instance.currentModelData.Keys
         .Where(name => ModelControll.instance.allModelData.TryGetValue(name, out var model) && model.isActive).OrderBy(n => n).ToArray();
 
+    static T Row<T>(Func<T, bool> where) where T : new()
+    {
+        var db = new DbRepository<T>();
+        db.CreateDb(PublicData.instance.dbPath);
+        var row = db.SelectOne(where);
+        db.Close();
+        return row;
+    }
+
+    static string Payload(string noun, string rowName, object row) =>
+        JsonConvert.SerializeObject(new System.Collections.Generic.Dictionary<string, object> { ["ydjp_noun"] = Row<ydjp_noun>(n => n.nounNo == noun), [rowName] = row });
+
+    static string Message() => World.Show("MenuItemManager/SimpleContent");
+
     [Fact]
-    public void BoneStructureShowsTheRowsDescriptionAndBackRestoresTheMainView()
+    public void BoneStepperRefusesNonVipThenStepsIntoStartStopAndBack()
     {
         var main = MainView();
-        World.Run("rn chooseGXJG " + Jg);
+        var stepper = GugeViewChange.instance;
+        UserStateS.instance.userState = UserStateS.UserState.UserStatusNormal;
+        World.Run("click " + stepper.addBtn.name);
+        Assert.Equal(1, stepper.num);
+        Assert.False(World.Find("LoadingPrefab(Clone)").activeSelf);
+        Assert.True(UIFunction_PC.instance.logoutPanel.gameObject.activeSelf);
+        Assert.Contains("开通VIP", UIFunction_PC.instance.logoutPanel.ShowMsg.text);
+
+        UserStateS.instance.userState = UserStateS.UserState.UserStatusVip;
+        World.Run("click " + stepper.addBtn.name);
+        World.Run("frames 30");
+        Assert.Equal(2, stepper.num);
+        Assert.True(StartStopTest.instance.gameObject.activeSelf);
+        Assert.Equal("QZDZL001", PublicData.instance.ydjpNoun.nounNo);
+        Assert.False(World.Find("LoadingPrefab(Clone)").activeSelf);
+        World.Run("click " + stepper.reduceBtn.name);
+        Assert.Equal(1, stepper.num);
+        Assert.False(StartStopTest.instance.gameObject.activeSelf);
+        Assert.Equal(main, Shown());
+    }
+
+    [Theory]
+    [InlineData("chooseGXJG", "GXJG0001", 2, SceneTYPE.BONE_STRUCTRURE, typeof(BoneJieGou), "横突上的孔，有椎动脉通过。")]
+    [InlineData("chooseGXBZ", "GXBZ0002", 1, SceneTYPE.BONE_SIGN, typeof(BoneMark), "寰椎前弓前面正中的小隆起。")]
+    public void BoneViewerShowsTheRowsDescriptionAndBackRestores(string command, string noun, int id, SceneTYPE type, Type viewer, string description)
+    {
+        var main = MainView();
+        World.Run("rn " + command + " " + Payload(noun, "ydjp_bzjg", Row<ydjp_bzjg>(row => row.id == id)));
         World.Run("frames 60");
-        Assert.Equal(SceneTYPE.BONE_STRUCTRURE, SceneManagement.instance.CurrentSubScene.SceneType);
-        Assert.True(BoneJieGou.instance.gameObject.activeSelf);
-        Assert.Contains("横突上的孔，有椎动脉通过。", World.Show("MenuItemManager/SimpleContent"));
+        Assert.Equal(type, SceneManagement.instance.CurrentSubScene.SceneType);
+        Assert.True(World.Find(viewer.Name).activeSelf);
+        Assert.Contains(description, Message());
         World.Run("rn back");
         Assert.Null(SceneManagement.instance.CurrentSubScene);
-        Assert.False(BoneJieGou.instance.gameObject.activeSelf);
+        Assert.False(World.Find(viewer.Name).activeSelf);
+        Assert.Equal(main, Shown());
+    }
+
+    [Fact]
+    public void StartStopShowsTheMuscleAndItsOriginAndBackRestores()
+    {
+        var main = MainView();
+        World.Run("rn chooseQZD " + Payload("QZDZL001", "ydjp_rgb", Row<ydjp_rgb>(row => row.mod_name == "SanJiaoJi_R_01")));
+        World.Run("frames 60");
+        Assert.Equal(SceneTYPE.START_STOP, SceneManagement.instance.CurrentSubScene.SceneType);
+        Assert.True(ModelControll.instance.allModelData["SanJiaoJi_R_01"].gameObject.activeSelf);
+        Assert.Contains("锁骨外侧1/3", Message());
+        World.Run("rn back");
+        Assert.Null(SceneManagement.instance.CurrentSubScene);
         Assert.Equal(main, Shown());
     }
 
@@ -46,7 +101,7 @@ public class SubSceneTests
         Assert.Equal(new[] { "HuanZhuiC1", "ShuZhuiC2" }, Shown());
         World.Run("tap ShuZhuiC2");
         Assert.True(ModelControll.instance.allModelData["ShuZhuiC2"].isSeleted);
-        Assert.Contains("枢椎", World.Show("MenuItemManager/SimpleContent"));
+        Assert.Contains("枢椎", Message());
         World.Run("rn back");
         Assert.Null(SceneManagement.instance.CurrentSubScene);
         Assert.Equal(main, Shown());
@@ -59,10 +114,73 @@ public class SubSceneTests
         World.Run("rn voiceAR");
         Assert.Equal(SceneTYPE.AR, SceneManagement.instance.CurrentSubScene.SceneType);
         Assert.False(LoadPrefab.instance.modelParent.gameObject.activeSelf);
+        Assert.True(ARControll.instance.ARUI.activeSelf);
+        Assert.False(ARControll.instance.mainUI.activeSelf);
+        Assert.Same(Void3DUIScript.instance.Model.transform, ARControll.instance.go3.transform.parent);
         Assert.NotNull(ARControll.instance.go3.GetComponentsInChildren<Model>(true).FirstOrDefault(m => m.name == "HuanZhuiC1"));
         World.Run("rn back");
         Assert.True(LoadPrefab.instance.modelParent.gameObject.activeSelf);
+        Assert.True(ARControll.instance.mainUI.activeSelf);
         Assert.Null(SceneManagement.instance.CurrentSubScene);
         Assert.Equal(main, Shown());
+    }
+
+    /// <summary>The trigger-point prefabs made for the try: skin patches, and the CFD-TONGQU list of trigger points.</summary>
+    static void TriggerPointPrefabs()
+    {
+        // the muscle a trigger point highlights is selected with its related parts (ModelControll.relation_names_3)
+        AssetRegistry.TryGet("JR", out var muscles);
+        Models.Register("JR", ((GameObject)muscles).GetComponent<PrefabData>().name.Append("SanJiaoJi_R_02"));
+        var skin = new GameObject("ChuFaDianPF");
+        AssetRegistry.Register("ChuFaDianPF", skin);
+        var points = new GameObject("CFD-TONGQU");
+        AssetRegistry.Register("CFD-TONGQU", points);
+        foreach (var (parent, name) in new[] { (skin, "TongQu20"), (skin, "TongQu21"), (points, "ChuFaDian20") })
+        {
+            var part = new GameObject(name);
+            part.AddComponent<MeshRenderer>();
+            part.AddComponent<MeshCollider>();
+            part.transform.SetParent(parent.transform);
+        }
+        points.AddComponent<cfdModelList>().cfdModel.Add(points.transform.GetChild(0).gameObject);
+    }
+
+    [Fact]
+    public void TriggerPointsTapASkinPatchSearchAPointAndBackToTheSkin()
+    {
+        var main = MainView(TriggerPointPrefabs);
+        World.Run("rn changeSubmodel QUYU0000");
+        var cfd = CFDControll.instance;
+        Assert.True(cfd.cp.gameObject.activeSelf);
+        Assert.False(World.Find("ChuFaDian20").activeSelf);
+        World.Run("tap TongQu20");
+        Assert.Equal("TongQu20", cfd.name);
+        Assert.Equal(Color.red, World.Find("TongQu20").GetComponent<MeshRenderer>().material.GetColor("_Color"));
+        World.Run("rn selectCFD ChuFaDian20");
+        Assert.Equal("三角肌触发点", cfd.thisqiu.ch_name);
+        Assert.True(World.Find("ChuFaDian20").activeSelf);
+        Assert.False(cfd.cp.gameObject.activeSelf);
+        World.Run("rn backCFD");
+        Assert.True(cfd.cp.gameObject.activeSelf);
+        Assert.False(World.Find("ChuFaDian20").activeSelf);
+        World.Run("rn changeSubmodel YD0101047");
+        Assert.False(cfd.cp.gameObject.activeSelf);
+        Assert.Equal(main, Shown());
+    }
+
+    [Fact]
+    public void IsolateZoomsInsideTheBoxUntilItsLimit()
+    {
+        MainView();
+        World.Run("tap HuanZhuiC1");
+        World.Run("rn iso");
+        var box = World.Find("BoxPrefab(Clone)");
+        Assert.Equal(4, box.transform.childCount);
+        var scale = TouchCtrl.instance.mMoveObject.transform.localScale.x;
+        Assert.True(scale > 1);
+        World.Run("frames 400");
+        Assert.False(BoxControll.instance.isclickBox);
+        Assert.Null(World.Find("BoxPrefab(Clone)"));
+        Assert.True(TouchCtrl.instance.mMoveObject.transform.localScale.x >= 20);
     }
 }

@@ -39,6 +39,11 @@ INSERT INTO ydjp_submodel VALUES
  ('SanJiaoJi_R_03', '三角肌后部(右)', 'Deltoid, posterior part (right)', '使肩关节后伸和外旋。', '肌肉', 2, 'shoulder', '2', '(0.4,0,-0.2)'),
  ('XiongDaJi_R_01', '胸大肌锁骨部(右)', 'Pectoralis major, clavicular part (right)', '使肩关节前屈、内收。', '肌肉', 2, 'chest', '2', '(0.3,0,0.3)'),
  ('XieFangJi_R_01', '斜方肌上部(右)', 'Trapezius, descending part (right)', '上提肩胛骨。', '肌肉', 2, 'back', '2', '(0.2,0.2,-0.3)'),
+ ('SanJiaoJi_R_02', '三角肌中部(右)', 'Deltoid, acromial part (right)', '使肩关节外展。', '肌肉', 2, 'shoulder', '2', '(0.45,0,0)'),
+ ('XiongDaJi_R_02', '胸大肌胸肋部(右)', 'Pectoralis major, sternocostal part (right)', '使肩关节内收、内旋。', '肌肉', 2, 'chest', '2', '(0.3,-0.1,0.3)'),
+ ('XiongDaJi_R_03', '胸大肌腹部(右)', 'Pectoralis major, abdominal part (right)', '使肩关节内收、后伸。', '肌肉', 2, 'chest', '2', '(0.3,-0.2,0.3)'),
+ ('XieFangJi_R_02', '斜方肌中部(右)', 'Trapezius, transverse part (right)', '使肩胛骨后缩。', '肌肉', 2, 'back', '2', '(0.2,0.1,-0.3)'),
+ ('XieFangJi_R_03', '斜方肌下部(右)', 'Trapezius, ascending part (right)', '使肩胛骨下降。', '肌肉', 2, 'back', '2', '(0.2,0,-0.3)'),
  ('QianXieJiaoJi_R', '前斜角肌(右)', 'Scalenus anterior (right)', '上提第1肋，使颈侧屈。', '肌肉', 1, 'neck', '2', '(0.2,0.3,0.1)'),
  ('Di5JingShenJing_L', '第5颈神经(左)', 'Fifth cervical nerve (left)', '参与组成臂丛。', '神经', 1, 'neck', '3', '(-0.2,0.3,0)');
 
