@@ -63,7 +63,7 @@ public static class Commands
         if (text != null && !string.IsNullOrEmpty(text.text)) output.WriteLine(text.text);
         var field = t.GetComponent<InputField>();
         if (field != null && field.text.Length == 0 && field.placeholder is Text hint) output.WriteLine(hint.text);
-        foreach (Transform child in t)
+        foreach (Transform child in t.gameObject.transform) // asking a placeholder for a UI part gives it a RectTransform
         {
             if (field == null || child.gameObject != field.placeholder?.gameObject) Show(child, output);
         }

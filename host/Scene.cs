@@ -366,6 +366,7 @@ public static class Scene
         identity.AddComponent<IdentityElement>().obj = Control<Image>(identity, "Chosen").gameObject;
         identity.GetComponent<IdentityElement>().obj.SetActive(false);
         regist.IdentityElement = identity;
+        regist.IdentityPanel = Hidden(regist.gameObject, "IdentityPanel");
 
         var my = Engine.Find("My_PC").GetComponent<My_PC>();
         Control<Button>(my.gameObject, "BackBtn").onClick.AddListener(my.BackLastPage);
@@ -373,8 +374,14 @@ public static class Scene
         my.buyVip.BuyVipPanel = my.buyVip.gameObject;
         my.buyVip.tempPriceListContent = new System.Collections.Generic.List<GameObject>();
         my.buyVip.PriceBtn = Prefab(Row(my.buyVip.gameObject, "PriceBtn", 3));
+        my.buyVip.PriceList = Control<GridLayoutGroup>(my.buyVip.gameObject, "PriceList").transform;
+        my.buyVip.PayOrder = Hidden(my.buyVip.gameObject, "PayOrder");
+        my.buyVip.PaySuccess = Hidden(my.buyVip.gameObject, "PaySuccess");
+        my.buyVip.DescImg = Hidden(my.buyVip.gameObject, "DescImg");
+        my.logoutPanel = Hidden(my.gameObject, "logoutPanel");
         my.activeCode = Part<ActiveCode>(my.gameObject);
         my.activeCode.ActiveCodePanel = my.activeCode.gameObject;
+        my.activeCode.ActiveSuccess = Hidden(my.activeCode.gameObject, "ActiveSuccess");
         var code = Control<InputField>(my.activeCode.gameObject, "CodeInput");
         code.onEndEdit.AddListener(_ => my.activeCode.OnChangeInput(code));
         my.aboutUs = Part<AboutUs>(my.gameObject);
@@ -386,6 +393,7 @@ public static class Scene
         my.myOrder.MyOrderPanel = my.myOrder.gameObject;
         my.myOrder.listContent = new System.Collections.Generic.List<GameObject>();
         my.myOrder.modelItem = Prefab(Row(my.myOrder.gameObject, "OrderRow", 4));
+        my.myOrder.listView = Control<GridLayoutGroup>(my.myOrder.gameObject, "listView").transform;
 
         var help = Engine.Find("HelpFeedBack_PC").GetComponent<HelpFeedBack_PC>();
         help.browserController = Browser(help.gameObject);
@@ -416,6 +424,15 @@ public static class Scene
     }
 
     static BrowserController Browser(GameObject panel) => Part<BrowserController>(panel);
+
+    /// <summary>A part of a panel that the code shows when it needs it.</summary>
+    static GameObject Hidden(GameObject parent, string name)
+    {
+        var part = Engine.Placeholder(name);
+        part.transform.SetParent(parent.transform, false);
+        part.SetActive(false);
+        return part;
+    }
 
     /// <summary>A template made a prefab: out of the scene, its copies active.</summary>
     static GameObject Prefab(GameObject template)
@@ -477,6 +494,7 @@ public static class Scene
         for (int i = 0; i < menu.rightButtonParentList.Length; i++)
         {
             var item = menu.rightButtonParentList[i];
+            item.transform.GetChild(1).GetChild(0).gameObject.SetActive(false); // child 1's child 0 shows an open menu
             menu.rightButtonList[i].onClick.AddListener(() => menu.ClickControllBtn(item));
             item.addBtn = BookmarkButton(item.gameObject, "Add", () => menu.ClickAddBtn(item)).GetComponent<Button>();
             item.reduceBtn = BookmarkButton(item.gameObject, "Reduce", () => menu.ClickReduceBtn(item)).GetComponent<Button>();
@@ -484,6 +502,7 @@ public static class Scene
         var acu = Engine.Placeholder("JLSXUI").AddComponent<JLSXUICtrl>();
         acu.rightMenuPicList = Enumerable.Range(0, 10).Select(_ => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)).ToArray();
         var entry = Engine.Placeholder("ACUMenuEntry").AddComponent<JLRightMenuUICtrl>();
+        entry.transform.GetChild(1).GetChild(0).gameObject.SetActive(false);
         entry.addButSprite = new[] { Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero), Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero) };
         entry.selectButSprite = new[] { Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero), Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero) };
         AssetRegistry.Register("ACUMenuEntry", entry.gameObject);

@@ -23,6 +23,12 @@ public class RightMenuControll : MonoBehaviour
         }
     }
 
+    private void Start()
+    {
+        // On PC no React Native host sends IsLandSpace, which loads the layers: load them at the start.
+        if (MainRoot.Instance.mainConfig == MainConfig.MasterPC) StartLoadRightMenu(false);
+    }
+
     public void StartLoadRightMenu(bool isH)
     {
         ispublicH = isH;

@@ -253,13 +253,15 @@ public class AccountTests
         Member();
         World.Run("click Home_PC/VipCenter");
         Assert.True(Shown("My_PC/BuyVip"));
-        string prices = World.Show("My_PC/BuyVip");
+        string prices = World.Show("My_PC/BuyVip/PriceList");
         Assert.Contains("月卡", prices);
         Assert.Contains("¥ 268", prices);
-        World.Run("click My_PC/BuyVip/PriceBtn(Clone)");
+        World.Run("click My_PC/BuyVip/PriceList/\"13\"");
         int since = Sent();
         World.Run("click My_PC/BuyVip/KaitongBtn");
-        Assert.Contains("实际支付RMB 30", World.Show("My_PC/BuyVip/PayOrder"));
+        Assert.True(World.Find("My_PC/BuyVip/PayOrder").activeSelf);
+        Assert.Contains("实际支付RMB 268", World.Show("My_PC/BuyVip/SellPriceValue"));
+        Assert.Contains("1年", World.Show("My_PC/BuyVip/TimeValue"));
         World.Run("frames 300");
         Assert.True(Requested("getOrderState", since));
         Assert.NotNull(World.Get<Image>("My_PC/BuyVip/ERCode").sprite);
@@ -271,12 +273,12 @@ public class AccountTests
         Assert.False(Requested("getOrderState", since)); // the polling stops with the pay panel
 
         World.Run("click My_PC/OrderBtn");
-        string orders = World.Show("My_PC/MyOrder");
+        string orders = World.Show("My_PC/MyOrder/listView");
         Assert.Contains("解剖大师PC会员", orders);
         Assert.Contains("待支付", orders);
         World.Run("click My_PC/MyOrder/finished");
         Assert.True(World.Find("My_PC/MyOrder/NotData").activeSelf);
-        Assert.DoesNotContain("待支付", World.Show("My_PC/MyOrder"));
+        Assert.DoesNotContain("待支付", World.Show("My_PC/MyOrder/listView"));
         World.Run("click My_PC/BackBtn");
         Assert.Equal(UserStateS.UserState.UserStatusNormal, UserStateS.instance.userState);
     }

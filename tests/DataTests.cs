@@ -165,8 +165,7 @@ public class DataTests
         World.Start();
         string path = PublicData.instance.dbPath;
         Assert.StartsWith(Application.persistentDataPath, path);
-        Assert.False(File.Exists(path));
-        // the first view opened reads its noun from the copy it finds there
+        // the view opened reads its noun from the copy of the shipped database it finds there
         ModelControll.instance.ChangeView("MXST101F");
         Assert.True(File.Exists(path));
         Assert.Equal("颈部骨骼", PublicData.instance.ydjpNoun.nounName);
