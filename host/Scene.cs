@@ -64,6 +64,54 @@ public static class Scene
         InfoMenu();
         RightMenuAndAcu();
         AccountPanels();
+        ToolBar();
+        ScreenSets();
+        // The main tools' reset button (React Native's voiceReset clicks it); on PC UIFunction_PC wires its own.
+        if (config != MainConfig.MasterPC) Engine.Find("Button-Reset").GetComponent<Button>().onClick.AddListener(Engine.Find("UIFunction").GetComponent<UIFunction>().ResetModel);
+    }
+
+    // ScreenChange's two UI sets, 0 portrait and 1 landscape (SetHorzontal shows the landscape set when React Native
+    // asks, IsLandSpace): a main canvas and blank parts of each; the entity canvases (UIFunction's fields take these
+    // at scene load), right menu, tools and undo button are the host's one set, serving both.
+    static void ScreenSets()
+    {
+        var change = Engine.Find("ScreenChange").GetComponent<ScreenChange>();
+        var ui = Engine.Find("UIFunction").GetComponent<UIFunction>();
+        GameObject[] Pair(string name) => new[] { Engine.Placeholder(name + "_V"), Engine.Placeholder(name + "_H") };
+        T[] Both<T>(T part) => new[] { part, part };
+        change.mainUICanvers = Pair("MainCanvas");
+        change.mainUICanvers[1].SetActive(false);
+        ui.canvas_main = Engine.Find("ModelControll").GetComponent<ModelControll>().MainCanvas = change.mainUICanvers[0];
+        (change.Canvas_publicTools, change.button_brush_main, change.rightMenuButton, change.leftMenuButton, change.ImageNoModel) =
+            (Pair("PublicTools"), Pair("BrushMain"), Pair("RightMenuBtn"), Pair("LeftMenuBtn"), Pair("ImageNoModel"));
+        change.CanvasAnimEntities = Both(Engine.Find("CanvasAnim").GetComponent<CanvasAnimEntity>());
+        change.CanvasSplitEntities = Both(ui.canvasSplitEntity);
+        change.CanvasDrawLineEntities = Both(Part<CanvasDrawLineEntity>(ui.gameObject));
+        change.CanvasIsoEntities = Both(Part<CanvasIsoEntity>(ui.gameObject));
+        change.CanvasQzdEntities = Both(Part<CanvasQzdEntity>(ui.gameObject));
+        var menu = Engine.Find("RightMenuUIcontroll").GetComponent<RightMenuUIcontroll>();
+        (change.rightButtonList_H, change.rightButtonParentList_H) = (menu.rightButtonList, menu.rightButtonParentList);
+        change.RightMenuData_H = Engine.Find("RightMenuControll").GetComponent<RightMenuControll>().RightMenuData;
+        (change.ToolsUI_H, change.RecoverBtn_H) = (ui.ToolsUI, ui.RecoverBtn);
+    }
+
+    // UIFunction's tool buttons, their clicks wired as the scene wires them (ToolBar/Hide, ..., RecoverBtn: undo).
+    static void ToolBar()
+    {
+        var ui = Engine.Find("UIFunction").GetComponent<UIFunction>();
+        var bar = Engine.Placeholder("ToolBar");
+        foreach (var (name, click) in new (string, UnityEngine.Events.UnityAction)[]
+        {
+            ("Hide", ui.hide), ("HideOther", ui.hideOther), ("Fade", ui.fade), ("FadeOther", ui.fadeOther),
+            ("Iso", ui.Iso), ("MultiChoose", ui.OpenMultiChoose), ("Search", ui.OpenSearch), ("Clear", ui.SelfClearBtnClick),
+            ("Tools", ui.ClickTools), ("Split", ui.OpenSplitMode), ("Reset", ui.ResetModel),
+        })
+        {
+            Control<Button>(bar, name).onClick.AddListener(click);
+        }
+        ui.RecoverBtn = Engine.Placeholder("RecoverBtn").AddComponent<Button>();
+        ui.RecoverBtn.transform.SetParent(bar.transform);
+        ui.RecoverBtn.onClick.AddListener(ui.BackLastStep);
     }
 
     // The bone stepper: its levels' nouns, its add/reduce buttons stepping by one, the right menu's level sprites,
@@ -486,8 +534,8 @@ public static class Scene
         menu.AvProVideoPlayerController = BookmarkPart(video.gameObject, "Player").AddComponent<AVProVideoPlayerController>();
     }
 
-    // The right layer menu's buttons (open a menu, add and remove a layer) and the ACU group menu: its entry prefab
-    // (JLRightMenuUICtrl) and pictures.
+    // The right layer menu's buttons (open a menu, add and remove a layer), the ACU group menu: its entry prefab
+    // (JLRightMenuUICtrl) and pictures; the background is the main camera's.
     static void RightMenuAndAcu()
     {
         var menu = Engine.Find("RightMenuUIcontroll").GetComponent<RightMenuUIcontroll>();
@@ -503,9 +551,12 @@ public static class Scene
         acu.rightMenuPicList = Enumerable.Range(0, 10).Select(_ => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)).ToArray();
         var entry = Engine.Placeholder("ACUMenuEntry").AddComponent<JLRightMenuUICtrl>();
         entry.transform.GetChild(1).GetChild(0).gameObject.SetActive(false);
+        entry.uiAnimationCtrl = BookmarkPart(entry.gameObject, "Options"); // shown while the entry is open
+        entry.uiAnimationCtrl.SetActive(false);
         entry.addButSprite = new[] { Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero), Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero) };
         entry.selectButSprite = new[] { Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero), Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero) };
         AssetRegistry.Register("ACUMenuEntry", entry.gameObject);
         acu.rightMenuPrefab = entry.gameObject;
+        Engine.Find("SceneEvenrimentSetting").GetComponent<SceneEvenrimentSetting>().MainCamera = Engine.Find("Main Camera").GetComponent<Camera>();
     }
 }

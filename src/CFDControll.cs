@@ -638,7 +638,8 @@ public class CFDControll : MonoBehaviour
             {
                 ModelControll.instance.IsChooseModelByNameSelect(tempStrs[i]);
             }
-            UIFunction.instance.OpenMultiChoose(false);
+            ModelControll.instance.Multi_Selection = false;
+            ChangeBtnState.SetButtonOpenOrClose(UIFunction.instance.multiChooseBtn, false);
         }
     }
     /// <summary>

@@ -262,4 +262,109 @@ public class MenuTests
         },
             new[] { "video", "课程视频", "", "", "", "", server.Url });
     }
+
+    static string[] Shown(params string[] names) => names.Where(name => ModelControll.instance.allModelData[name].isActive).ToArray();
+
+    static void Noun(string no, string rmList, string layerList, string levels, string submodels, string sceneType)
+    {
+        var nouns = new DbRepository<ydjp_noun>();
+        nouns.CreateDb(PublicData.instance.dbPath);
+        nouns.Insert(new ydjp_noun
+        {
+            nounNo = no, nounName = no, rm_list = rmList, layer_list = layerList, rm_layerlist_list = levels, rm_repeat = "", camera_params = "",
+            camParentRot = "", camParentPos = "", collection_b = "", nounType = "", cameraDistance = "", submodelList = submodels, secondLoad = "",
+            sceneType = sceneType,
+        });
+        nouns.Close();
+    }
+
+    [Fact]
+    public void TheRightMenuAddsAndRemovesALayersModelsWithUndoBehindItsVipCheck()
+    {
+        World.Start();
+        World.Run("rn changeSubmodel YD0101047");
+        var menu = RightMenuUIcontroll.instance;
+        var muscles = menu.rightButtonParentList[2];
+        Assert.True(menu.rightButtonList[2].interactable);
+        Assert.False(menu.rightButtonList[3].interactable);
+        Click(muscles.addBtn); // a view with no layer_list steps through all the button's layers
+        Assert.EndsWith(",1,0,0,0", menu.GetRMState());
+        string[] layer2 = { "SanJiaoJi_R_01", "XiongDaJi_R_01", "XieFangJi_R_01" };
+        Noun("RMTEST01", "2", "2", "(1,2)", "{QianXieJiaoJi_R:1,SanJiaoJi_R_01:1,XiongDaJi_R_01:1,XieFangJi_R_01:1}", "MODELS");
+        World.Run("rn changeSubmodel RMTEST01");
+        Assert.EndsWith(",2,0,0,0", menu.GetRMState());
+        Assert.False(muscles.addBtn.interactable);
+        UserStateS.instance.userState = UserStateS.UserState.UserStatusNormal;
+        World.Run("click RightMenuButton2");
+        Assert.False(muscles.uiAnimationCtrl.activeSelf);
+        Assert.Contains("开通VIP", UIFunction_PC.instance.logoutPanel.ShowMsg.text);
+        UserStateS.instance.userState = UserStateS.UserState.UserStatusVip;
+        World.Run("click RightMenuButton2");
+        Assert.True(muscles.uiAnimationCtrl.activeSelf);
+        Click(muscles.reduceBtn);
+        Assert.Empty(Shown(layer2));
+        Assert.Equal(new[] { Part }, Shown(Part));
+        Click(muscles.reduceBtn);
+        Assert.Empty(Shown(Part));
+        Assert.EndsWith(",0,0,0,0", menu.GetRMState());
+        Assert.False(muscles.reduceBtn.interactable);
+        World.Run("click ToolBar/RecoverBtn"); // undo: one step back
+        Assert.Equal(new[] { Part }, Shown(Part));
+        Assert.EndsWith(",1,0,0,0", menu.GetRMState());
+        Assert.True(muscles.reduceBtn.interactable);
+    }
+
+    [Fact]
+    public void AnAcuViewListsItsGroupsInOrderOnceAndOpensThemForMembersOnly()
+    {
+        World.Start();
+        Noun("ACU00001", "1", "", "", "{HuanZhuiC1:1}", "ACU");
+        var groups = new DbRepository<acu_group>();
+        groups.CreateDb(PublicData.instance.dbPath);
+        foreach (var id in new[] { "3", "1", "9" }) groups.Insert(new acu_group { id = id, group_no = id == "9" ? "OTHER" : "ACU00001", group_name = "组" + id });
+        groups.Close();
+        World.Run("rn changeSubmodel ACU00001");
+        World.Run("rn changeSubmodel ACU00001");
+        var ui = JLSXCtrl.instance.JLSXUI;
+        Assert.Equal(new[] { ui.rightMenuPicList[2], ui.rightMenuPicList[0] }, ui.jlRightMenuList.Select(entry => entry.picImage.sprite));
+        Assert.Equal(2, ui.rightMenuParent.GetComponentsInChildren<JLRightMenuUICtrl>(true).Length);
+        var first = ui.jlRightMenuList[0];
+        UserStateS.instance.userState = UserStateS.UserState.UserStatusNormal;
+        Click(first.transform.GetChild(1));
+        Assert.False(first.uiAnimationCtrl.activeSelf);
+        Assert.Contains("开通VIP", UIFunction_PC.instance.logoutPanel.ShowMsg.text);
+        UserStateS.instance.userState = UserStateS.UserState.UserStatusVip;
+        Click(first.transform.GetChild(1));
+        Assert.True(first.uiAnimationCtrl.activeSelf);
+        Click(ui.jlRightMenuList[1].transform.GetChild(1));
+        Assert.False(first.uiAnimationCtrl.activeSelf);
+    }
+
+    [Fact]
+    public void TheBackgroundChoosesTheThemeThatRecoloursItsTargets()
+    {
+        World.Start();
+        var theme = ThemeController.instance;
+        for (int i = 0; i < theme.themeConfigs.Count; i++) theme.themeConfigs[i].three = new Color32((byte)(i * 40), 10, 20, 255);
+        var image = new GameObject("Themed").AddComponent<Image>();
+        image.gameObject.AddComponent<ThemeInitSprite>().colorType = ColorType.colorThree;
+        var text = new GameObject("ThemedText").AddComponent<Text>();
+        text.gameObject.AddComponent<ThemeInitSprite>().colorType = ColorType.colorThree;
+        World.Run("rn SetBgWhite x");
+        Assert.Equal(Color.white, Camera.main.backgroundColor);
+        Assert.Equal(ThemeType.WhiteV, theme.runTimeThemeConfig.themeType);
+        Assert.Equal((Color)new Color32(200, 10, 20, 255), image.color);
+        Assert.Equal(image.color, text.color);
+        World.Run("rn SetBgGray x");
+        Assert.Equal(new Color(50f / 255, 50f / 255, 50f / 255), Camera.main.backgroundColor);
+        Assert.Equal((Color)new Color32(120, 10, 20, 255), image.color);
+        var element = Engine.Find("CanvasAnim").GetComponent<CanvasAnimEntity>().jrAnimBtnElements[1];
+        element.SetBtnSprite(theme.runTimeThemeConfig.themeType.ToString(), 2);
+        Assert.Same(element.GreyBlackSprites[2], element.GetComponent<Image>().sprite);
+        World.Run("rn SetBgWhite x");
+        element.SetBtnSprite(theme.runTimeThemeConfig.themeType.ToString(), 2);
+        Assert.Same(element.WhiteSprites[2], element.GetComponent<Image>().sprite);
+        World.Run("rn SetLightValue 4");
+        Assert.Equal(new Color(0.8f, 0.8f, 0.8f), SceneEvenrimentSetting.instance.SceneLight.color);
+    }
 }

@@ -307,6 +307,45 @@ public class ModelViewTests
     }
 
     [Fact]
+    public void TwoFingersApartZoomInTogetherZoomOutAndOneFingerTurns()
+    {
+        World.Start(MainConfig.WebInterface);
+        var move = TouchCtrl.instance.mMoveObject.transform;
+        Touch T(float x, float dx = 0, TouchPhase phase = TouchPhase.Moved, int id = 0) =>
+            new Touch { fingerId = id, position = new Vector2(x, 100), deltaPosition = new Vector2(dx, 0), phase = phase };
+        Input.SetTouches(T(100, 0, TouchPhase.Began), T(200, 0, TouchPhase.Began, 1));
+        Engine.Step();
+        Input.SetTouches(T(50), T(250, 0, TouchPhase.Moved, 1));
+        Engine.Step();
+        Assert.Equal(2f, move.localScale.x, 3);
+        Input.SetTouches(T(125), T(175, 0, TouchPhase.Moved, 1));
+        Engine.Step();
+        Assert.Equal(0.5f, move.localScale.x, 3);
+        Input.SetTouches(T(100, 0, TouchPhase.Began));
+        Engine.Step();
+        Input.SetTouches(T(200, 100));
+        Engine.Step();
+        Input.SetTouches(T(200, 0, TouchPhase.Ended));
+        Engine.Step();
+        Input.SetTouches();
+        Engine.Step();
+        Assert.Equal(330f, move.eulerAngles.y, 1);
+        Assert.Equal(0.5f, move.localScale.x, 3);
+        Assert.Empty(ModelControll.instance.get_selection_list());
+    }
+
+    [Fact]
+    public void ChangeViewEndsWithTheTitleMessageThatTakesDownTheLoadingOverlay()
+    {
+        World.Start(MainConfig.WebInterface);
+        var overlays = LoadingManager.GetInstance().Parent;
+        UIFunction_PC.instance.SetLoading(true);
+        Assert.Contains(overlays.Cast<Transform>(), t => t.gameObject.activeSelf);
+        Rn("changeSubmodel", "YD0101047");
+        Assert.DoesNotContain(overlays.Cast<Transform>(), t => t.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void ClearScreenHidesTheUiToolboxNeedsVipAndDrawModeStopsPicking()
     {
         World.Start(MainConfig.WebInterface);

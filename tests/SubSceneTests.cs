@@ -158,6 +158,7 @@ public class SubSceneTests
         Assert.Equal(Color.red, World.Find("TongQu20").GetComponent<MeshRenderer>().material.GetColor("_Color"));
         World.Run("rn selectCFD ChuFaDian20");
         Assert.Equal("三角肌触发点", cfd.thisqiu.ch_name);
+        Assert.True(ModelControll.instance.allModelData["SanJiaoJi_R_01"].isSeleted); // its muscle stays highlighted
         Assert.True(World.Find("ChuFaDian20").activeSelf);
         Assert.False(cfd.cp.gameObject.activeSelf);
         World.Run("rn backCFD");

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Input, KeyCode, Touch, TouchPhase): reads what the host sets (mouse
-// position and buttons, keys pressed, axes); there is no touch screen, so touchCount is 0.
+// position and buttons, keys pressed, axes, the touches on the screen).
 using System;
 using System.Collections.Generic;
 
@@ -15,6 +15,7 @@ namespace UnityEngine
         static readonly Queue<bool>[] buttonQueue = { new Queue<bool>(), new Queue<bool>(), new Queue<bool>() };
         static readonly bool[] held = new bool[3], heldBefore = new bool[3];
         static readonly bool[] lastRequested = new bool[3];
+        static Touch[] touchList = new Touch[0];
 
         // --- set by the host ---
         public static void SetMousePosition(Vector3 position) { mouse = position; }
@@ -27,6 +28,8 @@ namespace UnityEngine
         // Down in the next frame (and held in it), up in the frame after.
         public static void PressKey(KeyCode key) { keysPending.Add(key); }
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
+        // The touches on the screen, read in every frame until set again (none: no touch).
+        public static void SetTouches(params Touch[] touches) { touchList = touches; }
 
         // Called by the engine at the start of each frame.
         internal static void BeginFrame()
@@ -46,6 +49,7 @@ namespace UnityEngine
             mouse = Vector3.zero;
             axes.Clear();
             keysPending.Clear(); keysDown.Clear(); keysUp.Clear();
+            touchList = new Touch[0];
             for (int i = 0; i < 3; i++) { buttonQueue[i].Clear(); held[i] = heldBefore[i] = lastRequested[i] = false; }
         }
 
@@ -60,8 +64,12 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
-        public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+        public static int touchCount { get { return touchList.Length; } }
+        public static Touch GetTouch(int index)
+        {
+            if (index < 0 || index >= touchList.Length) throw new ArgumentException("Index out of bounds.");
+            return touchList[index];
+        }
     }
 
     public struct Touch
