@@ -66,8 +66,6 @@ public static class Scene
         AccountPanels();
         ToolBar();
         ScreenSets();
-        // The main tools' reset button (React Native's voiceReset clicks it); on PC UIFunction_PC wires its own.
-        if (config != MainConfig.MasterPC) Engine.Find("Button-Reset").GetComponent<Button>().onClick.AddListener(Engine.Find("UIFunction").GetComponent<UIFunction>().ResetModel);
     }
 
     // ScreenChange's two UI sets, 0 portrait and 1 landscape (SetHorzontal shows the landscape set when React Native

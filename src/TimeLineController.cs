@@ -1135,7 +1135,7 @@ public class TimeLineController : MonoBehaviour
     //处理肌肉英文名字
     public string DealToRnJrListName(string jr_list)
     {
-        return jr_list.Replace('左', '右');
+        return jr_list.Replace('右', '左');
 
     }
 

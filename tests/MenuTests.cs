@@ -12,7 +12,7 @@ using Xunit;
 public class MenuTests
 {
     const string Part = "QianXieJiaoJi_R";
-    const string Bone = "{\"id\":\"1\",\"sm_name\":\"HuanZhuiC1_QianJieJie\",\"sm_ch_name\":\"寰椎前结节\",\"sm_en_name\":\"A\",\"model_no\":\"HuanZhuiC1\",\"r\":\"0.2\",\"g\":\"0.4\",\"b\":\"0.6\",\"description\":\"d\",\"camera_params\":\"\",\"high_r\":\"1\",\"high_g\":\"0\",\"high_b\":\"0\",\"type\":\"BZ\",\"img_url\":\"\"}";
+    const string Bone = "{\"id\":\"1\",\"sm_name\":\"HuanZhuiC1_QianJieJie\",\"sm_ch_name\":\"寰椎前结节\",\"sm_en_name\":\"A\",\"model_no\":\"HuanZhuiC1\",\"r\":\"51\",\"g\":\"102\",\"b\":\"153\",\"description\":\"d\",\"camera_params\":\"{camera_pos:{x:0,y:0,z:-4}}\",\"high_r\":\"1\",\"high_g\":\"0\",\"high_b\":\"0\",\"type\":\"BZ\",\"img_url\":\"\"}";
 
     static void Click(Component c)
     {

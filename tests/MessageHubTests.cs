@@ -69,10 +69,34 @@ public class MessageHubTests
         Assert.Equal(SceneTYPE.ISOLATE, SceneManagement.instance.CurrentSubScene.SceneType);
         World.Run("rn back x");
         Assert.Null(SceneManagement.instance.CurrentSubScene);
+        UIFunction.instance.OpenSplitMode(); // the split tool's click
+        Assert.True(SplitMode.isSpliteMode);
+        World.Run("rn CloseSplit x");
+        Assert.False(SplitMode.isSpliteMode);
+        Assert.Null(SceneManagement.instance.CurrentSubScene);
     }
 
     [Fact]
-    public void StateCommands_SetPermissionTokenLightAndAnswerLoadReady()
+    public void VoiceCommands_PaintOpenArAndResetTheView()
+    {
+        World.Start(MainConfig.WebInterface);
+        World.Run("rn UserPremission UserStatusVip");
+        World.Run("rn changeSubmodel YD0101047");
+        World.Run("rn voicePaint x");
+        Assert.True(UIFunction.instance.canvasDrawLineEntity.gameObject.activeSelf);
+        UIFunction.instance.EnterOrExitprintingModel(false);
+        World.Run("rn voiceAR x");
+        Assert.Equal(SceneTYPE.AR, SceneManagement.instance.CurrentSubScene.SceneType);
+        World.Run("rn back x");
+        Assert.Null(SceneManagement.instance.CurrentSubScene);
+        World.Run("rn hideModels HuanZhuiC1");
+        Assert.False(Part("HuanZhuiC1").isActive);
+        World.Run("rn voiceReset x");
+        Assert.True(Part("HuanZhuiC1").isActive);
+    }
+
+    [Fact]
+    public void StateCommands_SetPermissionTokenScreenAndAnswerLoadReady()
     {
         World.Start(MainConfig.WebInterface);
         World.Run("rn UserPremission UserStatusTourist");
@@ -80,8 +104,17 @@ public class MessageHubTests
         World.Run("rn SendUserData {\"token\":\"rn-token\"}");
         Assert.Equal("rn-token", PublicData.instance.UserToken);
         Assert.Equal("rn-token", PlayerPrefs.GetString("token"));
-        World.Run("rn SetLightValue 4");
-        Assert.Equal(0.8f, SceneEvenrimentSetting.instance.SceneLight.color.r, 3);
+        // Landscape: ScreenChange shows the landscape set, and the background's theme is the landscape one.
+        World.Run("rn IsLandSpace true");
+        Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
+        var sets = ScreenChange.instance.mainUICanvers;
+        Assert.True(sets[1].activeSelf && !sets[0].activeSelf);
+        Assert.Same(sets[1], UIFunction.instance.canvas_main);
+        Assert.Contains(RightMenuControll.instance.RightMenuData, data => data.rmData.Count > 0); // loaded from the database
+        World.Run("rn SetBgBlack x");
+        Assert.Equal(ThemeType.BlackH, ThemeController.instance.runTimeThemeConfig.themeType);
+        World.Run("rn LandSpacePermission false");
+        Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
         // The reply goes out as a UnityMessage whose callback runs on the answer with the same id.
         string log = Logged(() => World.Run("rn IsLoadReady x"));
         Assert.Contains("message : {", log);
@@ -116,18 +149,30 @@ public class MessageHubTests
     }
 
     [Fact]
-    public void ModelClick_WithoutVip_OpensThePurchasePrompt()
+    public void ModelClick_WithoutVipPromptsToBuy_WithVipOpensTheInfoMenu()
     {
         World.Start();
         MainRoot.Instance.LoginCompleted(); // a member with no combo: no VIP
         UnityMessageManager.Instance.ReactToPcMessage(ReactMessage.SceneReactMessage.changeSubmodel, "YD0101047");
         Engine.RunSeconds(1);
         Assert.Equal(UserStateS.UserState.UserStatusNormal, UserStateS.instance.userState);
-        UnityMessageManager.Instance.ReactToPcMessage(ReactMessage.SceneReactMessage.selectSubmodel, "HuanZhuiC1");
+        World.Run("tap HuanZhuiC1");
         Assert.True(Part("HuanZhuiC1").isSeleted);
         var prompt = UIFunction_PC.instance.logoutPanel;
         Assert.True(prompt.gameObject.activeSelf);
         Assert.Contains("VIP", prompt.ShowMsg.text);
+        prompt.EnterBtn.onClick.Invoke(); // buy: the personal centre opens on its VIP page
+        Engine.RunSeconds(1);
+        Assert.True(World.Find("My_PC").activeSelf);
+        Assert.True(World.Get<My_PC>("My_PC").buyVip.BuyVipPanel.activeSelf);
+
+        // React Native's VIP member: the click opens the info menu.
+        World.Start(MainConfig.WebInterface);
+        World.Run("rn UserPremission UserStatusVip");
+        World.Run("rn changeSubmodel YD0101047");
+        World.Run("tap HuanZhuiC1");
+        Assert.NotEmpty(MenuItemManager.Instance.MenuContentTrans.GetComponentsInChildren<MenuItemUI>());
+        Assert.False(UIFunction_PC.instance.logoutPanel.gameObject.activeSelf);
     }
 
     [Fact]

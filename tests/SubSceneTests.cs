@@ -80,6 +80,32 @@ public class SubSceneTests
     }
 
     [Fact]
+    public void PsjTapsALandmarkOnTheMaskAndBackLeavesForTheHomePage()
+    {
+        var main = MainView();
+        // the nerve's 8-bit mask made for the try, all of it landmark 1's colour (the tap hits texture point 0,0)
+        var row = Row<ydjp_bzjg>(r => r.id == 1);
+        var mask = new Texture2D(2, 2);
+        var colour = new Color32(51, 102, 153, 255);
+        mask.SetPixels32(Enumerable.Repeat(colour, 4).ToArray());
+        var nerve = ModelControll.instance.allModelData["Di5JingShenJing_L"];
+        nerve.GetComponent<MeshRenderer>().material.SetTexture("_MaskTex", mask);
+        World.Run("rn changeSubmodel PSJFB001");
+        Assert.Equal(SceneTYPE.PSJ, SceneManagement.instance.CurrentMainScene.SceneType);
+        Assert.True(GXBZProduct.instance.gameObject.activeSelf);
+        World.Run("tap Di5JingShenJing_L");
+        Assert.False(nerve.isSeleted); // model clicks are off in this view
+        Assert.Equal(colour, (Color32)nerve.GetComponent<MeshRenderer>().material.GetColor("_ChoseColor"));
+        Assert.Contains(row.description, Message());
+        World.Run("rn back");
+        Assert.True(World.Find("Home_PC").activeSelf);
+        Assert.False(MenuItemManager.Instance.SimpleContent.gameObject.activeSelf);
+        World.Run("rn changeSubmodel YD0101047");
+        Assert.False(GXBZProduct.instance.gameObject.activeSelf);
+        Assert.Equal(main, Shown());
+    }
+
+    [Fact]
     public void StartStopShowsTheMuscleAndItsOriginAndBackRestores()
     {
         var main = MainView();

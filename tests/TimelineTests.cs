@@ -1,6 +1,6 @@
 // The muscle-animation timeline: opening an animation from the animation list (its noun's view, the lists, the
 // details on the PC list), playing, pausing and scrubbing with the readout, highlighting, group looks, hide/fade,
-// and the way back to the view it was opened from.
+// the way back to the view it was opened from; the React Native command on a left muscle (mirrored).
 using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.Timeline;
@@ -29,24 +29,42 @@ public class TimelineTests
         return log.ToString();
     }
 
-    /// <summary>
-    /// The view YD0101047, the animation prefab DA0100001 made for the try (its
-    /// jirou_rig_ muscles and a 3 s timeline with the bone and muscle tracks), then the animation opened from the
-    /// animation list of the muscle's info menu.
-    /// </summary>
-    static void OpenFromList()
+    /// <summary>The animation prefab DA0100001 made for the try: its jirou_rig_ muscles and a 3 s timeline with the
+    /// bone and muscle tracks.</summary>
+    static void AnimationPrefab()
     {
-        World.Build();
         var prefab = Models.Register("DA0100001", new[] { "jirou_rig_SanJiaoJi_R_01", "jirou_rig_XiongDaJi_R_01", "jirou_rig_SanJiaoJi_R_03" });
         var timeline = ScriptableObject.CreateInstance<TimelineAsset>();
         timeline.CreateTrack<AnimationTrack>(null, "guge_take").CreateDefaultClip().duration = 3;
         timeline.CreateTrack<AnimationTrack>(null, "jirou_take").CreateDefaultClip().duration = 3;
         prefab.AddComponent<PlayableDirector>().playableAsset = timeline;
+    }
+
+    static void Click(Component c)
+    {
+        c.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Engine.RunSeconds(1);
+    }
+
+    static string[] Selected; // the selection before opening
+
+    /// <summary>
+    /// The view YD0101047, its muscle SanJiaoJi_R_01 tapped by a VIP member, then the animation opened from the
+    /// info menu's animation tab and the animation list.
+    /// </summary>
+    static void OpenFromList()
+    {
+        World.Build();
+        AnimationPrefab();
         Engine.RunSeconds(5);
+        UserStateS.instance.userState = UserStateS.UserState.UserStatusVip;
         World.Run("rn changeSubmodel YD0101047");
-        var rows = PublicData.instance.PC_QueryData("SanJiaoJi_R_01").First(tab => tab.First()["type"].ToString() == "animation");
-        AnimationMenuItemManager.Instance.CreateListViewMenuItem(rows.ToList());
-        World.Run("click ButtonMenuItem(Clone)");
+        World.Run("tap SanJiaoJi_R_01");
+        Selected = ModelControll.instance.get_selection_list().Select(m => m.name).ToArray();
+        var tab = MenuItemManager.Instance.MenuContentTrans.GetComponentsInChildren<MenuItemUI>().Single(t => t.m_data.res_fy_name == "肌肉动画");
+        Click(tab.menuBtn);
+        Click(tab.ContentPanel.GetComponentInChildren<ButtonMenuItemUI>().ClickBtn);
+        Click(AnimationMenuItemManager.Instance.MainListViewParent.GetComponentInChildren<AnimationButtonMenuItemUI>());
     }
 
     [Fact]
@@ -59,6 +77,7 @@ public class TimelineTests
         Assert.Equal(new[] { "jirou_rig_XiongDaJi_R_01" }, Timeline.xietongJRList.Select(m => m.name));
         Assert.Equal(new[] { "jirou_rig_SanJiaoJi_R_03" }, Timeline.jiekangJRList.Select(m => m.name));
         Assert.False(Timeline.isMirrorState);
+        Assert.Equal("jirou_rig_SanJiaoJi_R_01", Timeline.currentHighJrName); // the muscle selected before
         Assert.False(ModelControll.instance.allModelData["SanJiaoJi_R_01"].isActive);
         Assert.True(Canvas.gameObject.activeSelf);
         Assert.False(UIFunction.instance.canvas_main.activeSelf);
@@ -177,7 +196,52 @@ public class TimelineTests
         Assert.True(UIFunction.instance.canvas_main.activeSelf);
         Assert.Equal(Vector3.one, TouchCtrl.instance.mMoveObject.transform.localScale);
         Assert.True(ModelControll.instance.allModelData["SanJiaoJi_R_01"].isActive);
+        Assert.Equal(Selected, ModelControll.instance.get_selection_list().Select(m => m.name));
+        Assert.True(ModelControll.instance.allModelData["SanJiaoJi_R_01"].isSeleted);
         Assert.True(ModelControll.instance.allModelData["HuanZhuiC1"].isActive);
         Assert.True(ModelClickController.instance.enabled);
     }
+
+    /// <summary>The React Native command on a left muscle: the right-side animation plays mirrored (its rows and
+    /// the view with the left muscle made for the try, removed after), and closing restores the selection.</summary>
+    [Fact]
+    public void TheCommandMirrorsALeftMuscle_AndCloseRestores() => DataTests.OnShippedDatabase(() =>
+    {
+        // the deltoid's three parts are chosen together
+        foreach (var part in new[] { "01", "02", "03" })
+            DBUtils._DBInstance().InsertValues("ydjp_submodel", new[] { "SanJiaoJi_L_" + part, "三角肌(左)", "Deltoid (left)", "", "肌肉", "2", "shoulder", "2", "(-0.4,0,0)" });
+        DBUtils._DBInstance().InsertValues("ydjp_noun", new[] { "CS000008", "", "", "", "肩部", "2", "", "", "", "", "", "{\"SanJiaoJi_L_01\":1,\"SanJiaoJi_R_01\":1}", "", "", "MODELS" });
+        DBUtils._DBInstance().CloseDB();
+        try
+        {
+            World.Build(MainConfig.WebInterface);
+            AnimationPrefab();
+            Engine.RunSeconds(5);
+            World.Run("rn UserPremission UserStatusVip");
+            World.Run("rn changeSubmodel CS000008");
+            World.Run("rn selectSubmodel SanJiaoJi_L_01");
+            string log = Logged(() => World.Run("rn OpenMuscleAnimation DA0100001"));
+            Assert.Equal(SceneTYPE.MUSCLE_ANIMATION, SceneManagement.instance.CurrentSubScene.SceneType);
+            Assert.True(Timeline.isMirrorState);
+            Assert.Equal(-1f, TouchCtrl.instance.mMoveObject.transform.localScale.x);
+            Assert.Equal(-1f, Timeline.yuandongJRList[0].transform.localScale.x);
+            Assert.Equal("jirou_rig_SanJiaoJi_R_01", Timeline.currentHighJrName);
+            Assert.Contains("jrAnimChinese; data:三角肌前部(右)_左", log);
+            // the lists sent on name the left side
+            Assert.Contains("\"yuandong_rn_list\": \"三角肌前部(左)#0#SanJiaoJi_R_01\"", log);
+
+            World.Run("rn CloseMuscleAnimation x");
+            Assert.Null(SceneManagement.instance.CurrentSubScene);
+            Assert.False(Timeline.isMirrorState);
+            Assert.Equal(Vector3.one, TouchCtrl.instance.mMoveObject.transform.localScale);
+            Assert.Equal("CS000008", PublicData.instance.ydjpNoun.nounNo);
+            Assert.True(ModelControll.instance.allModelData["SanJiaoJi_L_01"].isSeleted);
+        }
+        finally
+        {
+            DBUtils._DBInstance().DeleteValues("ydjp_submodel", new[] { "sm_en_name", "Deltoid (left)" });
+            DBUtils._DBInstance().DeleteValues("ydjp_noun", new[] { "nounNo", "CS000008" });
+            DBUtils._DBInstance().CloseDB();
+        }
+    });
 }

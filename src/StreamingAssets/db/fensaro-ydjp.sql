@@ -67,24 +67,24 @@ INSERT INTO ydjp_animation VALUES
   'SanJiaoJi_R_01', 'XiongDaJi_R_01', 'SanJiaoJi_R_03', '#FF0000', '#FFFF00', '#0000FF', '0°-180°', '肩关节', '',
   '三角肌前部(右)#0#SanJiaoJi_R_01', '胸大肌锁骨部(右)#0#XiongDaJi_R_01', '三角肌后部(右)#0#SanJiaoJi_R_03');
 
--- Bone landmarks (BZ) and structures (JG). r, g, b: mask colour (0-1) picked at the texture.
+-- Bone landmarks (BZ) and structures (JG). r, g, b: mask colour (0-255) picked at the texture.
 CREATE TABLE ydjp_bzjg (id INTEGER PRIMARY KEY, sm_name TEXT, sm_ch_name TEXT, sm_en_name TEXT, model_no TEXT,
   r TEXT, g TEXT, b TEXT, type TEXT, description TEXT, camera_params TEXT, high_r TEXT, high_g TEXT, high_b TEXT);
 INSERT INTO ydjp_bzjg VALUES
- (1, 'HuanZhuiC1_QianJieJie', '寰椎前结节', 'Anterior tubercle of atlas', 'HuanZhuiC1', '0.2', '0.4', '0.6', 'BZ',
+ (1, 'HuanZhuiC1_QianJieJie', '寰椎前结节', 'Anterior tubercle of atlas', 'HuanZhuiC1', '51', '102', '153', 'BZ',
   '寰椎前弓前面正中的小隆起。',
   '{"camera_pos":{"x":0,"y":0,"z":-3},"camera_parent_rot":{"x":0,"y":0,"z":0},"camera_parent_pos":{"x":0,"y":1.5,"z":0}}',
   '1', '0', '0'),
- (2, 'JingZhuiC3_HengTuKong', '第3颈椎横突孔', 'Foramen transversarium of C3', 'JingZhuiC3', '0.6', '0.2', '0.4', 'JG',
+ (2, 'JingZhuiC3_HengTuKong', '第3颈椎横突孔', 'Foramen transversarium of C3', 'JingZhuiC3', '153', '51', '102', 'JG',
   '横突上的孔，有椎动脉通过。',
   '{"camera_pos":{"x":0,"y":0,"z":-3},"camera_parent_rot":{"x":0,"y":90,"z":0},"camera_parent_pos":{"x":0,"y":1.4,"z":0}}',
   '0', '1', '0');
 
--- Muscle origin (q*) and insertion (z*) mask colours.
+-- Muscle origin (q*) and insertion (z*) mask colours (0-255).
 CREATE TABLE ydjp_rgb (qr TEXT, qg TEXT, qb TEXT, zr TEXT, zg TEXT, zb TEXT, ch_name TEXT, en_name TEXT,
   start_desc TEXT, stop_desc TEXT, mod_name TEXT);
 INSERT INTO ydjp_rgb VALUES
- ('0.8', '0.1', '0.1', '0.1', '0.1', '0.8', '三角肌前部(右)', 'Deltoid, anterior part (right)', '锁骨外侧1/3', '肱骨三角肌粗隆', 'SanJiaoJi_R_01');
+ ('204', '26', '26', '26', '26', '204', '三角肌前部(右)', 'Deltoid, anterior part (right)', '锁骨外侧1/3', '肱骨三角肌粗隆', 'SanJiaoJi_R_01');
 
 CREATE TABLE StartStopTex (bone_name TEXT, main_tex TEXT, mask_tex TEXT);
 INSERT INTO StartStopTex VALUES ('HuanZhuiC1', 'HuanZhuiC1_main', 'HuanZhuiC1_mask');
@@ -119,9 +119,9 @@ INSERT INTO ydjp_res_relation VALUES
  (4, 'SanJiaoJi_R_01', 'animation', '肌肉动画', '', '', '肩关节前屈', '', 'DA0100001'),
  (5, 'HuanZhuiC1', 'text', '释义', '', '', '', '', '寰椎为第1颈椎，无椎体、棘突和关节突，由前弓、后弓和两侧块构成。'),
  (6, 'HuanZhuiC1', 'NBZ', '骨性标志', '', '', '', '',
-  '[{"id":"1","sm_name":"HuanZhuiC1_QianJieJie","sm_ch_name":"寰椎前结节","sm_en_name":"Anterior tubercle of atlas","model_no":"HuanZhuiC1","r":"0.2","g":"0.4","b":"0.6","description":"寰椎前弓前面正中的小隆起。","camera_params":"{\"camera_pos\":{\"x\":0,\"y\":0,\"z\":-3},\"camera_parent_rot\":{\"x\":0,\"y\":0,\"z\":0},\"camera_parent_pos\":{\"x\":0,\"y\":1.5,\"z\":0}}","high_r":"1","high_g":"0","high_b":"0","type":"BZ","img_url":""}]'),
+  '[{"id":"1","sm_name":"HuanZhuiC1_QianJieJie","sm_ch_name":"寰椎前结节","sm_en_name":"Anterior tubercle of atlas","model_no":"HuanZhuiC1","r":"51","g":"102","b":"153","description":"寰椎前弓前面正中的小隆起。","camera_params":"{\"camera_pos\":{\"x\":0,\"y\":0,\"z\":-3},\"camera_parent_rot\":{\"x\":0,\"y\":0,\"z\":0},\"camera_parent_pos\":{\"x\":0,\"y\":1.5,\"z\":0}}","high_r":"1","high_g":"0","high_b":"0","type":"BZ","img_url":""}]'),
  (7, 'JingZhuiC3', 'NJG', '骨性结构', '', '', '', '',
-  '[{"id":"2","sm_name":"JingZhuiC3_HengTuKong","sm_ch_name":"第3颈椎横突孔","sm_en_name":"Foramen transversarium of C3","model_no":"JingZhuiC3","r":"0.6","g":"0.2","b":"0.4","description":"横突上的孔，有椎动脉通过。","camera_params":"{\"camera_pos\":{\"x\":0,\"y\":0,\"z\":-3},\"camera_parent_rot\":{\"x\":0,\"y\":90,\"z\":0},\"camera_parent_pos\":{\"x\":0,\"y\":1.4,\"z\":0}}","high_r":"0","high_g":"1","high_b":"0","type":"JG","img_url":""}]');
+  '[{"id":"2","sm_name":"JingZhuiC3_HengTuKong","sm_ch_name":"第3颈椎横突孔","sm_en_name":"Foramen transversarium of C3","model_no":"JingZhuiC3","r":"153","g":"51","b":"102","description":"横突上的孔，有椎动脉通过。","camera_params":"{\"camera_pos\":{\"x\":0,\"y\":0,\"z\":-3},\"camera_parent_rot\":{\"x\":0,\"y\":90,\"z\":0},\"camera_parent_pos\":{\"x\":0,\"y\":1.4,\"z\":0}}","high_r":"0","high_g":"1","high_b":"0","type":"JG","img_url":""}]');
 
 -- Model library (ResRelationDaoImpl.GetModelLibList): lib_type models/structs, grouped by title; app_id = nounNo.
 CREATE TABLE ydjp_model_lib (id INTEGER PRIMARY KEY, lib_type TEXT, title TEXT, model_name TEXT, icon_url TEXT, app_id TEXT);
