@@ -249,9 +249,8 @@ public class MenuTests
             var progress = MenuItemManager.Instance.VideoPanelProgress;
             Click(Tab("课程视频").menuBtn);
             Until(() => progress.progress.text == "50%");
-            Engine.RunSeconds(7);
+            Until(() => Toasts().Contains("下载失败，请检查网络链接")); // the stall check, while the toast is up
             Until(() => !progress.gameObject.activeSelf);
-            Assert.Contains("下载失败，请检查网络链接", Toasts());
             Assert.False(File.Exists(Application.persistentDataPath + "/zalmelio_vsl/lesson1"));
             Click(Tab("课程视频").menuBtn);
             Until(() => progress.progress.text == "50%");
