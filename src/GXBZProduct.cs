@@ -80,30 +80,14 @@ public class GXBZProduct : MonoBehaviour
 
     private void Update()
     {
-        if (sspList == null || !Input.GetMouseButtonDown(0))
-        {
-            return;
-        }
-        RaycastHit hit;
-        if (!Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
-        {
-            return;
-        }
-        Model model = hit.transform.GetComponent<Model>();
-        Texture2D maskTex;
-        if (model == null || !model_maskTex_dic.TryGetValue(model, out maskTex) || maskTex == null)
-        {
-            return;
-        }
-        Vector2 pos = hit.textureCoord2;
-        Color chosCol = maskTex.GetPixel((int)(pos.x * maskTex.width), (int)(pos.y * maskTex.height));
-        if (chosCol == Color.black)
+        Color chosCol;
+        if (sspList == null || !PublicTools.ClickedMaskColor(model_maskTex_dic, out chosCol))
         {
             return;
         }
         for (int j = 0; j < sspList.Count; j++)
         {
-            if (Mathf.Abs(sspList[j].startCol.x - chosCol.r * 255) <= 4.5f && Mathf.Abs(sspList[j].startCol.y - chosCol.g * 255) <= 4.5f && Mathf.Abs(sspList[j].startCol.z - chosCol.b * 255) <= 4.5f)
+            if (PublicTools.IsSameColor(sspList[j].startCol, chosCol))
             {
                 objPa.BroadcastMessage("ChangeChoseColor", chosCol);
                 objPa.BroadcastMessage("ChangeResColor", Color.magenta);

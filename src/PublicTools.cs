@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
@@ -99,5 +100,36 @@ public static class PublicTools
     public static string[] ReturnSplitArray(string str, char separator)
     {
         return str.Split(separator);
+    }
+
+    /// <summary>
+    /// The SignSelect mask colour under this frame's click, when it hits one of the models whose mask is given
+    /// on a marked (not black) spot.
+    /// </summary>
+    public static bool ClickedMaskColor(Dictionary<Model, Texture2D> masks, out Color color)
+    {
+        color = Color.black;
+        RaycastHit hit;
+        if (!Input.GetMouseButtonDown(0) || !Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
+        {
+            return false;
+        }
+        Model model = hit.transform.GetComponent<Model>();
+        Texture2D maskTex;
+        if (model == null || !masks.TryGetValue(model, out maskTex) || maskTex == null)
+        {
+            return false;
+        }
+        Vector2 pos = hit.textureCoord2;
+        color = maskTex.GetPixel((int)(pos.x * maskTex.width), (int)(pos.y * maskTex.height));
+        return color != Color.black;
+    }
+
+    /// <summary>
+    /// A mask colour against a stored 0-255 colour, within the masks' rounding.
+    /// </summary>
+    public static bool IsSameColor(Vector3 col, Color chosCol)
+    {
+        return Mathf.Abs(col.x - chosCol.r * 255) <= 4.5f && Mathf.Abs(col.y - chosCol.g * 255) <= 4.5f && Mathf.Abs(col.z - chosCol.b * 255) <= 4.5f;
     }
 }

@@ -135,40 +135,19 @@ public class StartStopTest : MonoBehaviour
             isNeedWait = false;
             InitModel();
         }
-        if (sspList == null || !Input.GetMouseButtonDown(0))
-        {
-            return;
-        }
-        RaycastHit hit;
-        if (!Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
-        {
-            return;
-        }
-        Model model = hit.transform.GetComponent<Model>();
-        Texture2D maskTex;
-        if (model == null || !model_maskTex_dic.TryGetValue(model, out maskTex) || maskTex == null)
-        {
-            return;
-        }
-        Vector2 pos = hit.textureCoord2;
-        Color chosCol = maskTex.GetPixel((int)(pos.x * maskTex.width), (int)(pos.y * maskTex.height));
-        if (chosCol == Color.black)
+        Color chosCol;
+        if (sspList == null || !PublicTools.ClickedMaskColor(model_maskTex_dic, out chosCol))
         {
             return;
         }
         for (int j = 0; j < sspList.Count; j++)
         {
-            if (IsSameColor(sspList[j].startCol, chosCol) || IsSameColor(sspList[j].stopCol, chosCol))
+            if (PublicTools.IsSameColor(sspList[j].startCol, chosCol) || PublicTools.IsSameColor(sspList[j].stopCol, chosCol))
             {
                 OnClick(sspInfoList[j]);
                 return;
             }
         }
-    }
-
-    private bool IsSameColor(Vector3 col, Color chosCol)
-    {
-        return Mathf.Abs(col.x - chosCol.r * 255) <= 4.5f && Mathf.Abs(col.y - chosCol.g * 255) <= 4.5f && Mathf.Abs(col.z - chosCol.b * 255) <= 4.5f;
     }
 
     /// <summary>
