@@ -11,22 +11,6 @@ public class MessageHubTests
 {
     static Model Part(string name) => ModelControll.instance.allModelData[name];
 
-    static string Logged(System.Action action)
-    {
-        var saved = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(saved);
-        }
-        return log.ToString();
-    }
-
     [Fact]
     public void SelectionCommands_SelectHideAndShowTheNamedParts()
     {
@@ -116,7 +100,7 @@ public class MessageHubTests
         World.Run("rn LandSpacePermission false");
         Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
         // The reply goes out as a UnityMessage whose callback runs on the answer with the same id.
-        string log = Logged(() => World.Run("rn IsLoadReady x"));
+        string log = World.Logged(() => World.Run("rn IsLoadReady x"));
         Assert.Contains("message : {", log);
         Assert.Contains("\"value\": \"true\"", log);
         // A name the hub does not know is dropped.

@@ -13,22 +13,6 @@ public class TimelineTests
 
     static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
-    static string Logged(System.Action action)
-    {
-        var saved = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(saved);
-        }
-        return log.ToString();
-    }
-
     /// <summary>The animation prefab DA0100001 made for the try: its jirou_rig_ muscles and a 3 s timeline with the
     /// bone and muscle tracks.</summary>
     static void AnimationPrefab()
@@ -134,13 +118,13 @@ public class TimelineTests
         var list = AnimationMenuItemManager.Instance.MainListViewParent;
         World.Run("click " + PathOf(list.Find("MenuPanel(Clone)/yuandong/menuBtn")));
         Assert.True(list.Find("SanJiaoJi_R_01").gameObject.activeSelf);
-        string log = Logged(() => World.Run("click " + PathOf(list.Find("SanJiaoJi_R_01"))));
+        string log = World.Logged(() => World.Run("click " + PathOf(list.Find("SanJiaoJi_R_01"))));
         Assert.Contains("jrAnimChinese; data:三角肌前部(右)", log);
         Assert.Equal("jirou_rig_SanJiaoJi_R_01", Timeline.currentHighJrName);
         Assert.True(ModelControll.instance.allModelData["jirou_rig_SanJiaoJi_R_01"].isSeleted);
 
         // A click on another muscle moves the highlight; the prime mover goes back to normal.
-        log = Logged(() => World.Run("tap jirou_rig_XiongDaJi_R_01"));
+        log = World.Logged(() => World.Run("tap jirou_rig_XiongDaJi_R_01"));
         Assert.Contains("jrAnimChinese; data:胸大肌锁骨部(右)", log);
         Assert.True(ModelControll.instance.allModelData["jirou_rig_XiongDaJi_R_01"].isSeleted);
         Assert.False(ModelControll.instance.allModelData["jirou_rig_SanJiaoJi_R_01"].isSeleted);
@@ -220,7 +204,7 @@ public class TimelineTests
             World.Run("rn UserPremission UserStatusVip");
             World.Run("rn changeSubmodel CS000008");
             World.Run("rn selectSubmodel SanJiaoJi_L_01");
-            string log = Logged(() => World.Run("rn OpenMuscleAnimation DA0100001"));
+            string log = World.Logged(() => World.Run("rn OpenMuscleAnimation DA0100001"));
             Assert.Equal(SceneTYPE.MUSCLE_ANIMATION, SceneManagement.instance.CurrentSubScene.SceneType);
             Assert.True(Timeline.isMirrorState);
             Assert.Equal(-1f, TouchCtrl.instance.mMoveObject.transform.localScale.x);

@@ -227,7 +227,6 @@ public class UtilityTests
     public void SceneModelsHidesIsolatesAndShowsItsModels()
     {
         World.Build();
-        HideFadeController.Instance = new HideFadeController(); // a static initializer World.Build has cleared
         var models = new[] { "A", "B", "C" }.Select(name => new GameObject(name).AddComponent<Model>()).ToArray();
         var scene = new GameObject("SceneModels").AddComponent<SceneModels>();
         Engine.Step();

@@ -23,12 +23,12 @@ public static class World
             if (type.IsGenericTypeDefinition) continue;
             foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
             {
-                if (field.FieldType == type && !type.IsValueType && !field.IsLiteral && !field.IsInitOnly) field.SetValue(null, null);
+                if (field.FieldType != type || type.IsValueType || field.IsLiteral || field.IsInitOnly) continue;
+                // a scene object's singleton goes with its object; a plain one starts afresh, as at start-up
+                bool plain = !typeof(UnityEngine.Object).IsAssignableFrom(type);
+                field.SetValue(null, plain ? Activator.CreateInstance(type, true) : null);
             }
         }
-        SceneManagement.instance = new SceneManagement(); // made by its field initializer, never again
-        HideFadeController.Instance = new HideFadeController(); // likewise
-        CameraParamsOpera.instance = new CameraParamsOpera(); // likewise
         Scene.Build(config);
     }
 
@@ -46,6 +46,23 @@ public static class World
         var screen = new StringWriter();
         Commands.Run("show " + path, screen);
         return screen.ToString();
+    }
+
+    /// <summary>What the program printed (its Debug log) while the action ran.</summary>
+    public static string Logged(Action action)
+    {
+        var saved = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(saved);
+        }
+        return log.ToString();
     }
 
     public static GameObject Find(string path) => Engine.Find(path);
