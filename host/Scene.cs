@@ -343,19 +343,19 @@ public static class Scene
         var entry = Engine.Placeholder("Bookmark");
         var element = entry.AddComponent<BookMarkUIElement>();
         element.thisBtn = entry.GetComponent<Button>();
-        element.delete = BookmarkPart(entry, "delete");
-        element.renameBtn = BookmarkPart(entry, "renameBtn").GetComponent<Button>();
-        element.rename_txt = BookmarkPart(element.renameBtn.gameObject, "Text").GetComponent<Text>();
-        element.nameText = BookmarkPart(entry, "nameText").GetComponent<InputField>();
-        element.Pre_image = BookmarkPart(entry, "Pre_image").GetComponent<Image>();
-        element.rawimage = BookmarkPart(entry, "rawimage").GetComponent<RawImage>();
-        element.WriteIcon = BookmarkPart(entry, "WriteIcon");
+        element.delete = PlaceholderChild(entry, "delete");
+        element.renameBtn = PlaceholderChild(entry, "renameBtn").GetComponent<Button>();
+        element.rename_txt = PlaceholderChild(element.renameBtn.gameObject, "Text").GetComponent<Text>();
+        element.nameText = PlaceholderChild(entry, "nameText").GetComponent<InputField>();
+        element.Pre_image = PlaceholderChild(entry, "Pre_image").GetComponent<Image>();
+        element.rawimage = PlaceholderChild(entry, "rawimage").GetComponent<RawImage>();
+        element.WriteIcon = PlaceholderChild(entry, "WriteIcon");
         element.delete.SetActive(false);
         PersistentCall.Add(element.thisBtn, element, "ReadBookMark");
         PersistentCall.Add(element.delete.GetComponent<Button>(), element, "Delete");
         PersistentCall.Add(element.renameBtn, element, "OpenInputInReact");
         var group = Engine.Placeholder("Bookmarks").AddComponent<BookMarksNode>();
-        group.Label = BookmarkPart(group.gameObject, "Label").GetComponent<Text>();
+        group.Label = PlaceholderChild(group.gameObject, "Label").GetComponent<Text>();
         group.T_instance = entry;
         var index = Engine.Placeholder("RightItem").AddComponent<RightItem>();
         index.label = index.GetComponent<Text>();
@@ -366,12 +366,12 @@ public static class Scene
         ui.Bookmarks = group.gameObject;
         ui.RightItem = index.gameObject;
         ui.MainUICanvas = Engine.Placeholder("MainUICanvas");
-        ui.MainBookMarkUI = BookmarkPart(ui.MainUICanvas, "MainBookMarkUI");
+        ui.MainBookMarkUI = PlaceholderChild(ui.MainUICanvas, "MainBookMarkUI");
         ui.MainBookMarkUI.SetActive(false);
-        ui.contentFrame = BookmarkPart(ui.MainBookMarkUI, "Scroll").GetComponent<RectTransform>();
-        ui.gridFrame = BookmarkPart(ui.contentFrame.gameObject, "Grid").GetComponent<RectTransform>();
+        ui.contentFrame = PlaceholderChild(ui.MainBookMarkUI, "Scroll").GetComponent<RectTransform>();
+        ui.gridFrame = PlaceholderChild(ui.contentFrame.gameObject, "Grid").GetComponent<RectTransform>();
         ui.MainMarkParent = ui.BookmarkParent = ui.gridFrame;
-        ui.RightItemParent = BookmarkPart(ui.MainBookMarkUI, "Index").transform;
+        ui.RightItemParent = PlaceholderChild(ui.MainBookMarkUI, "Index").transform;
         ui.AddBookmarkSprite = BookmarkButton(ui.MainBookMarkUI, "Add", ui.Add);
         ui.EditorSprite = BookmarkButton(ui.MainBookMarkUI, "Edit", ui.EditorBookmarkList);
         ui.EditorComplieSprite = BookmarkButton(ui.MainBookMarkUI, "Done", ui.EditorBookmarkList);
@@ -380,7 +380,8 @@ public static class Scene
         BookmarkButton(ui.MainUICanvas, "Button-Bookmark", ui.OpenBookmarkUI);
     }
 
-    static GameObject BookmarkPart(GameObject parent, string name)
+    /// <summary>A part of an object whose content is unknown here: a blank placeholder.</summary>
+    static GameObject PlaceholderChild(GameObject parent, string name)
     {
         var part = Engine.Placeholder(name);
         part.transform.SetParent(parent.transform, false);
@@ -389,7 +390,7 @@ public static class Scene
 
     static GameObject BookmarkButton(GameObject parent, string name, UnityEngine.Events.UnityAction click)
     {
-        var button = BookmarkPart(parent, name);
+        var button = PlaceholderChild(parent, name);
         button.GetComponent<Button>().onClick.AddListener(click);
         return button;
     }
@@ -474,8 +475,7 @@ public static class Scene
     /// <summary>A part of a panel that the code shows when it needs it.</summary>
     static GameObject Hidden(GameObject parent, string name)
     {
-        var part = Engine.Placeholder(name);
-        part.transform.SetParent(parent.transform, false);
+        var part = PlaceholderChild(parent, name);
         part.SetActive(false);
         return part;
     }
@@ -516,20 +516,20 @@ public static class Scene
         menu.ButtonMenuItemPrefab = button.gameObject;
         menu.ButtonMenuContentPrefab = Engine.Placeholder("ButtonMenuContent");
         AssetRegistry.Register("ButtonMenuContent", menu.ButtonMenuContentPrefab);
-        menu.MessageContentPrefab = BookmarkPart(menu.gameObject, "MessageContent");
+        menu.MessageContentPrefab = PlaceholderChild(menu.gameObject, "MessageContent");
         menu.MessageContentPrefab.SetActive(false);
-        menu.ContentText = BookmarkPart(menu.MessageContentPrefab, "ContentText").GetComponent<Text>();
+        menu.ContentText = PlaceholderChild(menu.MessageContentPrefab, "ContentText").GetComponent<Text>();
         menu.VideoPanelProgress = Inactive("VideoPanelProgress").AddComponent<ShowProgress>();
         BookmarkButton(menu.VideoPanelProgress.gameObject, "Cancel", () => menu.CancelDownLoad(menu.VideoPanelProgress.gameObject));
         var video = Engine.Placeholder("VideoPanel").AddComponent<AVProVideoUIManager>();
-        video.playPanel = BookmarkPart(video.gameObject, "PlayPanel");
+        video.playPanel = PlaceholderChild(video.gameObject, "PlayPanel");
         video.playPanel.SetActive(false);
         video.Playbutton = BookmarkButton(video.playPanel, "Play", video.PlayOrPause).GetComponent<Button>();
         BookmarkButton(video.playPanel, "Close", video.Close);
-        video.mSlider = BookmarkPart(video.playPanel, "Seek").GetComponent<Slider>();
+        video.mSlider = PlaceholderChild(video.playPanel, "Seek").GetComponent<Slider>();
         video.mSlider.onValueChanged.AddListener(_ => video.OnVideoSeekSlider());
-        video.time = BookmarkPart(video.playPanel, "Time").GetComponent<Text>();
-        menu.AvProVideoPlayerController = BookmarkPart(video.gameObject, "Player").AddComponent<AVProVideoPlayerController>();
+        video.time = PlaceholderChild(video.playPanel, "Time").GetComponent<Text>();
+        menu.AvProVideoPlayerController = PlaceholderChild(video.gameObject, "Player").AddComponent<AVProVideoPlayerController>();
     }
 
     // The right layer menu's buttons (open a menu, add and remove a layer), the ACU group menu: its entry prefab
@@ -549,7 +549,7 @@ public static class Scene
         acu.rightMenuPicList = Enumerable.Range(0, 10).Select(_ => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)).ToArray();
         var entry = Engine.Placeholder("ACUMenuEntry").AddComponent<JLRightMenuUICtrl>();
         entry.transform.GetChild(1).GetChild(0).gameObject.SetActive(false);
-        entry.uiAnimationCtrl = BookmarkPart(entry.gameObject, "Options"); // shown while the entry is open
+        entry.uiAnimationCtrl = PlaceholderChild(entry.gameObject, "Options"); // shown while the entry is open
         entry.uiAnimationCtrl.SetActive(false);
         entry.addButSprite = new[] { Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero), Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero) };
         entry.selectButSprite = new[] { Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero), Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero) };
