@@ -533,7 +533,7 @@ public static class Scene
     }
 
     // The right layer menu's buttons (open a menu, add and remove a layer), the ACU group menu: its entry prefab
-    // (JLRightMenuUICtrl) and pictures; the background is the main camera's.
+    // (JLRightMenuUICtrl, its add and select buttons) and pictures; the background is the main camera's.
     static void RightMenuAndAcu()
     {
         var menu = Engine.Find("RightMenuUIcontroll").GetComponent<RightMenuUIcontroll>();
@@ -551,6 +551,10 @@ public static class Scene
         entry.transform.GetChild(1).GetChild(0).gameObject.SetActive(false);
         entry.uiAnimationCtrl = PlaceholderChild(entry.gameObject, "Options"); // shown while the entry is open
         entry.uiAnimationCtrl.SetActive(false);
+        entry.addBut = PlaceholderChild(entry.uiAnimationCtrl, "AddBtn").GetComponent<Button>();
+        PersistentCall.Add(entry.addBut, entry, "clickAddBtn");
+        entry.selectBtu = PlaceholderChild(entry.uiAnimationCtrl, "SelectBtn").GetComponent<Button>();
+        PersistentCall.Add(entry.selectBtu, entry, "clickSelectBtn");
         entry.addButSprite = new[] { Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero), Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero) };
         entry.selectButSprite = new[] { Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero), Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero) };
         AssetRegistry.Register("ACUMenuEntry", entry.gameObject);

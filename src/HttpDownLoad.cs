@@ -62,13 +62,16 @@ public class HttpDownLoad
         cancel = new CancellationTokenSource();
         CancellationToken token = cancel.Token;
         SynchronizationContext context = SynchronizationContext.Current;
+        // Tells the context that a download is under way, until its callback is posted.
+        context?.OperationStarted();
         Task.Run(async () =>
         {
             try
             {
                 string tempPath = savePath + ".tmp";
                 long start = isResume && File.Exists(tempPath) ? new FileInfo(tempPath).Length : 0;
-                HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, url);
+                // A path without a host is on the back-end.
+                HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, new Uri(new Uri(HttpHelper.base_url_jiepou), url));
                 if (start > 0)
                 {
                     request.Headers.Range = new RangeHeaderValue(start, null);
@@ -105,6 +108,10 @@ public class HttpDownLoad
             catch (Exception e)
             {
                 Post(context, () => error(e));
+            }
+            finally
+            {
+                context?.OperationCompleted();
             }
         });
     }

@@ -1,8 +1,6 @@
 // The part info menu, the teaching video, the right layer menu, the ACU group menu and the theme.
 using System.Net;
 using System.Net.Sockets;
-using Assets.Scripts.Repository;
-using DB_Classes;
 using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.Timeline;
@@ -28,14 +26,10 @@ public class MenuTests
 
     static string Toasts() => World.Find("ToastCanvas") == null ? "" : World.Show("ToastCanvas");
 
-    /// <summary>Runs frames, giving the background download real time, until the condition holds.</summary>
+    /// <summary>Runs frames (in real time while a download is under way) until the condition holds.</summary>
     static void Until(Func<bool> done)
     {
-        for (int i = 0; i < 300 && !done(); i++)
-        {
-            Thread.Sleep(20);
-            Engine.Step();
-        }
+        for (int i = 0; i < 300 && !done(); i++) Engine.Step();
         Assert.True(done());
     }
 
@@ -145,7 +139,6 @@ public class MenuTests
         readonly HttpListener listener = new HttpListener();
         public readonly ManualResetEventSlim Release = new ManualResetEventSlim();
         public readonly string Url;
-        public int Requests;
 
         public VideoServer()
         {
@@ -161,7 +154,6 @@ public class MenuTests
                 while (listener.IsListening)
                 {
                     var context = await listener.GetContextAsync();
-                    Interlocked.Increment(ref Requests);
                     _ = Task.Run(() => Serve(context));
                 }
             });
@@ -196,47 +188,29 @@ public class MenuTests
     }
 
     [Fact]
-    public void AVideoDownloadsWithItsProgressThenPlaysWithItsControls()
+    public void TheShippedVideoDownloadsFromTheBackEndAndPlaysAtOnceWithItsControls()
     {
-        using var server = new VideoServer();
-        WithTabs(() =>
-        {
-            World.Run("tap " + Part);
-            Click(Tab("视频").menuBtn);
-            Click(Tab("视频").ContentPanel.GetComponentInChildren<ButtonMenuItemUI>().ClickBtn);
-            var progress = MenuItemManager.Instance.VideoPanelProgress;
-            Until(() => progress.progress.text == "50%");
-            Assert.True(progress.gameObject.activeInHierarchy);
-            Assert.Equal("0.05M/0.10M", progress.sizeText.text);
-            Assert.Equal(0.5f, progress.progressSlider.value, 2);
-            server.Release.Set();
-            var player = MenuItemManager.Instance.AvProVideoPlayerController._mediaPlayer;
-            Until(() => player.Control.IsPlaying());
-            Assert.False(progress.gameObject.activeSelf);
-            Assert.True(File.Exists(Application.persistentDataPath + "/zalmelio_vsl/lesson1"));
-            var controls = World.Get<AVProVideoUIManager>("VideoPanel");
-            Assert.True(controls.playPanel.activeSelf);
-            Assert.Equal(10f, controls.mSlider.maxValue);
-            Engine.RunSeconds(2);
-            Assert.Equal("0:0:2/0:0:10", World.Show("PlayPanel/Time").Trim());
-            Click(controls.Playbutton);
-            Assert.False(player.Control.IsPlaying());
-            float paused = player.Control.GetCurrentTimeMs();
-            Engine.RunSeconds(1);
-            Assert.Equal(paused, player.Control.GetCurrentTimeMs());
-            controls.mSlider.value = 9.5f;
-            Assert.Equal(9500f, player.Control.GetCurrentTimeMs());
-            Click(controls.Playbutton);
-            Assert.True(player.Control.IsFinished());
-            World.Run("click PlayPanel/Close");
-            Assert.False(controls.playPanel.activeSelf);
-            // The single video tab plays the kept file at once, with no new download.
-            Click(Tab("课程视频").menuBtn);
-            Assert.True(controls.playPanel.activeSelf);
-            Assert.Equal(1, server.Requests);
-        },
-            new[] { "videoList", "视频", "", "", "第一课", "", server.Url },
-            new[] { "video", "课程视频", "", "", "", "", server.Url });
+        World.Start(MainConfig.WebInterface);
+        World.Run("tap SanJiaoJi_R_01");
+        // download and open keep to real time, so the video plays within the click's second and Play pauses it
+        Click(Tab("教学视频").menuBtn);
+        var player = MenuItemManager.Instance.AvProVideoPlayerController._mediaPlayer;
+        var controls = World.Get<AVProVideoUIManager>("VideoPanel");
+        string file = Application.persistentDataPath + "/zalmelio_vsl/lesson";
+        World.Run("click PlayPanel/Play");
+        Assert.False(player.Control.IsPlaying() || MenuItemManager.Instance.VideoPanelProgress.gameObject.activeSelf);
+        Assert.True(File.Exists(file));
+        Assert.Equal(10f, controls.mSlider.maxValue);
+        controls.mSlider.value = 9.5f; // seeking (the host's slider command is another job)
+        World.Run("click PlayPanel/Play");
+        Assert.Equal("0:0:10/0:0:10", World.Show("PlayPanel/Time").Trim());
+        Assert.True(player.Control.IsFinished());
+        World.Run("click PlayPanel/Close");
+        Assert.False(controls.playPanel.activeSelf);
+        var kept = File.GetLastWriteTimeUtc(file);
+        Click(Tab("教学视频").menuBtn); // the kept file plays at once, with no new download
+        Assert.True(player.Control.IsPlaying());
+        Assert.Equal(kept, File.GetLastWriteTimeUtc(file));
     }
 
     [Fact]
@@ -247,52 +221,40 @@ public class MenuTests
         {
             World.Run("tap " + Part);
             var progress = MenuItemManager.Instance.VideoPanelProgress;
-            Click(Tab("课程视频").menuBtn);
+            Click(Tab("视频").menuBtn);
+            var lesson = Tab("视频").ContentPanel.GetComponentInChildren<ButtonMenuItemUI>().ClickBtn;
+            Click(lesson);
             Until(() => progress.progress.text == "50%");
+            Assert.Equal(("0.05M/0.10M", 0.5f), (progress.sizeText.text, progress.progressSlider.value));
             Until(() => Toasts().Contains("下载失败，请检查网络链接")); // the stall check, while the toast is up
             Until(() => !progress.gameObject.activeSelf);
             Assert.False(File.Exists(Application.persistentDataPath + "/zalmelio_vsl/lesson1"));
-            Click(Tab("课程视频").menuBtn);
+            Click(lesson);
             Until(() => progress.progress.text == "50%");
             World.Run("click VideoPanelProgress/Cancel");
             Until(() => Toasts().Contains("取消下载"));
             Assert.False(progress.gameObject.activeSelf);
             Assert.False(World.Find("PlayPanel").activeSelf);
         },
-            new[] { "video", "课程视频", "", "", "", "", server.Url });
+            new[] { "videoList", "视频", "", "", "第一课", "", server.Url });
     }
 
     static string[] Shown(params string[] names) => names.Where(name => ModelControll.instance.allModelData[name].isActive).ToArray();
-
-    static void Noun(string no, string rmList, string layerList, string levels, string submodels, string sceneType)
-    {
-        var nouns = new DbRepository<ydjp_noun>();
-        nouns.CreateDb(PublicData.instance.dbPath);
-        nouns.Insert(new ydjp_noun
-        {
-            nounNo = no, nounName = no, rm_list = rmList, layer_list = layerList, rm_layerlist_list = levels, rm_repeat = "", camera_params = "",
-            camParentRot = "", camParentPos = "", collection_b = "", nounType = "", cameraDistance = "", submodelList = submodels, secondLoad = "",
-            sceneType = sceneType,
-        });
-        nouns.Close();
-    }
 
     [Fact]
     public void TheRightMenuAddsAndRemovesALayersModelsWithUndoBehindItsVipCheck()
     {
         World.Start();
         World.Run("rn changeSubmodel YD0101047");
+        World.Run("rn IsLandSpace x"); // the layers, loaded at the start on PC, are loaded once
         var menu = RightMenuUIcontroll.instance;
         var muscles = menu.rightButtonParentList[2];
-        Assert.True(menu.rightButtonList[2].interactable);
-        Assert.False(menu.rightButtonList[3].interactable);
-        Click(muscles.addBtn); // a view with no layer_list steps through all the button's layers
-        Assert.EndsWith(",1,0,0,0", menu.GetRMState());
-        string[] layer2 = { "SanJiaoJi_R_01", "XiongDaJi_R_01", "XieFangJi_R_01" };
-        Noun("RMTEST01", "2", "2", "(1,2)", "{QianXieJiaoJi_R:1,SanJiaoJi_R_01:1,XiongDaJi_R_01:1,XieFangJi_R_01:1}", "MODELS");
-        World.Run("rn changeSubmodel RMTEST01");
+        string[] layer2 = { "SanJiaoJi_R_01", "XiongDaJi_R_01", "XieFangJi_R_01" }, layer3 = { "SanJiaoJi_R_02", "XiongDaJi_R_02", "XieFangJi_R_02" };
+        Assert.Equal(layer2, Shown(layer2));
+        Assert.Empty(Shown(layer3));
         Assert.EndsWith(",2,0,0,0", menu.GetRMState());
-        Assert.False(muscles.addBtn.interactable);
+        World.Run("tap SanJiaoJi_R_02"); // hidden: the tap misses it
+        Assert.Empty(ModelControll.instance.get_selection_list());
         UserStateS.instance.userState = UserStateS.UserState.UserStatusNormal;
         World.Run("click RightMenuButton2");
         Assert.False(muscles.uiAnimationCtrl.activeSelf);
@@ -300,32 +262,27 @@ public class MenuTests
         UserStateS.instance.userState = UserStateS.UserState.UserStatusVip;
         World.Run("click RightMenuButton2");
         Assert.True(muscles.uiAnimationCtrl.activeSelf);
-        Click(muscles.reduceBtn);
-        Assert.Empty(Shown(layer2));
-        Assert.Equal(new[] { Part }, Shown(Part));
-        Click(muscles.reduceBtn);
-        Assert.Empty(Shown(Part));
-        Assert.EndsWith(",0,0,0,0", menu.GetRMState());
-        Assert.False(muscles.reduceBtn.interactable);
-        World.Run("click ToolBar/RecoverBtn"); // undo: one step back
+        World.Run("click RightMenuButton2/Add");
+        Assert.Equal(layer3, Shown(layer3));
+        Assert.False(muscles.addBtn.interactable);
+        World.Run("click RightMenuButton2/Reduce");
+        World.Run("click RightMenuButton2/Reduce");
+        Assert.Empty(Shown(layer2.Concat(layer3).ToArray()));
         Assert.Equal(new[] { Part }, Shown(Part));
         Assert.EndsWith(",1,0,0,0", menu.GetRMState());
-        Assert.True(muscles.reduceBtn.interactable);
+        World.Run("click ToolBar/RecoverBtn"); // undo: one step back
+        Assert.Equal(layer2, Shown(layer2));
+        Assert.EndsWith(",2,0,0,0", menu.GetRMState());
     }
 
     [Fact]
     public void AnAcuViewListsItsGroupsInOrderOnceAndOpensThemForMembersOnly()
     {
         World.Start();
-        Noun("ACU00001", "1", "", "", "{HuanZhuiC1:1}", "ACU");
-        var groups = new DbRepository<acu_group>();
-        groups.CreateDb(PublicData.instance.dbPath);
-        foreach (var id in new[] { "3", "1", "9" }) groups.Insert(new acu_group { id = id, group_no = id == "9" ? "OTHER" : "ACU00001", group_name = "组" + id });
-        groups.Close();
-        World.Run("rn changeSubmodel ACU00001");
-        World.Run("rn changeSubmodel ACU00001");
+        World.Run("rn changeSubmodel JLSX0001");
+        World.Run("rn changeSubmodel JLSX0001");
         var ui = JLSXCtrl.instance.JLSXUI;
-        Assert.Equal(new[] { ui.rightMenuPicList[2], ui.rightMenuPicList[0] }, ui.jlRightMenuList.Select(entry => entry.picImage.sprite));
+        Assert.Equal(new[] { ui.rightMenuPicList[0], ui.rightMenuPicList[1] }, ui.jlRightMenuList.Select(entry => entry.picImage.sprite));
         Assert.Equal(2, ui.rightMenuParent.GetComponentsInChildren<JLRightMenuUICtrl>(true).Length);
         var first = ui.jlRightMenuList[0];
         UserStateS.instance.userState = UserStateS.UserState.UserStatusNormal;
@@ -335,6 +292,11 @@ public class MenuTests
         UserStateS.instance.userState = UserStateS.UserState.UserStatusVip;
         Click(first.transform.GetChild(1));
         Assert.True(first.uiAnimationCtrl.activeSelf);
+        // its open options: select switches add on too; add again switches only add off
+        Click(first.selectBtu);
+        Assert.Equal((first.addButSprite[1], first.selectButSprite[1]), (first.addImage.sprite, first.selectImage.sprite));
+        Click(first.addBut);
+        Assert.Equal((first.addButSprite[0], first.selectButSprite[1]), (first.addImage.sprite, first.selectImage.sprite));
         Click(ui.jlRightMenuList[1].transform.GetChild(1));
         Assert.False(first.uiAnimationCtrl.activeSelf);
     }

@@ -38,7 +38,7 @@ public class SubSceneTests
     static string Message() => World.Show("MenuItemManager/SimpleContent");
 
     [Fact]
-    public void BoneStepperRefusesNonVipThenStepsIntoStartStopAndBack()
+    public void BoneStepperRefusesNonVipThenStepsThroughItsFourLevelsAndBackToNone()
     {
         var main = MainView();
         var stepper = GugeViewChange.instance;
@@ -56,10 +56,19 @@ public class SubSceneTests
         Assert.True(StartStopTest.instance.gameObject.activeSelf);
         Assert.Equal("QZDZL001", PublicData.instance.ydjpNoun.nounNo);
         Assert.False(World.Find("LoadingPrefab(Clone)").activeSelf);
-        World.Run("click " + stepper.reduceBtn.name);
-        Assert.Equal(1, stepper.num);
+        foreach (var noun in new[] { "GXJG0001", "GXBZ0002" })
+        {
+            World.Run("click " + stepper.addBtn.name);
+            Assert.Equal(noun, PublicData.instance.ydjpNoun.nounNo);
+        }
+        Assert.False(stepper.addBtn.interactable);
+        for (int level = 3; level >= 0; level--)
+        {
+            World.Run("click " + stepper.reduceBtn.name);
+            Assert.Equal(level, stepper.num);
+        }
         Assert.False(StartStopTest.instance.gameObject.activeSelf);
-        Assert.Equal(main, Shown());
+        Assert.Equal(main.Except(new[] { "Di1LeiGu_R", "HuanZhuiC1", "JingZhuiC3", "ShuZhuiC2" }), Shown()); // level 0: no bones
     }
 
     [Theory]

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
 
@@ -108,6 +109,8 @@ namespace RenderHeads.Media.AVProVideo
                 using (var stream = File.OpenRead(full))
                     return Mp4.DurationMs(stream);
             });
+            Interlocked.Increment(ref Engine.pendingRequests);
+            loading.ContinueWith(_ => Interlocked.Decrement(ref Engine.pendingRequests));
             return true;
         }
 

@@ -435,7 +435,7 @@ app.Map("/ultimate/app/bookmark/delete", (HttpRequest req) =>
     return m.Bookmarks.RemoveAll(x => (string)x["id"] == req.Query["id"].ToString()) > 0 ? Ok() : Fail("书签不存在");
 });
 
-// Pages and images that data.json names.
+// Pages, images and videos (data.json and the content database name them).
 app.Map("/files/{name}", (string name) =>
 {
     string path = Path.Combine(filesDir, Path.GetFileName(name));

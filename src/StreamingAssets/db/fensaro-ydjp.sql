@@ -2,15 +2,16 @@
 --   python3 -c "import sqlite3,sys; c=sqlite3.connect(sys.argv[2]); c.executescript(open(sys.argv[1],encoding='utf-8').read()); c.commit()" fensaro-ydjp.sql fensaro-ydjp.db
 -- (in src/StreamingAssets/db, after removing the old .db). Every table and column the code reads or
 -- writes; rows only for the ids the code names (YD0101047, DA0100001, GXBZ0002, GXJG0001, MXST101F,
--- PSJFB001, QUYU0000) and the few parts those views show.
+-- PSJFB001, QUYU0000), an ACU view (JLSX0001) and the few parts those views show.
 
 -- Views (ModelControll.ChangeView). submodelList: model name -> state index; secondLoad: prefabs to load.
+-- layer_list: each rm_list button's first layer; rm_layerlist_list: their layers.
 CREATE TABLE ydjp_noun (nounNo TEXT PRIMARY KEY, camera_params TEXT, camParentRot TEXT, camParentPos TEXT,
   nounName TEXT, rm_list TEXT, layer_list TEXT, rm_layerlist_list TEXT, rm_repeat TEXT, collection_b TEXT,
   nounType TEXT, submodelList TEXT, cameraDistance TEXT, secondLoad TEXT, sceneType TEXT);
 INSERT INTO ydjp_noun VALUES
- ('YD0101047', '', '', '', '运动系统', '1,2', '', '', '', '', '',
-  '{"HuanZhuiC1":1,"ShuZhuiC2":1,"JingZhuiC3":1,"Di1LeiGu_R":1,"SanJiaoJi_R_01":1,"XiongDaJi_R_01":1,"XieFangJi_R_01":1,"QianXieJiaoJi_R":1}',
+ ('YD0101047', '', '', '', '运动系统', '1,2', '1,2', '(1):(1,2,3)', '', '', '',
+  '{"HuanZhuiC1":1,"ShuZhuiC2":1,"JingZhuiC3":1,"Di1LeiGu_R":1,"SanJiaoJi_R_01":1,"XiongDaJi_R_01":1,"XieFangJi_R_01":1,"QianXieJiaoJi_R":1,"SanJiaoJi_R_02":0,"XiongDaJi_R_02":0,"XieFangJi_R_02":0}',
   '', '', 'MODELS'),
  ('DA0100001', '', '', '', '肩关节前屈', '2', '', '', '', '', '',
   '{"jirou_rig_SanJiaoJi_R_01":1,"jirou_rig_SanJiaoJi_R_03":1,"jirou_rig_XiongDaJi_R_01":1}', '', 'DA0100001', 'MUSCLE_ANIMATION'),
@@ -25,7 +26,9 @@ INSERT INTO ydjp_noun VALUES
  ('PSJFB001', '', '', '', '皮神经分布', '3', '', '', '', '', '',
   '{"Di5JingShenJing_L":1}', '', '', 'PSJ'),
  ('QUYU0000', '', '', '', '疼痛区域', '2', '', '', '', '', '',
-  '{"SanJiaoJi_R_01":1,"XieFangJi_R_01":1}', '', '', 'CFD');
+  '{"SanJiaoJi_R_01":1,"XieFangJi_R_01":1}', '', '', 'CFD'),
+ ('JLSX0001', '', '', '', '经络循行', '1,2', '', '', '', '', '',
+  '{"HuanZhuiC1":1,"ShuZhuiC2":1,"JingZhuiC3":1,"SanJiaoJi_R_01":1}', '', '', 'ACU');
 
 -- Parts. right_menu_name is the category CheckModel lists by; partion_name the mini-map region.
 CREATE TABLE ydjp_submodel (sm_name TEXT PRIMARY KEY, sm_ch_name TEXT, sm_en_name TEXT, sm_description TEXT,
@@ -47,13 +50,15 @@ INSERT INTO ydjp_submodel VALUES
  ('QianXieJiaoJi_R', '前斜角肌(右)', 'Scalenus anterior (right)', '上提第1肋，使颈侧屈。', '肌肉', 1, 'neck', '2', '(0.2,0.3,0.1)'),
  ('Di5JingShenJing_L', '第5颈神经(左)', 'Fifth cervical nerve (left)', '参与组成臂丛。', '神经', 1, 'neck', '3', '(-0.2,0.3,0)');
 
--- Right layer menu: rm_id = button index, one row per layer.
+-- Right layer menu: rm_id = button index (0-5), one row per layer.
 CREATE TABLE ydjp_RightMenuData (id INTEGER PRIMARY KEY, rm_id INTEGER, layer_no INTEGER, model_list TEXT, rm_name TEXT);
 INSERT INTO ydjp_RightMenuData VALUES
  (1, 1, 1, 'HuanZhuiC1,ShuZhuiC2,JingZhuiC3,Di1LeiGu_R', '骨骼'),
  (2, 2, 1, 'QianXieJiaoJi_R', '肌肉'),
  (3, 2, 2, 'SanJiaoJi_R_01,SanJiaoJi_R_03,XiongDaJi_R_01,XieFangJi_R_01', '肌肉'),
- (4, 3, 1, 'Di5JingShenJing_L', '神经');
+ (4, 3, 1, 'Di5JingShenJing_L', '神经'),
+ (5, 2, 3, 'SanJiaoJi_R_02,XiongDaJi_R_02,XieFangJi_R_02', '肌肉'),
+ (6, 0, 1, '', '皮肤');
 
 -- Muscle animations (TimeLineController, ResAnimationImpl). am_start_text/am_end_text: "frame#value";
 -- *_rn_list: "label#index#model" joined by ','.
@@ -89,7 +94,9 @@ INSERT INTO ydjp_rgb VALUES
 CREATE TABLE StartStopTex (bone_name TEXT, main_tex TEXT, mask_tex TEXT);
 INSERT INTO StartStopTex VALUES ('HuanZhuiC1', 'HuanZhuiC1_main', 'HuanZhuiC1_mask');
 
+-- Groups of an ACU view: group_no = nounNo; id 1 shows menu picture 0.
 CREATE TABLE acu_group (id TEXT PRIMARY KEY, group_no TEXT, group_name TEXT, noun_no TEXT, noun_name TEXT);
+INSERT INTO acu_group VALUES ('1', 'JLSX0001', '手太阴肺经', '', ''), ('2', 'JLSX0001', '手阳明大肠经', '', '');
 
 -- Trigger points of the CFD view; camera_params is written back by the key-B handler.
 CREATE TABLE TriggerSubmodel (trigger_id TEXT PRIMARY KEY, en_name TEXT, ch_name TEXT, tenton_quyu TEXT,
@@ -107,7 +114,8 @@ CREATE TABLE ydjp_bookmark (id TEXT, mb_id TEXT, add_time TEXT PRIMARY KEY, name
   mark TEXT, first TEXT, type TEXT);
 
 -- Info tabs of a part (ResRelationDaoImpl.QueryRelationBySmName): one tab per res_fy_name. content is
--- the text, video URL, am_no or model list; for SSP a JSON object, for NBZ/NJG a JSON array of bone items.
+-- the text, video URL (or path on the back-end), am_no or model list; for SSP a JSON object, for NBZ/NJG a
+-- JSON array of bone items.
 -- videoList/animation rows use title and icon_url; gongxue/zhipei keep camera_params in icon_url.
 CREATE TABLE ydjp_res_relation (id INTEGER PRIMARY KEY, sm_name TEXT, type TEXT, res_fy_name TEXT,
   res_fy_icon_url TEXT, select_icon_url TEXT, title TEXT, icon_url TEXT, content TEXT);
@@ -121,7 +129,8 @@ INSERT INTO ydjp_res_relation VALUES
  (6, 'HuanZhuiC1', 'NBZ', '骨性标志', '', '', '', '',
   '[{"id":"1","sm_name":"HuanZhuiC1_QianJieJie","sm_ch_name":"寰椎前结节","sm_en_name":"Anterior tubercle of atlas","model_no":"HuanZhuiC1","r":"51","g":"102","b":"153","description":"寰椎前弓前面正中的小隆起。","camera_params":"{\"camera_pos\":{\"x\":0,\"y\":0,\"z\":-3},\"camera_parent_rot\":{\"x\":0,\"y\":0,\"z\":0},\"camera_parent_pos\":{\"x\":0,\"y\":1.5,\"z\":0}}","high_r":"1","high_g":"0","high_b":"0","type":"BZ","img_url":""}]'),
  (7, 'JingZhuiC3', 'NJG', '骨性结构', '', '', '', '',
-  '[{"id":"2","sm_name":"JingZhuiC3_HengTuKong","sm_ch_name":"第3颈椎横突孔","sm_en_name":"Foramen transversarium of C3","model_no":"JingZhuiC3","r":"153","g":"51","b":"102","description":"横突上的孔，有椎动脉通过。","camera_params":"{\"camera_pos\":{\"x\":0,\"y\":0,\"z\":-3},\"camera_parent_rot\":{\"x\":0,\"y\":90,\"z\":0},\"camera_parent_pos\":{\"x\":0,\"y\":1.4,\"z\":0}}","high_r":"0","high_g":"1","high_b":"0","type":"JG","img_url":""}]');
+  '[{"id":"2","sm_name":"JingZhuiC3_HengTuKong","sm_ch_name":"第3颈椎横突孔","sm_en_name":"Foramen transversarium of C3","model_no":"JingZhuiC3","r":"153","g":"51","b":"102","description":"横突上的孔，有椎动脉通过。","camera_params":"{\"camera_pos\":{\"x\":0,\"y\":0,\"z\":-3},\"camera_parent_rot\":{\"x\":0,\"y\":90,\"z\":0},\"camera_parent_pos\":{\"x\":0,\"y\":1.4,\"z\":0}}","high_r":"0","high_g":"1","high_b":"0","type":"JG","img_url":""}]'),
+ (8, 'SanJiaoJi_R_01', 'video', '教学视频', '', '', '', '', 'files/lesson.mp4');
 
 -- Model library (ResRelationDaoImpl.GetModelLibList): lib_type models/structs, grouped by title; app_id = nounNo.
 CREATE TABLE ydjp_model_lib (id INTEGER PRIMARY KEY, lib_type TEXT, title TEXT, model_name TEXT, icon_url TEXT, app_id TEXT);

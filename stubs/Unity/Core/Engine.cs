@@ -30,8 +30,8 @@ namespace UnityEngine
 
         internal static bool InStep { get { return phase != Phase.Outside; } }
 
-        // Web requests under way: while any is, frames keep pace with real time so that replies arrive within
-        // the frames that a script waits.
+        // Web requests, downloads and video opens under way: while any is, frames keep pace with real time so that
+        // replies arrive within the frames that a script waits.
         internal static int pendingRequests;
 
         // Unity's main-thread context: what other threads post runs in the frame.
@@ -39,6 +39,8 @@ namespace UnityEngine
         {
             internal readonly ConcurrentQueue<(SendOrPostCallback, object)> posted = new ConcurrentQueue<(SendOrPostCallback, object)>();
             public override void Post(SendOrPostCallback d, object state) { posted.Enqueue((d, state)); }
+            public override void OperationStarted() { Interlocked.Increment(ref pendingRequests); }
+            public override void OperationCompleted() { Interlocked.Decrement(ref pendingRequests); }
             internal void RunPosted()
             {
                 while (posted.TryDequeue(out var p)) p.Item1(p.Item2);
