@@ -440,7 +440,7 @@ public class GugeViewChange : MonoBehaviour
                     {
                         SceneManagement.instance.SetCurrentSubScene("startstop", SceneTYPE.START_STOP);
 
-                        ShotManager.instance.SaveMainSceneShot();
+                        ModelControll.instance.SaveMainScene();
 
                         StartStopTest.instance.info = name;
 
@@ -455,7 +455,7 @@ public class GugeViewChange : MonoBehaviour
 
                 if (!string.IsNullOrEmpty(name))
                 {
-                    ShotManager.instance.SaveMainSceneShot();
+                    ModelControll.instance.SaveMainScene();
 
                     SceneManagement.instance.SetCurrentSubScene("startstop", SceneTYPE.START_STOP);
 

@@ -10,8 +10,6 @@ public class ModelSearch : MonoBehaviour
 {
     public static ModelSearch instance;
 
-    private List<Model> qzdModels = new List<Model>();//起止点视图显示的模型
-
     void Awake()
     {
         instance = this;
@@ -80,24 +78,21 @@ public class ModelSearch : MonoBehaviour
     {
         JObject data = JObject.Parse(json);
         SceneManagement.instance.SetCurrentSubScene("startstop", SceneTYPE.START_STOP);
-        ShotManager.instance.SaveMainSceneShot();
+        ModelControll.instance.SaveMainScene();
         ModelControll.instance.CancleSelect();
         List<string> names = new List<string>(data["names"].ToString().Split(','));
         List<string> muscle = new List<string>(data["muscle"].ToString().Split(','));
-        qzdModels.Clear();
         foreach (Model model in ModelControll.instance.allModelData.Values)
         {
             if (muscle.Contains(model.name))
             {
                 model.BecomeDisplay();
                 model.BecomeHight();
-                qzdModels.Add(model);
             }
             else if (names.Contains(model.name))
             {
                 model.BecomeDisplay();
                 model.BecomeNormal();
-                qzdModels.Add(model);
             }
             else
             {
@@ -112,17 +107,15 @@ public class ModelSearch : MonoBehaviour
     }
 
     /// <summary>
-    /// Leaves the origin/insertion view back to the main scene as it was.
+    /// Leaves the origin/insertion view (either way in) back to the main scene SaveMainScene kept.
     /// </summary>
     public void ReSetSingleQzd()
     {
         SceneManagement.instance.ClearCurrentSubScene();
-        foreach (Model model in qzdModels)
-        {
-            model.BecomeNormal();
-            model.BecomeHide();
-        }
-        qzdModels.Clear();
-        ShotManager.instance.RecoveryMainSceneShot();
+        GugeViewChange.instance.ctrlList[0].SetActive(false);
+        ModelClickController.instance.SetClickActive(true);
+        UIFunction.instance.button_brush_main.SetActive(true);
+        ModelControll.instance.initMainCanvas();
+        ModelControll.instance.BackToMainScene();
     }
 }

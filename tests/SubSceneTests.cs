@@ -116,7 +116,15 @@ public class SubSceneTests
         Assert.Contains("锁骨外侧1/3", Message());
         World.Run("rn back");
         Assert.Null(SceneManagement.instance.CurrentSubScene);
+        Assert.False(StartStopTest.instance.gameObject.activeSelf);
         Assert.Equal(main, Shown());
+        World.Run("tap HuanZhuiC1");
+        Assert.True(ModelControll.instance.allModelData["HuanZhuiC1"].isSeleted);
+        World.Run("rn chooseQZD_V2 {\"names\":\"ShuZhuiC2\",\"camera_params\":\"\",\"muscle\":\"SanJiaoJi_R_01\"}");
+        Assert.Equal(new[] { "SanJiaoJi_R_01", "ShuZhuiC2" }, Shown());
+        World.Run("rn back");
+        World.Run("tap ShuZhuiC2");
+        Assert.True(ModelControll.instance.allModelData["ShuZhuiC2"].isSeleted);
     }
 
     [Fact]
