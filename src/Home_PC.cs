@@ -114,7 +114,7 @@ JsonConvert.DeserializeObject<Dictionary<string, System.Object>>((string)res["mb
 
         UIManager.Instance.DisableAllPanel();
         //模型初始化
-        ModelControll.instance.ChangeView("YD0101047", true, true, true, true, true, false, () => UnityMessageManager.Instance.ReactToPcMessage(SceneReactMessage.SendUserData, new Newtonsoft.Json.Linq.JObject { ["token"] = PlayerPrefs.GetString("token") }.ToString()));
+        ModelControll.instance.ChangeView("YD0101047", true, true, true, true, true, false, () => { if (!StringUtils.isNull(PlayerPrefs.GetString("token"))) UnityMessageManager.Instance.ReactToPcMessage(SceneReactMessage.SendUserData, new Newtonsoft.Json.Linq.JObject { ["token"] = PlayerPrefs.GetString("token") }.ToString()); });
 
     }
 

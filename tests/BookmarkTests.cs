@@ -71,6 +71,14 @@ public class BookmarkTests
     }
 
     [Fact]
+    public void GuestMainViewStartsNoBookmarkSync()
+    {
+        World.Start();
+        World.Run("click LoginViewPanel_PC/YkLoginBtn");
+        Assert.DoesNotContain("bookmark/list", World.Logged(() => World.Run("click Home_PC/MainView")));
+    }
+
+    [Fact]
     public void AddThenOpenRestoresTheHiddenModels()
     {
         LoginToMainView(NewUser());
