@@ -51,6 +51,7 @@ public class MenuItemManager : MonoBehaviour
         Chinese.text = message_data["Chinese"].ToString();
         English.text = message_data["English"].ToString();
         var enumerable = PublicData.instance.PC_QueryData(model_name);
+        SetCurrentMenuContentActive(false);
         foreach (MenuItemUI menuItemUi in MenuItemList)
         {
             Destroy(menuItemUi.gameObject);
@@ -105,6 +106,7 @@ public class MenuItemManager : MonoBehaviour
                     break;
             }
 
+            if (ContentPanel != null) ContentPanel.SetActive(false);
             itemUI.ContentPanel = ContentPanel;
             itemUI.gameObject.SetActive(true);
             itemUI.InitData(itemData,RefashMenuItemList);

@@ -129,12 +129,15 @@ public class MenuTests
         World.Run("tap HuanZhuiC1");
         var first = Tabs();
         Assert.Equal(new[] { "释义", "骨性标志" }, first.Select(tab => tab.m_data.res_fy_name));
+        Assert.False(Tab("骨性标志").ContentPanel.activeSelf); // the text tab is the one chosen
         World.Run("tap HuanZhuiC1");
         World.Run("tap HuanZhuiC1");
         Assert.Equal(first, Tabs());
         World.Run("tap " + Part);
         Assert.Equal(new[] { "释义" }, Tabs().Select(tab => tab.m_data.res_fy_name));
         Assert.Empty(MenuItemManager.Instance.ButtonMenuListTrans.GetComponentsInChildren<ButtonMenuItemUI>());
+        World.Run("tap JingZhuiC3"); // no text row
+        Assert.False(MenuItemManager.Instance.MessageContentPrefab.activeSelf);
     },
         new[] { "text", "释义", "", "", "", "", "前斜角肌的释义" });
 
