@@ -38,6 +38,12 @@ public class My_PC : BasePanel
     public override void OnEnter()
     {
         base.OnEnter();
+        // The membership combo is refreshed before initVipInfo reads PC_VIP from it; swapping
+        // these two calls would show stale membership data.
+        UserCombo.updateMemberCombo();
+        Debug.Log("检测权限:------"+UserCombo.checkPCVIP()+";;;");
+        initUserInfo();
+        initVipInfo();
         // A missing "win" state is null, and comparing from the literal side makes it simply fail
         // the check. Clearing first keeps only the purchase subpanel visible.
         object obj = GetState("win");
@@ -51,12 +57,6 @@ public class My_PC : BasePanel
     void Start()
     {
         initBtn();
-        // The membership combo is refreshed before initVipInfo reads PC_VIP from it; swapping
-        // these two calls would show stale membership data.
-        UserCombo.updateMemberCombo();
-        Debug.Log("检测权限:------"+UserCombo.checkPCVIP()+";;;");
-        initUserInfo();
-        initVipInfo();
     }
     
     void initUserInfo()

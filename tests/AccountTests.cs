@@ -245,6 +245,11 @@ public class AccountTests
         Assert.True(Shown("LoginViewPanel_PC"));
         Assert.False(Shown("Home_PC"));
         Assert.Equal("", PlayerPrefs.GetString("token"));
+        string second = NewPhone(); // a second member in the same run
+        Register(second, "secret1");
+        LogIn(second, "secret1");
+        World.Run("click Home_PC/MyInfo");
+        Assert.Contains(second, World.Show("My_PC"));
     }
 
     [Fact]
