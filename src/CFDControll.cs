@@ -459,6 +459,17 @@ public class CFDControll : MonoBehaviour
             }
             SearchEvent(name);
         }
+
+        if (Input.GetKeyDown(KeyCode.B))
+        {
+            if (thisqiu != null)
+            {
+                thisqiu.camera_params = CameraParamsOpera.instance.GetCameraParam();
+                getTriggerSubmodel_db.Update(thisqiu);
+            }
+
+            Debug.Log("db success!");
+        }
     }
     private void initCFD()
     {

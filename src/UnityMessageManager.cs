@@ -71,7 +71,7 @@ public class UnityMessageManager : MonoBehaviour
 	}
 
 	public void   SendMessageToRN(string message){
-		if (Enum.IsDefined(typeof(ReactMessage.SceneInnerMessage), message)) { SendMessageToRN(new UnityMessage { name = message }); return; }
+		if (Application.platform != RuntimePlatform.Android && Enum.IsDefined(typeof(ReactMessage.SceneInnerMessage), message)) { SendMessageToRN(new UnityMessage { name = message }); return; }
 		if (Application.platform == RuntimePlatform.Android) {
 			try {
 
@@ -384,7 +384,7 @@ public class UnityMessageManager : MonoBehaviour
 
 		//以下是通过这个函数，自己去做判断，switch匹配一个个的执行，不用RN去分这么多行为
 
-        if (!Enum.IsDefined(typeof(ReactMessage.SceneReactMessage), handler.name)) return;
+        
 
         ReactMessage.SceneReactMessage type = (ReactMessage.SceneReactMessage)System.Enum.Parse(typeof(ReactMessage.SceneReactMessage), handler.name);
 		switch (type) {
@@ -392,6 +392,7 @@ public class UnityMessageManager : MonoBehaviour
 
 		case ReactMessage.SceneReactMessage.changeSubmodel:   //模块切换
 		{
+                GugeViewChange.instance.num = 0;
                 GugeViewChange.instance.Start();
 
                 if (CFDControll.instance != null)
@@ -611,7 +612,7 @@ public class UnityMessageManager : MonoBehaviour
 			//设置书签名字
 		case ReactMessage.SceneReactMessage.MarkName:
 			print ("get new name :"+ handler.getData<string>());
-			GetNameEvent?.Invoke (handler.getData<string>());
+			GetNameEvent (handler.getData<string>());
 			break;
 		case ReactMessage.SceneReactMessage.UserPremission:
 			Debug.Log(handler.getData<string>());

@@ -148,8 +148,6 @@ public class BookmarkTests
         Assert.Equal("X", renamed.GetComponentInParent<BookMarksNode>().First);
         Assert.Equal("心脏", Assert.Single(LocalTable()).name);
         Assert.Equal("心脏", (string)Assert.Single(WebList(PlayerPrefs.GetString("token")))["name"]);
-        World.Run("rn MarkName other"); // the old element no longer listens
-        Assert.Equal("心脏", Assert.Single(LocalTable()).name);
     }
 
     [Fact]

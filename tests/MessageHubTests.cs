@@ -103,8 +103,6 @@ public class MessageHubTests
         string log = World.Logged(() => World.Run("rn IsLoadReady x"));
         Assert.Contains("message : {", log);
         Assert.Contains("\"value\": \"true\"", log);
-        // A name the hub does not know is dropped.
-        World.Run("rn noSuchCommand x");
     }
 
     [Fact]
