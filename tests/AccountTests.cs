@@ -11,6 +11,12 @@ public class AccountTests
 
     static string Toasts() => World.Find("ToastCanvas") == null ? "" : World.Show("ToastCanvas");
 
+    static void ClickToasts(string button, string toast)
+    {
+        World.Run("click " + button);
+        Assert.Contains(toast, Toasts());
+    }
+
     static int Sent() { lock (Backend.Output) return Backend.Output.Count; }
 
     /// <summary>The code the back-end printed on a line with the text since the count was taken.</summary>
@@ -77,8 +83,7 @@ public class AccountTests
         Assert.True(Shown("CodeImagePanel_PC"));
         Assert.NotNull(World.Get<Image>("CodeImagePanel_PC/CheckCodeImg").sprite);
         World.Run("type CodeImagePanel_PC/CodeInput XXXX");
-        World.Run("click CodeImagePanel_PC/Enter");
-        Assert.Contains("图形验证码错误", Toasts());
+        ClickToasts("CodeImagePanel_PC/Enter", "图形验证码错误");
         World.Run("click CodeImagePanel_PC/BackBtn");
         World.Run("click RegistPanel_PC/BackBtn");
         Register(phone, "secret1");
@@ -100,21 +105,17 @@ public class AccountTests
         World.Run("click LoginViewPanel_PC/RegistBtn");
         World.Run("type RegistPanel_PC/UserName 123");
         int since = Sent();
-        World.Run("click RegistPanel_PC/GetCodeBtn");
-        Assert.Contains("手机号格式不对，请重新输入！", Toasts());
+        ClickToasts("RegistPanel_PC/GetCodeBtn", "手机号格式不对，请重新输入！");
         Assert.False(Shown("CodeImagePanel_PC"));
         World.Run("type RegistPanel_PC/UserName " + NewPhone());
         World.Run("type RegistPanel_PC/CheckCodePassword 12345");
-        World.Run("click RegistPanel_PC/RegBtn");
-        Assert.Contains("验证码错误", Toasts());
+        ClickToasts("RegistPanel_PC/RegBtn", "验证码错误");
         World.Run("type RegistPanel_PC/CheckCodePassword 123456");
         World.Run("type RegistPanel_PC/UserPassword abc");
-        World.Run("click RegistPanel_PC/RegBtn");
-        Assert.Contains("请输入6-12个字符的密码", Toasts());
+        ClickToasts("RegistPanel_PC/RegBtn", "请输入6-12个字符的密码");
         World.Run("type RegistPanel_PC/UserPassword abcdef");
         World.Run("type RegistPanel_PC/UserPassword2 abcdeg");
-        World.Run("click RegistPanel_PC/RegBtn");
-        Assert.Contains("两次密码不一致", Toasts());
+        ClickToasts("RegistPanel_PC/RegBtn", "两次密码不一致");
         Assert.False(Requested("getAllIdentity", since));
         // a wrong SMS code: the identity list comes, the server refuses
         World.Run("type RegistPanel_PC/UserPassword2 abcdef");
@@ -122,8 +123,7 @@ public class AccountTests
         World.Run("click RegistPanel_PC/RegBtn"); // a second press rebuilds the list
         Assert.Equal(4, World.Find("RegistPanel_PC/IdentityParent").transform.childCount);
         World.Run("click RegistPanel_PC/IdentityParent/1");
-        World.Run("click RegistPanel_PC/IdentityEnter");
-        Assert.Contains("注册失败，请检查信息", Toasts());
+        ClickToasts("RegistPanel_PC/IdentityEnter", "注册失败，请检查信息");
         Assert.True(Shown("RegistPanel_PC"));
     }
 
@@ -133,8 +133,7 @@ public class AccountTests
         World.Start();
         int since = Sent();
         World.Run("type LoginViewPanel_PC/UserName " + NewPhone());
-        World.Run("click LoginViewPanel_PC/LoginBtn");
-        Assert.Contains("用户名或密码不能为空", Toasts());
+        ClickToasts("LoginViewPanel_PC/LoginBtn", "用户名或密码不能为空");
         Assert.False(Requested("loginForUltimate", since));
         Assert.False(Shown("Home_PC"));
     }
@@ -150,8 +149,7 @@ public class AccountTests
         Assert.Contains("请输入手机号", World.Show("LoginViewPanel_PC"));
         int since = Sent();
         World.Run("type LoginViewPanel_PC/UserName 12345");
-        World.Run("click LoginViewPanel_PC/GetCodeBtn");
-        Assert.Contains("手机号格式错误，请重新输入！", Toasts());
+        ClickToasts("LoginViewPanel_PC/GetCodeBtn", "手机号格式错误，请重新输入！");
         Assert.False(Requested("getMessageCode", since));
         World.Run("type LoginViewPanel_PC/UserName " + phone);
         World.Run("click LoginViewPanel_PC/GetCodeBtn");
@@ -159,8 +157,7 @@ public class AccountTests
         Assert.False(button.interactable);
         Assert.Contains("s 后重新获取", World.Show("LoginViewPanel_PC/GetCodeBtn"));
         World.Run("type LoginViewPanel_PC/CheckCodePassword 000000");
-        World.Run("click LoginViewPanel_PC/LoginBtn");
-        Assert.Contains("登录失败,请检查账号和验证码", Toasts());
+        ClickToasts("LoginViewPanel_PC/LoginBtn", "登录失败,请检查账号和验证码");
         World.Run("click LoginViewPanel_PC/GetCodeBtn"); // still counting down: no new code
         World.Run("frames 1800");
         Assert.True(button.interactable);
@@ -187,12 +184,10 @@ public class AccountTests
         World.Run("type ChangePasswordPanel_PC/CheckCodePassword " + code);
         World.Run("type ChangePasswordPanel_PC/UserPassword abcdefghijklm");
         since = Sent();
-        World.Run("click ChangePasswordPanel_PC/EnterBtn");
-        Assert.Contains("密码不能超过12位", Toasts()); // the length check tests the password
+        ClickToasts("ChangePasswordPanel_PC/EnterBtn", "密码不能超过12位"); // the length check tests the password
         Assert.False(Requested("updateTellPassword", since));
         World.Run("type ChangePasswordPanel_PC/UserPassword secret2");
-        World.Run("click ChangePasswordPanel_PC/EnterBtn");
-        Assert.Contains("密码修改成功!", Toasts());
+        ClickToasts("ChangePasswordPanel_PC/EnterBtn", "密码修改成功!");
         Assert.False(Shown("ChangePasswordPanel_PC"));
         LogIn(phone, "secret1");
         Assert.False(Shown("Home_PC"));
@@ -211,8 +206,7 @@ public class AccountTests
         Assert.True(Shown("Set_PC"));
         World.Run("click Set_PC/WhiteBtn");
         World.Get<Slider>("Set_PC/Slider").value = 10;
-        World.Run("click Set_PC/saveBtn");
-        Assert.Contains("设置成功!", Toasts());
+        ClickToasts("Set_PC/saveBtn", "设置成功!");
         World.Run("click Set_PC/BackBtn");
         Assert.Equal(1f, scene.MainCamera.backgroundColor.r, 3);
         Assert.Equal(1f, scene.SceneLight.color.r, 3);
@@ -299,12 +293,10 @@ public class AccountTests
 
         World.Run("click My_PC/JihuoBtn");
         int since = Sent();
-        World.Run("click My_PC/ActiveCode/activeBtn");
-        Assert.Contains("请输入激活码!", Toasts());
+        ClickToasts("My_PC/ActiveCode/activeBtn", "请输入激活码!");
         Assert.False(Requested("useActiveCode", since));
         World.Run("type My_PC/ActiveCode/CodeInput ABCD-1234");
-        World.Run("click My_PC/ActiveCode/activeBtn");
-        Assert.Contains("激活码无效", Toasts());
+        ClickToasts("My_PC/ActiveCode/activeBtn", "激活码无效");
         Assert.False(World.Find("My_PC/ActiveCode/ActiveSuccess").activeSelf);
         Assert.False(UserCombo.checkPCVIP());
     }
@@ -324,16 +316,13 @@ public class AccountTests
         int since = Sent();
         World.Run("type HelpFeedBack_PC/DescriptionField 太短");
         World.Run("type HelpFeedBack_PC/PhoneNumField 13800000000");
-        World.Run("click HelpFeedBack_PC/ConfirmButton");
-        Assert.Contains("请输入您的意见!(不少于10个字)", Toasts());
+        ClickToasts("HelpFeedBack_PC/ConfirmButton", "请输入您的意见!(不少于10个字)");
         World.Run("type HelpFeedBack_PC/DescriptionField 模型旋转时偶尔会卡顿一下，希望改进");
         World.Run("type HelpFeedBack_PC/PhoneNumField 1380");
-        World.Run("click HelpFeedBack_PC/ConfirmButton");
-        Assert.Contains("手机号格式错误，请重新输入！", Toasts());
+        ClickToasts("HelpFeedBack_PC/ConfirmButton", "手机号格式错误，请重新输入！");
         Assert.False(Requested("pushMsg", since));
         World.Run("type HelpFeedBack_PC/PhoneNumField 13800000000");
-        World.Run("click HelpFeedBack_PC/ConfirmButton");
-        Assert.Contains("反馈提交成功!", Toasts());
+        ClickToasts("HelpFeedBack_PC/ConfirmButton", "反馈提交成功!");
         Assert.True(Requested("Feedback", since));
         Assert.Equal("", World.Get<InputField>("HelpFeedBack_PC/DescriptionField").text);
         World.Run("click HelpFeedBack_PC/BackBtn");

@@ -31,6 +31,8 @@ public class ModelViewTests
 
     static void Tap(string name) => World.Run("tap " + name);
 
+    static string[] MultiChosen() { World.Start(MainConfig.WebInterface); var all = Shown(); Rn("MultiSelectionOpen"); Tap("HuanZhuiC1"); return all; }
+
     [Fact]
     public void ChangeViewShowsTheNounsSubmodelsInTheirStatesAndResetsCameraAndUndo()
     {
@@ -143,10 +145,7 @@ public class ModelViewTests
     [Fact]
     public void IsolateShowsOnlyTheSelectionZoomsToItExplodesAndBackRestores()
     {
-        World.Start(MainConfig.WebInterface);
-        var all = Shown();
-        Rn("MultiSelectionOpen");
-        Tap("HuanZhuiC1");
+        var all = MultiChosen();
         Tap("Di1LeiGu_R");
         var huan = M("HuanZhuiC1").transform;
         var place = huan.localPosition;
@@ -171,10 +170,7 @@ public class ModelViewTests
     [Fact]
     public void ResetBringsBackTheViewAndSingleSelection()
     {
-        World.Start(MainConfig.WebInterface);
-        var all = Shown();
-        Rn("MultiSelectionOpen");
-        Tap("HuanZhuiC1");
+        var all = MultiChosen();
         Rn("hideSel");
         TouchCtrl.instance.mMoveObject.transform.rotation = Quaternion.Euler(0, 90, 0);
         World.Run("click Button-Reset");
