@@ -22,13 +22,12 @@ public class UtilityTests
     {
         var db = DBUtils._DBInstance();
         Assert.Same(db, DBUtils._DBInstance());
-        db.CreateTable<DbUtilsProbe>();
+        db.CreateTable("DbUtilsProbe", new[] { "id", "name", "size" }, new[] { "Int", "Text", "FLOAT" });
         try
         {
             db.Insert(new DbUtilsProbe { id = 1, name = "一", size = 1.5f });
             db.InsertValues("DbUtilsProbe", new[] { "2", "it's", "2" });
             db.UpdataData("DbUtilsProbe", new[] { "name", "二" }, new[] { "id", "2" });
-            // the columns carry the field names as written, so the row is found by them
             var reader = db.SelectData("DbUtilsProbe", new[] { "name", "size" }, new[] { "id", "2" });
             Assert.True(reader.Read());
             Assert.Equal(("二", 2.0), (reader["name"], Convert.ToDouble(reader["size"])));
