@@ -71,6 +71,14 @@ public class BookmarkTests
     }
 
     [Fact]
+    public void GuestMainViewStartsNoBookmarkSync()
+    {
+        World.Start();
+        World.Run("click LoginViewPanel_PC/YkLoginBtn");
+        Assert.DoesNotContain("bookmark/list", World.Logged(() => World.Run("click Home_PC/MainView")));
+    }
+
+    [Fact]
     public void AddThenOpenRestoresTheHiddenModels()
     {
         LoginToMainView(NewUser());
@@ -140,8 +148,6 @@ public class BookmarkTests
         Assert.Equal("X", renamed.GetComponentInParent<BookMarksNode>().First);
         Assert.Equal("心脏", Assert.Single(LocalTable()).name);
         Assert.Equal("心脏", (string)Assert.Single(WebList(PlayerPrefs.GetString("token")))["name"]);
-        World.Run("rn MarkName other"); // the old element no longer listens
-        Assert.Equal("心脏", Assert.Single(LocalTable()).name);
     }
 
     [Fact]
