@@ -12,7 +12,6 @@ namespace UnityEngine
         internal bool activeSelfFlag = true;
         internal bool isAsset;            // a prefab/asset: not part of the scene, never active in the hierarchy
         internal bool isPlaceholder;      // blank stand-in for missing content (see AssetRegistry)
-        internal bool dontDestroyOnLoad;
         string objectTag = "Untagged";
 
         public GameObject() : this("New Game Object") { }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's resource manager operations (UnityEngine.ResourceManagement.AsyncOperations:
 // AsyncOperationHandle<T>, AsyncOperationStatus): the handle of an Addressables load. It finishes in the frame loop
 // on the frame after it was started; Completed is raised then, or at once for a handler added after that. A coroutine
-// can yield the handle: it waits while !IsDone.
+// can yield the handle: it waits until the load is done.
 using System;
 using System.Collections;
 
@@ -16,9 +16,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         internal AsyncOperationHandle(AssetOperation<TObject> operation) { this.operation = operation; }
 
         public TObject Result { get { return operation.result; } }
-        public AsyncOperationStatus Status { get { return operation.status; } }
-        public bool IsDone { get { return operation.finished; } }
-        public float PercentComplete { get { return operation.finished ? 1f : 0f; } }
 
         public event Action<AsyncOperationHandle<TObject>> Completed
         {

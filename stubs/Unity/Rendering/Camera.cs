@@ -1,7 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine.Camera, CameraClearFlags, RenderingPath): a camera's settings and its
+// Stand-in for the Unity engine (UnityEngine.Camera, RenderingPath): a camera's settings and its
 // projection between the world and the screen (Screen.width x Screen.height, or its target texture); renders nothing.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -9,17 +8,12 @@ namespace UnityEngine
     {
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         public RenderTexture targetTexture { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public bool allowMSAA { get; set; } = true;
-        public bool allowHDR { get; set; } = true;
         public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
 
         float m_Aspect = -1f;
@@ -35,17 +29,6 @@ namespace UnityEngine
             }
         }
 
-        public static Camera[] allCameras
-        {
-            get
-            {
-                List<Camera> l = new List<Camera>();
-                foreach (Camera c in FindObjectsOfType<Camera>()) if (c.enabled) l.Add(c);
-                return l.ToArray();
-            }
-        }
-        public static int allCamerasCount { get { return allCameras.Length; } }
-
         public Rect pixelRect
         {
             get
@@ -56,8 +39,6 @@ namespace UnityEngine
                 return new Rect(r.x * w, r.y * h, r.width * w, r.height * h);
             }
         }
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
 
         public float aspect
         {
@@ -69,7 +50,6 @@ namespace UnityEngine
             }
             set { m_Aspect = value; }
         }
-        public void ResetAspect() { m_Aspect = -1f; }
 
         // Half the view's height and width at distance 1 (perspective) or in world units (orthographic).
         void HalfExtents(out float hx, out float hy, out bool scaleByDepth)
@@ -117,12 +97,7 @@ namespace UnityEngine
             return new Ray(origin, dir);
         }
         public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
-
-        // Nothing is drawn by the stand-in; a render to a texture leaves it as it is.
-        public void Render() { }
     }
-
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
         // A new texture's pixels are undefined in Unity; here they start blank (transparent black).
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { Init(width, height, textureFormat); }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) { Init(width, height, textureFormat); }
         internal Texture2D() { Init(2, 2, TextureFormat.RGBA32); }
 
         void Init(int w, int h, TextureFormat f)
@@ -78,60 +77,14 @@ namespace UnityEngine
             pixels[y * m_Width + x] = Store(color);
         }
 
-        // Bilinear sample at normalized coordinates (0,0 = bottom-left corner), texel centres at half steps.
-        public Color GetPixelBilinear(float u, float v)
-        {
-            float fx = u * m_Width - 0.5f, fy = v * m_Height - 0.5f;
-            int x0 = (int)Math.Floor(fx), y0 = (int)Math.Floor(fy);
-            float tx = fx - x0, ty = fy - y0;
-            Color a = Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), tx);
-            Color b = Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), tx);
-            return Color.Lerp(a, b, ty);
-        }
-
-        public Color[] GetPixels() { return GetPixels(0, 0, m_Width, m_Height); }
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            CheckBlock(x, y, blockWidth, blockHeight);
-            Color[] result = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++)
-                    result[j * blockWidth + i] = pixels[(y + j) * m_Width + x + i];
-            return result;
-        }
-        public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-
-        public void SetPixels(Color[] colors) { SetPixels(0, 0, m_Width, m_Height, colors); }
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            CheckBlock(x, y, blockWidth, blockHeight);
-            if (colors == null || colors.Length < blockWidth * blockHeight) throw new ArgumentException("Array size must be at least width*height");
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++)
-                    pixels[(y + j) * m_Width + x + i] = Store(colors[j * blockWidth + i]);
-        }
         public void SetPixels32(Color32[] colors)
         {
             if (colors == null || colors.Length < pixels.Length) throw new ArgumentException("Array size must be at least width*height");
             for (int i = 0; i < pixels.Length; i++) pixels[i] = Store(colors[i]);
         }
 
-        void CheckBlock(int x, int y, int w, int h)
-        {
-            if (x < 0 || y < 0 || w < 0 || h < 0 || x + w > m_Width || y + h > m_Height)
-                throw new ArgumentException("Texture rectangle is out of bounds (" + x + " + " + w + " > " + m_Width + " or " + y + " + " + h + " > " + m_Height + ")");
-        }
-
         // No GPU copy to update: the pixels above are the texture.
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-
-        // Unity's Resize gives a new, undefined image of that size; here blank.
-        public bool Resize(int width, int height) { Init(width, height, m_Format); return true; }
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { Init(width, height, format); return true; }
-        public bool Reinitialize(int width, int height) { return Resize(width, height); }
-        public bool Reinitialize(int width, int height, TextureFormat format, bool hasMipMap) { return Resize(width, height, format, hasMipMap); }
 
         // Reads the screen into the texture. Nothing is drawn here, so the screen holds only the main camera's
         // background colour (black without a camera).
