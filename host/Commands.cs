@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Commands
@@ -22,10 +23,18 @@ public static class Commands
                 var target = Find(arg);
                 var toggle = target.GetComponents<Toggle>().FirstOrDefault(); // a placeholder would add one when asked
                 if (toggle != null) toggle.isOn = !toggle.isOn;
-                else target.GetComponent<Button>().onClick.Invoke();
+                else if (target.GetComponent<Button>() is var button && button.IsInteractable()) button.onClick.Invoke();
                 break;
             case "type":
-                var input = Find(arg).GetComponent<InputField>();
+                var typed = Find(arg);
+                var slider = typed.GetComponents<Slider>().FirstOrDefault();
+                if (slider != null)
+                {
+                    slider.value = float.Parse(rest);
+                    break;
+                }
+                EventSystem.current.SetSelectedGameObject(typed);
+                var input = typed.GetComponent<InputField>();
                 input.text = rest;
                 input.onEndEdit.Invoke(rest);
                 break;
@@ -33,11 +42,33 @@ public static class Commands
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
                 break;
             case "tap":
-                Physics.SetTapTarget(Find(arg));
+                var tapped = Find(arg);
+                Physics.SetTapTarget(tapped);
+                EventSystem.SetPointerOverUI(tapped.transform is RectTransform ? tapped : null);
+                for (int i = rest.Length > 0 ? int.Parse(rest) : 1; i > 0; i--) // each press a frame, each release the next
+                {
+                    Input.SetMouseButton(0, true);
+                    Input.SetMouseButton(0, false);
+                }
+                break;
+            case "drag":
                 Input.SetMouseButton(0, true);
+                Engine.Step();
+                Input.SetMousePosition(Input.mousePosition + new Vector3(float.Parse(arg), float.Parse(rest)));
+                Engine.Step();
                 Input.SetMouseButton(0, false);
                 break;
+            case "wheel":
+                Input.SetAxis("Mouse ScrollWheel", float.Parse(arg));
+                Engine.Step();
+                Input.SetAxis("Mouse ScrollWheel", 0);
+                break;
             case "rn":
+                if (Find("MainRoot").GetComponent<MainRoot>().mainConfig != MainConfig.WebInterface)
+                {
+                    output.WriteLine("rn: there is no React Native side without --web");
+                    return;
+                }
                 var message = new JObject { ["id"] = 0, ["seq"] = "", ["name"] = arg, ["data"] = rest };
                 UnityMessageManager.Instance.onRNMessage(UnityMessageManager.MessagePrefix + message);
                 break;
@@ -56,14 +87,15 @@ public static class Commands
         return Engine.Find(path) ?? throw new ArgumentException("no object " + path);
     }
 
+    // Reads only what is there: asking a placeholder for a part would add it.
     static void Show(Transform t, TextWriter output)
     {
         if (!t.gameObject.activeInHierarchy) return;
-        var text = t.GetComponent<Text>();
+        var text = t.GetComponents<Text>().FirstOrDefault();
         if (text != null && !string.IsNullOrEmpty(text.text)) output.WriteLine(text.text);
-        var field = t.GetComponent<InputField>();
+        var field = t.GetComponents<InputField>().FirstOrDefault();
         if (field != null && field.text.Length == 0 && field.placeholder is Text hint) output.WriteLine(hint.text);
-        foreach (Transform child in t.gameObject.transform) // asking a placeholder for a UI part gives it a RectTransform
+        foreach (Transform child in t)
         {
             if (field == null || child.gameObject != field.placeholder?.gameObject) Show(child, output);
         }

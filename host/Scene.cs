@@ -66,6 +66,30 @@ public static class Scene
         AccountPanels();
         ToolBar();
         ScreenSets();
+        ZoomAndFields();
+    }
+
+    // The wheel zoom (ChangeScale on the main camera, about the point on the background), and the login and register
+    // panels' input fields, each panel's a column, that Tab moves down (ChangeInputFieldCursor).
+    static void ZoomAndFields()
+    {
+        var zoom = Engine.Find("Main Camera").AddComponent<ChangeScale>();
+        zoom.camera = zoom.GetComponent<Camera>();
+        zoom.mMoveObject = Engine.Find("TouchCtrl").GetComponent<TouchCtrl>().mMoveObject = PlaceholderChild(Engine.Find("TouchCtrl"), "mMoveObject");
+        new GameObject("BG") { tag = "BG" }.AddComponent<BoxCollider>().transform.position = new Vector3(0, 0, 10);
+        Column(Engine.Find("LoginViewPanel_PC").GetComponent<LoginViewPanel_PC>(), 100, "UserName", "UserPassword", "CheckCodePassword");
+        Column(Engine.Find("RegistPanel_PC").GetComponent<RegistPanel_PC>(), 500, "UserName", "CheckCodePassword", "UserPassword", "UserPassword2");
+    }
+
+    static void Column(Component panel, int x, params string[] fields)
+    {
+        for (int i = 0; i < fields.Length; i++)
+        {
+            var field = Control<InputField>(panel.gameObject, fields[i]);
+            field.transform.position = new Vector3(x, -100 * i);
+            field.gameObject.AddComponent<ChangeInputFieldCursor>();
+            panel.GetType().GetField(fields[i]).SetValue(panel, field);
+        }
     }
 
     // ScreenChange's two UI sets, 0 portrait and 1 landscape (SetHorzontal shows the landscape set when React Native
@@ -163,12 +187,17 @@ public static class Scene
         ar.ARPrefab = Prefab("ARPrefab", "ARModel", "Location", "Refresh");
         ar.ARPrefab.AddComponent<Void3DUIScript>();
         ar.ARPrefab.transform.Find("Refresh").gameObject.AddComponent<Button>();
+        ar.ARPrefab.transform.Find("Location").gameObject.AddComponent<Image>();
+        ar.ARPrefab.AddComponent<SimpleRotateScale>().model = ar.ARPrefab.transform.Find("ARModel");
         var box = Engine.Find("BoxControll").GetComponent<BoxControll>();
         box.BoxPrefab = Prefab("BoxPrefab", "Left", "Right", "Up", "Down");
         foreach (Transform side in box.BoxPrefab.transform)
         {
             side.tag = "box";
-            side.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            side.localPosition = new[] { Vector3.left, Vector3.right, Vector3.up, Vector3.down }[side.GetSiblingIndex()] * 51.5f;
+            var wall = side.gameObject.AddComponent<BoxCollider>(); // a wall 1.5 from the centre
+            wall.isTrigger = true;
+            wall.size = new Vector3(100, 100, 10);
             side.gameObject.AddComponent<boxTrigger>();
         }
     }

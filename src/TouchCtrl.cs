@@ -4,8 +4,8 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// Turns and zooms the anatomy. mMoveObject carries the models (its child 0 is the pivot the model
 /// root hangs under): a drag with the left mouse button or one finger turns it around the rotate
-/// centre (the chosen model, else mMoveObject's origin); the mouse wheel or a two-finger pinch
-/// scales it. Presses that start on UI are left to the UI.
+/// centre (the chosen model, else mMoveObject's origin); a two-finger pinch scales it (the mouse
+/// wheel: ChangeScale). Presses that start on UI are left to the UI.
 /// </summary>
 public class TouchCtrl : MonoBehaviour
 {
@@ -68,11 +68,6 @@ public class TouchCtrl : MonoBehaviour
         {
             Rotate(Input.mousePosition - lastMousePosition);
             lastMousePosition = Input.mousePosition;
-        }
-        float wheel = Input.GetAxis("Mouse ScrollWheel");
-        if (wheel != 0)
-        {
-            Zoom(1 + wheel);
         }
     }
 

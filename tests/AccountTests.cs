@@ -32,20 +32,27 @@ public class AccountTests
 
     static bool Shown(string panel) => World.Find(panel).activeInHierarchy;
 
+    /// <summary>A step taken after reading its panel (which changes nothing on it).</summary>
+    static void Step(string command)
+    {
+        World.Show(command.Split(' ')[1].Split('/')[0]);
+        World.Run(command);
+    }
+
     static void Register(string phone, string password)
     {
-        World.Run("click LoginViewPanel_PC/RegistBtn");
-        World.Run("type RegistPanel_PC/UserName " + phone);
+        Step("click LoginViewPanel_PC/RegistBtn");
+        Step("type RegistPanel_PC/UserName " + phone);
         int since = Sent();
-        World.Run("click RegistPanel_PC/GetCodeBtn");
-        World.Run("type CodeImagePanel_PC/CodeInput " + Code("Captcha code", since));
-        World.Run("click CodeImagePanel_PC/Enter");
-        World.Run("type RegistPanel_PC/CheckCodePassword " + Code("SMS code for " + phone, since));
-        World.Run("type RegistPanel_PC/UserPassword " + password);
-        World.Run("type RegistPanel_PC/UserPassword2 " + password);
-        World.Run("click RegistPanel_PC/RegBtn");
-        World.Run("click RegistPanel_PC/IdentityParent/2");
-        World.Run("click RegistPanel_PC/IdentityEnter");
+        Step("click RegistPanel_PC/GetCodeBtn");
+        Step("type CodeImagePanel_PC/CodeInput " + Code("Captcha code", since));
+        Step("click CodeImagePanel_PC/Enter");
+        Step("type RegistPanel_PC/CheckCodePassword " + Code("SMS code for " + phone, since));
+        Step("type RegistPanel_PC/UserPassword " + password);
+        Step("type RegistPanel_PC/UserPassword2 " + password);
+        Step("click RegistPanel_PC/RegBtn");
+        Step("click RegistPanel_PC/IdentityParent/2");
+        Step("click RegistPanel_PC/IdentityEnter");
     }
 
     static void LogIn(string phone, string password)
@@ -178,20 +185,23 @@ public class AccountTests
         World.Start();
         string phone = NewPhone();
         Register(phone, "secret1");
-        World.Run("click LoginViewPanel_PC/ForgetPasswordBtn");
+        Step("click LoginViewPanel_PC/ForgetPasswordBtn");
         Assert.True(Shown("ChangePasswordPanel_PC"));
-        World.Run("type ChangePasswordPanel_PC/UserName " + phone);
+        Step("type ChangePasswordPanel_PC/UserName " + phone);
         int since = Sent();
-        World.Run("click ChangePasswordPanel_PC/GetCodeBtn");
+        Step("click ChangePasswordPanel_PC/GetCodeBtn");
         string code = Code("SMS code for " + phone, since);
-        World.Run("type ChangePasswordPanel_PC/CheckCodePassword " + code);
-        World.Run("type ChangePasswordPanel_PC/UserPassword abcdefghijklm");
         since = Sent();
-        World.Run("click ChangePasswordPanel_PC/EnterBtn");
+        Step("click ChangePasswordPanel_PC/GetCodeBtn"); // not interactable while it counts down
+        Assert.False(Requested("SMS code for", since));
+        Step("type ChangePasswordPanel_PC/CheckCodePassword " + code);
+        Step("type ChangePasswordPanel_PC/UserPassword abcdefghijklm");
+        since = Sent();
+        Step("click ChangePasswordPanel_PC/EnterBtn");
         Assert.Contains("密码不能超过12位", Toasts()); // the length check tests the password
         Assert.False(Requested("updateTellPassword", since));
-        World.Run("type ChangePasswordPanel_PC/UserPassword secret2");
-        World.Run("click ChangePasswordPanel_PC/EnterBtn");
+        Step("type ChangePasswordPanel_PC/UserPassword secret2");
+        Step("click ChangePasswordPanel_PC/EnterBtn");
         Assert.Contains("密码修改成功!", Toasts());
         Assert.False(Shown("ChangePasswordPanel_PC"));
         LogIn(phone, "secret1");
@@ -210,7 +220,7 @@ public class AccountTests
         World.Run("click Home_PC/Setting");
         Assert.True(Shown("Set_PC"));
         World.Run("click Set_PC/WhiteBtn");
-        World.Get<Slider>("Set_PC/Slider").value = 10;
+        World.Run("type Set_PC/Slider 10");
         World.Run("click Set_PC/saveBtn");
         Assert.Contains("设置成功!", Toasts());
         World.Run("click Set_PC/BackBtn");

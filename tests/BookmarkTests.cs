@@ -57,6 +57,13 @@ public class BookmarkTests
         Engine.RunSeconds(5);
     }
 
+    /// <summary>React Native's reply with the name typed (PC mode has no React Native side: driven directly).</summary>
+    static void MarkName(string name)
+    {
+        UnityMessageManager.Instance.onRNMessage(UnityMessageManager.MessagePrefix + new JObject { ["name"] = "MarkName", ["data"] = name });
+        Engine.RunSeconds(1);
+    }
+
     static BookMarkUIElement[] Shown() => BookMarkUIManager.instance.BookmarkParent.GetComponentsInChildren<BookMarkUIElement>();
 
     static BookMarkUIElement AddBookmark()
@@ -81,7 +88,7 @@ public class BookmarkTests
         foreach (var name in hidden)
         {
             World.Run("tap " + name);
-            World.Run("rn hideSel ");
+            World.Run("click ToolBar/Hide");
         }
         Assert.All(hidden, name => Assert.False(ModelControll.instance.allModelData[name].isActive));
 
@@ -134,13 +141,13 @@ public class BookmarkTests
         var element = AddBookmark();
         Assert.Equal("#", element.bookmark.first); // named after its time
         element.renameBtn.onClick.Invoke();
-        World.Run("rn MarkName 心脏");
+        MarkName("心脏");
         var renamed = Assert.Single(Shown());
         Assert.Equal("心脏", renamed.rename_txt.text);
         Assert.Equal("X", renamed.GetComponentInParent<BookMarksNode>().First);
         Assert.Equal("心脏", Assert.Single(LocalTable()).name);
         Assert.Equal("心脏", (string)Assert.Single(WebList(PlayerPrefs.GetString("token")))["name"]);
-        World.Run("rn MarkName other"); // the old element no longer listens
+        MarkName("other"); // the old element no longer listens
         Assert.Equal("心脏", Assert.Single(LocalTable()).name);
     }
 

@@ -20,6 +20,13 @@ public class MenuTests
         Engine.RunSeconds(1);
     }
 
+    /// <summary>Opens a view as React Native's changeSubmodel does (PC mode has no React Native side).</summary>
+    static void View(string noun)
+    {
+        ModelControll.instance.ChangeView(noun, true, true, true, true, true, false);
+        Engine.RunSeconds(1);
+    }
+
     static MenuItemUI[] Tabs() => MenuItemManager.Instance.MenuContentTrans.GetComponentsInChildren<MenuItemUI>();
 
     static MenuItemUI Tab(string name) => Tabs().Single(tab => tab.m_data.res_fy_name == name);
@@ -42,7 +49,7 @@ public class MenuTests
     /// <summary>The view YD0101047 on PC with the info tabs of the part made for the try (rows removed after).</summary>
     static void WithTabs(Action test, params string[][] tabs) => DataTests.OnShippedDatabase(() =>
     {
-        World.Start();
+        World.Start(MainConfig.WebInterface);
         int id = 900;
         foreach (var tab in tabs)
             DBUtils._DBInstance().InsertValues("ydjp_res_relation", new[] { (++id).ToString(), Part }.Concat(tab.Select(v => v.Replace("{server}", Backend.Url))).ToArray());
@@ -70,7 +77,7 @@ public class MenuTests
         Assert.NotNull(Tab("释义").menuSprite.sprite);
         Assert.Same(Tab("释义").SP_array[0], Tab("释义").menuSprite.sprite);
         Assert.Same(Tab("起止点").SP_array[1], Tab("起止点").menuSprite.sprite);
-        Click(Tab("起止点").menuBtn);
+        World.Run("click MenuItem(Clone)#2"); // 起止点
         Assert.Contains("起点</color></size>：锁骨", World.Show("SimpleContent"));
         Assert.Contains("止点</color></size>：无", World.Show("SimpleContent"));
         Assert.Equal(SceneTYPE.START_STOP, SubScene.SceneType);
@@ -224,7 +231,7 @@ public class MenuTests
             float paused = player.Control.GetCurrentTimeMs();
             Engine.RunSeconds(1);
             Assert.Equal(paused, player.Control.GetCurrentTimeMs());
-            controls.mSlider.value = 9.5f;
+            World.Run("type PlayPanel/Seek 9.5");
             Assert.Equal(9500f, player.Control.GetCurrentTimeMs());
             Click(controls.Playbutton);
             Assert.True(player.Control.IsFinished());
@@ -281,7 +288,7 @@ public class MenuTests
     public void TheRightMenuAddsAndRemovesALayersModelsWithUndoBehindItsVipCheck()
     {
         World.Start();
-        World.Run("rn changeSubmodel YD0101047");
+        View("YD0101047");
         var menu = RightMenuUIcontroll.instance;
         var muscles = menu.rightButtonParentList[2];
         Assert.True(menu.rightButtonList[2].interactable);
@@ -290,7 +297,7 @@ public class MenuTests
         Assert.EndsWith(",1,0,0,0", menu.GetRMState());
         string[] layer2 = { "SanJiaoJi_R_01", "XiongDaJi_R_01", "XieFangJi_R_01" };
         Noun("RMTEST01", "2", "2", "(1,2)", "{QianXieJiaoJi_R:1,SanJiaoJi_R_01:1,XiongDaJi_R_01:1,XieFangJi_R_01:1}", "MODELS");
-        World.Run("rn changeSubmodel RMTEST01");
+        View("RMTEST01");
         Assert.EndsWith(",2,0,0,0", menu.GetRMState());
         Assert.False(muscles.addBtn.interactable);
         UserStateS.instance.userState = UserStateS.UserState.UserStatusNormal;
@@ -316,7 +323,7 @@ public class MenuTests
     [Fact]
     public void AnAcuViewListsItsGroupsInOrderOnceAndOpensThemForMembersOnly()
     {
-        World.Start();
+        World.Start(MainConfig.WebInterface);
         Noun("ACU00001", "1", "", "", "{HuanZhuiC1:1}", "ACU");
         var groups = new DbRepository<acu_group>();
         groups.CreateDb(PublicData.instance.dbPath);
@@ -342,7 +349,7 @@ public class MenuTests
     [Fact]
     public void TheBackgroundChoosesTheThemeThatRecoloursItsTargets()
     {
-        World.Start();
+        World.Start(MainConfig.WebInterface);
         var theme = ThemeController.instance;
         for (int i = 0; i < theme.themeConfigs.Count; i++) theme.themeConfigs[i].three = new Color32((byte)(i * 40), 10, 20, 255);
         var image = new GameObject("Themed").AddComponent<Image>();

@@ -12,6 +12,16 @@ public class MessageHubTests
     static Model Part(string name) => ModelControll.instance.allModelData[name];
 
     [Fact]
+    public void PcModeHasNoReactNativeSideSoRnIsRefused()
+    {
+        World.Start();
+        var screen = new StringWriter();
+        Commands.Run("rn UserPremission UserStatusTourist", screen);
+        Assert.Contains("--web", screen.ToString());
+        Assert.Equal(UserStateS.UserState.UserStatusVip, UserStateS.instance.userState); // as it starts
+    }
+
+    [Fact]
     public void SelectionCommands_SelectHideAndShowTheNamedParts()
     {
         World.Start(MainConfig.WebInterface);

@@ -192,28 +192,12 @@ public class ModelViewTests
         var place = part.localPosition;
         World.Run("click Button-Split");
         Assert.Equal(SceneTYPE.SPLIT, SceneManagement.instance.CurrentSubScene.SceneType);
-        Physics.SetTapTarget(part.gameObject);
-        Input.SetMousePosition(new Vector3(100, 100, 0));
-        Input.SetMouseButton(0, true);
-        Engine.RunFrames(2);
-        Input.SetMousePosition(new Vector3(300, 200, 0));
-        Engine.RunFrames(2);
-        Input.SetMouseButton(0, false);
-        Engine.RunSeconds(1);
+        Tap("HuanZhuiC1");
+        World.Run("drag 200 100");
         Assert.NotEqual(place, part.localPosition);
-        for (int i = 0; i < 4; i++)
-        {
-            Input.SetMouseButton(0, i % 2 == 0);
-            Engine.Step();
-        }
+        World.Run("tap HuanZhuiC1 2");
         Assert.Equal(place, part.localPosition);
-        Input.SetMousePosition(new Vector3(100, 100, 0));
-        Input.SetMouseButton(0, true);
-        Engine.RunFrames(2);
-        Input.SetMousePosition(new Vector3(300, 200, 0));
-        Engine.RunFrames(2);
-        Input.SetMouseButton(0, false);
-        Engine.RunSeconds(1);
+        World.Run("drag 200 100");
         Assert.NotEqual(place, part.localPosition);
         UIFunction.instance.CloseSplitMode();
         Assert.Equal(place, part.localPosition);
@@ -281,18 +265,11 @@ public class ModelViewTests
     {
         World.Start(MainConfig.WebInterface);
         var move = TouchCtrl.instance.mMoveObject.transform;
-        Input.SetAxis("Mouse ScrollWheel", 0.5f);
-        Engine.Step();
-        Input.SetAxis("Mouse ScrollWheel", 0);
-        Assert.Equal(1.5f, move.localScale.x, 3);
-        Physics.SetTapTarget(null);
-        Input.SetMousePosition(Vector3.zero);
-        Input.SetMouseButton(0, true);
-        Engine.Step();
-        Input.SetMousePosition(new Vector3(100, 0, 0));
-        Engine.Step();
-        Input.SetMouseButton(0, false);
-        Engine.Step();
+        float z = move.position.z;
+        World.Run("wheel 0.1"); // ChangeScale: 1% a step, about the background's point
+        Assert.Equal(1.01f, move.localScale.x, 3);
+        Assert.Equal(z * 1.01f, move.position.z, 3);
+        World.Run("drag 100 0");
         Assert.Equal(330f, move.eulerAngles.y, 1);
 
         var cursor = World.Find("CursorModeCanvas/Cursor").GetComponentInChildren<CursorMode>(true);

@@ -13,7 +13,7 @@ public class SubSceneTests
     /// <summary>The main view YD0101047, opened as the home page does; returns its shown models.</summary>
     static string[] MainView(Action content = null)
     {
-        World.Build();
+        World.Build(MainConfig.WebInterface);
         content?.Invoke();
         Engine.RunSeconds(5);
         World.Run("rn changeSubmodel YD0101047");
@@ -144,6 +144,8 @@ public class SubSceneTests
         Assert.False(ARControll.instance.mainUI.activeSelf);
         Assert.Same(Void3DUIScript.instance.Model.transform, ARControll.instance.go3.transform.parent);
         Assert.NotNull(ARControll.instance.go3.GetComponentsInChildren<Model>(true).FirstOrDefault(m => m.name == "HuanZhuiC1"));
+        Assert.Contains("markerless tracking started", World.Logged(() => World.Run("tap Location"))); // placed
+        Assert.True(Void3DUIScript.instance.Model.activeSelf && World.Find("Refresh").activeSelf);
         World.Run("rn back");
         Assert.True(LoadPrefab.instance.modelParent.gameObject.activeSelf);
         Assert.True(ARControll.instance.mainUI.activeSelf);
@@ -196,18 +198,19 @@ public class SubSceneTests
     }
 
     [Fact]
-    public void IsolateZoomsInsideTheBoxUntilItsLimit()
+    public void IsolateZoomsUntilThePartMeetsTheBoxALargerPartLess()
     {
-        MainView();
-        World.Run("tap HuanZhuiC1");
-        World.Run("rn iso");
-        var box = World.Find("BoxPrefab(Clone)");
-        Assert.Equal(4, box.transform.childCount);
-        var scale = TouchCtrl.instance.mMoveObject.transform.localScale.x;
-        Assert.True(scale > 1);
-        World.Run("frames 400");
-        Assert.False(BoxControll.instance.isclickBox);
-        Assert.Null(World.Find("BoxPrefab(Clone)"));
-        Assert.True(TouchCtrl.instance.mMoveObject.transform.localScale.x >= 20);
+        float Zoom(Vector3 size)
+        {
+            MainView(); // the part made a point or a unit box, 0.3 below the centre, the box's walls 1.5 from it
+            ModelControll.instance.allModelData["HuanZhuiC1"].GetComponent<MeshCollider>().sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, size) };
+            World.Run("tap HuanZhuiC1");
+            World.Run("rn iso");
+            World.Run("frames 100");
+            Assert.Null(World.Find("BoxPrefab(Clone)"));
+            return TouchCtrl.instance.mMoveObject.transform.localScale.x;
+        }
+        Assert.Equal(5f, Zoom(Vector3.zero), 1);
+        Assert.Equal(1.9f, Zoom(Vector3.one), 1);
     }
 }

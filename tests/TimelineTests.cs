@@ -38,7 +38,7 @@ public class TimelineTests
     /// </summary>
     static void OpenFromList()
     {
-        World.Build();
+        World.Build(MainConfig.WebInterface);
         AnimationPrefab();
         Engine.RunSeconds(5);
         UserStateS.instance.userState = UserStateS.UserState.UserStatusVip;

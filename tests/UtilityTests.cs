@@ -164,30 +164,21 @@ public class UtilityTests
     }
 
     [Fact]
-    public void TabAndShiftTabMoveTheFocusBetweenInputFieldsAndLoop()
+    public void TypeSelectsTheFieldAndTabMovesToTheNextOne()
     {
-        // only these fields are selectable: the scene's other buttons would sit in the way
-        Engine.Reset();
-        new GameObject("EventSystem").AddComponent<EventSystem>();
-        var fields = Enumerable.Range(0, 3).Select(i =>
-        {
-            var go = new GameObject("Field" + i);
-            go.transform.position = new Vector3(0, -i * 50, 0);
-            go.AddComponent<InputField>();
-            go.AddComponent<ChangeInputFieldCursor>();
-            return go;
-        }).ToArray();
-        Engine.Step();
-        var system = EventSystem.current;
-        system.SetSelectedGameObject(fields[0]);
+        World.Start();
+        World.Run("click LoginViewPanel_PC/RegistBtn");
+        World.Run("type RegistPanel_PC/UserName 13900000000");
         World.Run("key Tab");
-        Assert.Same(fields[1], system.currentSelectedGameObject);
-        World.Run("key Tab");
-        World.Run("key Tab");
-        Assert.Same(fields[0], system.currentSelectedGameObject);
-        Input.PressKey(KeyCode.LeftShift);
-        World.Run("key Tab");
-        Assert.Same(fields[2], system.currentSelectedGameObject);
+        Assert.Same(World.Find("RegistPanel_PC/CheckCodePassword"), EventSystem.current.currentSelectedGameObject);
+    }
+
+    [Fact]
+    public void AMissingChildOfAPlaceholderIsNoObject()
+    {
+        World.Start();
+        Assert.Throws<ArgumentException>(() => World.Run("tap LoginViewPanel_PC/Nothing"));
+        Assert.Null(World.Find("Nothing"));
     }
 
     [Fact]

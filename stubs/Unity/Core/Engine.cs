@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 
 namespace UnityEngine
@@ -59,6 +60,7 @@ namespace UnityEngine
             FlushPending();
             RunStarts();
             ForLive(Lifecycle.FixedUpdate);
+            Physics.RaiseTriggers();
             phase = Phase.Update;
             ForLive(Lifecycle.Update);
             Invokes.Run();
@@ -124,10 +126,28 @@ namespace UnityEngine
             return new GameObject(name) { isPlaceholder = true };
         }
 
-        // An object of the scene, active or inactive, by name or "A/B/C" path (an active one preferred).
+        // An object of the scene, active or inactive, by name or "A/B/C" path (an active one preferred); "B#2" is the
+        // second of those so named. It finds what is there and makes nothing (a placeholder's Transform.Find would).
         public static GameObject Find(string nameOrPath)
         {
-            return FindInScene(nameOrPath, true);
+            GameObject fallback = null;
+            string[] parts = nameOrPath.Split('/');
+            foreach (GameObject g in Named(SceneObjects(), parts[0]))
+            {
+                GameObject hit = g;
+                for (int i = 1; i < parts.Length && hit != null; i++) hit = Named(hit.transform.children.Select(c => c.go), parts[i]).FirstOrDefault();
+                if (hit != null && hit.activeInHierarchy) return hit;
+                fallback ??= hit;
+            }
+            return fallback;
+        }
+
+        static IEnumerable<GameObject> Named(IEnumerable<GameObject> among, string part)
+        {
+            int hash = part.LastIndexOf('#');
+            int n = hash > 0 && int.TryParse(part.Substring(hash + 1), out int k) ? k : 0;
+            among = among.Where(g => g.name == (n > 0 ? part.Substring(0, hash) : part));
+            return n > 0 ? among.Skip(n - 1).Take(1) : among;
         }
 
         // ---- objects ----
@@ -157,26 +177,16 @@ namespace UnityEngine
             }
         }
 
-        internal static GameObject FindInScene(string name, bool includeInactive)
+        internal static GameObject FindInScene(string name)
         {
-            GameObject fallback = null;
-            bool anchored = name.StartsWith("/");
             string[] parts = name.Trim('/').Split(new[] { '/' }, 2);
             foreach (GameObject g in SceneObjects())
             {
-                if (g.name != parts[0]) continue;
-                if (anchored && g.transform.parentTransform != null) continue;
-                GameObject hit = g;
-                if (parts.Length > 1)
-                {
-                    Transform t = g.transform.Find(parts[1]);
-                    if (t == null) continue;
-                    hit = t.go;
-                }
-                if (hit.activeInHierarchy) return hit;
-                if (includeInactive && fallback == null) fallback = hit;
+                if (g.name != parts[0] || name.StartsWith("/") && g.transform.parentTransform != null) continue;
+                GameObject hit = parts.Length > 1 ? g.transform.Find(parts[1])?.go : g;
+                if (hit != null && hit.activeInHierarchy) return hit;
             }
-            return fallback;
+            return null;
         }
 
         internal static int RootIndex(Transform t)

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.GameObject): an object of the scene with its components, active state,
-// tag and layer; Find by name or path, FindWithTag, AddComponent/GetComponent, SendMessage/BroadcastMessage.
+// tag and layer; Find by name or path or tag, AddComponent/GetComponent, SendMessage/BroadcastMessage.
 using System;
 using System.Collections.Generic;
 
@@ -55,8 +55,6 @@ namespace UnityEngine
             activeSelfFlag = value;
             if (before != activeInHierarchy) Engine.HierarchyActivationChanged(this);
         }
-
-        public bool CompareTag(string tag) { return objectTag == tag; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type componentType)
@@ -164,31 +162,14 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName) { Messages.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { Messages.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, null, false, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, value, true, options); }
         public void BroadcastMessage(string methodName) { Messages.Broadcast(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string methodName, object parameter) { Messages.Broadcast(this, methodName, parameter, true, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { Messages.Broadcast(this, methodName, null, false, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Messages.Broadcast(this, methodName, parameter, true, options); }
-        public void SendMessageUpwards(string methodName) { Messages.Upwards(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, object value) { Messages.Upwards(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { Messages.Upwards(this, methodName, null, false, options); }
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Messages.Upwards(this, methodName, value, true, options); }
 
         // Active objects only, by name or by "A/B" path (a leading "/" anchors at a root).
         public static GameObject Find(string name)
         {
-            if (string.IsNullOrEmpty(name)) return null;
-            GameObject found = Engine.FindInScene(name, false);
-            return found;
-        }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject g in Engine.SceneObjects())
-                if (g.objectTag == tag && g.activeInHierarchy) return g;
-            return null;
+            return string.IsNullOrEmpty(name) ? null : Engine.FindInScene(name);
         }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {

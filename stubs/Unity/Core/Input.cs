@@ -10,7 +10,7 @@ namespace UnityEngine
         static Vector3 mouse;
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly HashSet<KeyCode> keysPending = new HashSet<KeyCode>();
-        static HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+        static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         // Per mouse button: requested states not yet seen by a frame, the state in this frame, the state before it.
         static readonly Queue<bool>[] buttonQueue = { new Queue<bool>(), new Queue<bool>(), new Queue<bool>() };
         static readonly bool[] held = new bool[3], heldBefore = new bool[3];
@@ -25,7 +25,7 @@ namespace UnityEngine
             lastRequested[button] = down;
             buttonQueue[button].Enqueue(down);
         }
-        // Down in the next frame (and held in it), up in the frame after.
+        // Down in the next frame (and held in it).
         public static void PressKey(KeyCode key) { keysPending.Add(key); }
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
         // The touches on the screen, read in every frame until set again (none: no touch).
@@ -34,7 +34,6 @@ namespace UnityEngine
         // Called by the engine at the start of each frame.
         internal static void BeginFrame()
         {
-            keysUp = keysDown;
             keysDown = new HashSet<KeyCode>(keysPending);
             keysPending.Clear();
             for (int i = 0; i < 3; i++)
@@ -48,7 +47,7 @@ namespace UnityEngine
         {
             mouse = Vector3.zero;
             axes.Clear();
-            keysPending.Clear(); keysDown.Clear(); keysUp.Clear();
+            keysPending.Clear(); keysDown.Clear();
             touchList = new Touch[0];
             for (int i = 0; i < 3; i++) { buttonQueue[i].Clear(); held[i] = heldBefore[i] = lastRequested[i] = false; }
         }
@@ -62,7 +61,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return !held[button] && heldBefore[button]; }
         public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
         public static int touchCount { get { return touchList.Length; } }
         public static Touch GetTouch(int index)

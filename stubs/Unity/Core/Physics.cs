@@ -1,7 +1,11 @@
-// Stand-in for the Unity engine (UnityEngine.Physics, Ray, RaycastHit, Collider and its kinds, Rigidbody): there is no
-// physics simulation; a raycast hits the object the host's `tap` command points at (Physics.SetTapTarget) while the
-// mouse is pressed (the frame it goes down, the frames it is held, the frame it comes up).
+// Stand-in for the Unity engine (UnityEngine.Physics, Ray, RaycastHit, Collider and its kinds): there is no physics
+// simulation; a raycast hits the object the host's `tap` command points at (Physics.SetTapTarget) while the
+// mouse is pressed (the frame it goes down, the frames it is held, the frame it comes up); RaycastAll meets the
+// background (objects tagged BG) behind it too. Each frame a trigger collider's scripts hear OnTriggerEnter/Exit as its
+// box (rotation aside; a MeshCollider's is its mesh's, none without a mesh) starts/stops overlapping another's.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -11,16 +15,12 @@ namespace UnityEngine
         public Ray(Vector3 origin, Vector3 direction) { m_origin = origin; m_direction = direction.normalized; }
         public Vector3 origin { get { return m_origin; } set { m_origin = value; } }
         public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
-        public Vector3 GetPoint(float distance) { return m_origin + m_direction * distance; }
-        public override string ToString() { return "Origin: " + m_origin + ", Dir: " + m_direction; }
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; set; }
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
         // No meshes here: the texture coordinates of a hit are those the tap sets (zero by default).
         public Vector2 textureCoord2 { get; set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
@@ -28,44 +28,49 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~4;
-        public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 4;
         static GameObject tapTarget;
+        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         // --- set by the host ---
         public static void SetTapTarget(GameObject target) { tapTarget = target; }
-        internal static void Reset() { tapTarget = null; }
+        internal static void Reset() { tapTarget = null; touching.Clear(); }
 
-        static bool Hit(Ray ray, float maxDistance, int layerMask, out RaycastHit hit)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
-            hit = default(RaycastHit);
+            hitInfo = default(RaycastHit);
             GameObject t = tapTarget;
             if (t == null || !t.activeInHierarchy || !Input.AnyButtonActivity(0)) return false;
-            if ((layerMask & (1 << t.layer)) == 0) return false;
             Collider c = t.GetComponent<Collider>() ?? t.GetComponentInChildren<Collider>();
             if (c == null || !c.enabled) return false;
-            Vector3 p = c.transform.position;
-            float d = Vector3.Distance(ray.origin, p);
-            if (d > maxDistance) return false;
-            hit = new RaycastHit { collider = c, point = p, distance = d, normal = -ray.direction };
+            hitInfo = new RaycastHit { collider = c, point = c.transform.position };
             return true;
         }
 
-        public static bool Raycast(Ray ray) { return Hit(ray, float.PositiveInfinity, DefaultRaycastLayers, out RaycastHit _); }
-        public static bool Raycast(Ray ray, float maxDistance) { return Hit(ray, maxDistance, DefaultRaycastLayers, out RaycastHit _); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Hit(ray, float.PositiveInfinity, DefaultRaycastLayers, out hitInfo); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Hit(ray, maxDistance, DefaultRaycastLayers, out hitInfo); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Hit(ray, maxDistance, layerMask, out hitInfo); }
-        public static bool Raycast(Vector3 origin, Vector3 direction) { return Hit(new Ray(origin, direction), float.PositiveInfinity, DefaultRaycastLayers, out RaycastHit _); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Hit(new Ray(origin, direction), float.PositiveInfinity, DefaultRaycastLayers, out hitInfo); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Hit(new Ray(origin, direction), maxDistance, DefaultRaycastLayers, out hitInfo); }
-
-        public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
+        public static RaycastHit[] RaycastAll(Ray ray)
         {
-            return Hit(ray, maxDistance, layerMask, out RaycastHit hit) ? new[] { hit } : new RaycastHit[0];
+            var hits = GameObject.FindGameObjectsWithTag("BG").Select(g => g.GetComponent<Collider>()).Where(c => c != null && c.enabled)
+                .Select(c => new RaycastHit { collider = c, point = c.transform.position });
+            return Raycast(ray, out RaycastHit hit) ? hits.Prepend(hit).ToArray() : hits.ToArray();
+        }
+
+        // Called by the engine after FixedUpdate.
+        internal static void RaiseTriggers()
+        {
+            var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToArray();
+            var now = new HashSet<(Collider, Collider)>();
+            foreach (Collider t in colliders.Where(c => c.isTrigger))
+                foreach (Collider o in colliders)
+                    if (o != t && BoxOf(t).Intersects(BoxOf(o))) now.Add((t, o));
+            foreach (var (t, o) in now.Except(touching)) t.SendMessage("OnTriggerEnter", o, SendMessageOptions.DontRequireReceiver);
+            foreach (var (t, o) in touching.Except(now)) t.SendMessage("OnTriggerExit", o, SendMessageOptions.DontRequireReceiver);
+            touching = now;
+        }
+
+        static Bounds BoxOf(Collider c)
+        {
+            Bounds b = c is BoxCollider box ? new Bounds(Vector3.zero, box.size) : (c as MeshCollider)?.sharedMesh?.bounds ?? new Bounds();
+            Vector3 s = c.transform.lossyScale;
+            return new Bounds(c.transform.TransformPoint(b.center), Vector3.Scale(b.size, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z))));
         }
     }
 
@@ -77,33 +82,11 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public int direction { get; set; } = 1;
     }
 
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
-    }
-
-    public class Rigidbody : Component
-    {
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
     }
 }

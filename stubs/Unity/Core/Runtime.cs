@@ -281,13 +281,5 @@ namespace UnityEngine
                 if (child.go.activeSelfFlag && !child.go.destroyed) received |= BroadcastTree(child.go, name, value, hasValue);
             return received;
         }
-
-        internal static void Upwards(GameObject g, string name, object value, bool hasValue, SendMessageOptions options)
-        {
-            if (!g.activeInHierarchy) return;
-            bool received = false;
-            for (Transform t = g.transform; t != null; t = t.parentTransform) received |= Deliver(t.go, name, value, hasValue);
-            Report(received, name, options);
-        }
     }
 }
