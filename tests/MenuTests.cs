@@ -18,6 +18,13 @@ public class MenuTests
         Engine.RunSeconds(1);
     }
 
+    /// <summary>Opens a view as React Native's changeSubmodel does (PC mode has no React Native side).</summary>
+    static void View(string noun)
+    {
+        ModelControll.instance.ChangeView(noun, true, true, true, true, true, false);
+        Engine.RunSeconds(1);
+    }
+
     static MenuItemUI[] Tabs() => MenuItemManager.Instance.MenuContentTrans.GetComponentsInChildren<MenuItemUI>();
 
     static MenuItemUI Tab(string name) => Tabs().Single(tab => tab.m_data.res_fy_name == name);
@@ -36,7 +43,7 @@ public class MenuTests
     /// <summary>The view YD0101047 on PC with the info tabs of the part made for the try (rows removed after).</summary>
     static void WithTabs(Action test, params string[][] tabs) => DataTests.OnShippedDatabase(() =>
     {
-        World.Start();
+        World.Start(MainConfig.WebInterface);
         int id = 900;
         foreach (var tab in tabs)
             DBUtils._DBInstance().InsertValues("ydjp_res_relation", new[] { (++id).ToString(), Part }.Concat(tab.Select(v => v.Replace("{server}", Backend.Url))).ToArray());
@@ -64,7 +71,7 @@ public class MenuTests
         Assert.NotNull(Tab("释义").menuSprite.sprite);
         Assert.Same(Tab("释义").SP_array[0], Tab("释义").menuSprite.sprite);
         Assert.Same(Tab("起止点").SP_array[1], Tab("起止点").menuSprite.sprite);
-        Click(Tab("起止点").menuBtn);
+        World.Run("click MenuItem(Clone)#2"); // 起止点
         Assert.Contains("起点</color></size>：锁骨", World.Show("SimpleContent"));
         Assert.Contains("止点</color></size>：无", World.Show("SimpleContent"));
         Assert.Equal(SceneTYPE.START_STOP, SubScene.SceneType);
@@ -204,7 +211,7 @@ public class MenuTests
         Assert.False(player.Control.IsPlaying() || MenuItemManager.Instance.VideoPanelProgress.gameObject.activeSelf);
         Assert.True(File.Exists(file));
         Assert.Equal(10f, controls.mSlider.maxValue);
-        controls.mSlider.value = 9.5f; // seeking (the host's slider command is another job)
+        World.Run("type PlayPanel/Seek 9.5");
         World.Run("click PlayPanel/Play");
         Assert.Equal("0:0:10/0:0:10", World.Show("PlayPanel/Time").Trim());
         Assert.True(player.Control.IsFinished());
@@ -247,9 +254,10 @@ public class MenuTests
     [Fact]
     public void TheRightMenuAddsAndRemovesALayersModelsWithUndoBehindItsVipCheck()
     {
-        World.Start();
+        World.Start(MainConfig.WebInterface);
+        World.Run("rn IsLandSpace x");
+        World.Run("rn IsLandSpace x"); // the layers are loaded once
         World.Run("rn changeSubmodel YD0101047");
-        World.Run("rn IsLandSpace x"); // the layers, loaded at the start on PC, are loaded once
         var menu = RightMenuUIcontroll.instance;
         var muscles = menu.rightButtonParentList[2];
         string[] layer2 = { "SanJiaoJi_R_01", "XiongDaJi_R_01", "XieFangJi_R_01" }, layer3 = { "SanJiaoJi_R_02", "XiongDaJi_R_02", "XieFangJi_R_02" };
@@ -281,7 +289,7 @@ public class MenuTests
     [Fact]
     public void AnAcuViewListsItsGroupsInOrderOnceAndOpensThemForMembersOnly()
     {
-        World.Start();
+        World.Start(MainConfig.WebInterface);
         World.Run("rn changeSubmodel JLSX0001");
         World.Run("rn changeSubmodel JLSX0001");
         var ui = JLSXCtrl.instance.JLSXUI;
@@ -307,7 +315,7 @@ public class MenuTests
     [Fact]
     public void TheBackgroundChoosesTheThemeThatRecoloursItsTargets()
     {
-        World.Start();
+        World.Start(MainConfig.WebInterface);
         var theme = ThemeController.instance;
         for (int i = 0; i < theme.themeConfigs.Count; i++) theme.themeConfigs[i].three = new Color32((byte)(i * 40), 10, 20, 255);
         var image = new GameObject("Themed").AddComponent<Image>();

@@ -211,6 +211,8 @@ namespace UnityEngine
             {
                 if (type.IsAbstract) return null;
                 GameObject child = NewChild(owner, fieldName);
+                // a UI object's parts are UI objects: a Transform asked of them later stays the one handed out
+                if (type == typeof(Transform) && owner.transform is RectTransform) type = typeof(RectTransform);
                 Component c = type == typeof(Transform) ? child.transform : child.AddComponent(type);
                 if (c is IMenuBuilt menu) menu.BuildAsMenu();
                 return c;
