@@ -1,11 +1,14 @@
 // The model prefabs of the Addressables keys that the program loads, registered with the engine stand-in: there
 // is no art here, so each is a blank prefab whose PrefabData lists one blank part (Model, MeshRenderer,
-// MeshCollider) for each row of the content database's ydjp_submodel that its system holds.
+// MeshCollider) for each row of the content database's ydjp_submodel that its system holds; likewise the
+// muscle animations (ydjp_animation) and the trigger-point scene (TriggerSubmodel).
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Repository;
 using DB_Classes;
 using UnityEngine;
+using UnityEngine.Playables;
+using UnityEngine.Timeline;
 
 public static class Models
 {
@@ -26,15 +29,50 @@ public static class Models
 
     public static void Register()
     {
-        var repository = new DbRepository<ydjp_submodel>();
-        repository.CreateDb(Application.streamingAssetsPath + "/db/fensaro-ydjp.db");
-        var rows = repository.Select<ydjp_submodel>(row => true).ToList();
-        repository.Close();
+        var rows = Rows<ydjp_submodel>();
         foreach (var key in Keys)
         {
             SystemOf.TryGetValue(key, out var system);
             Register(key, rows.Where(row => row.right_menu_name == system).Select(row => row.sm_name));
         }
+        // An animation: its muscles' rig parts (jirou_rig_ and the part), played by a timeline with the bone and
+        // muscle tracks that TimeLineController binds to GG and JR.
+        foreach (var row in Rows<ydjp_animation>())
+        {
+            var parts = new[] { row.yuandong_list, row.xietong_list, row.jiekang_list }.SelectMany(list => list.Split(','));
+            var timeline = ScriptableObject.CreateInstance<TimelineAsset>();
+            foreach (var track in new[] { "guge_take", "jirou_take" }) timeline.CreateTrack<AnimationTrack>(null, track).CreateDefaultClip();
+            Register(row.am_no, parts.Select(part => "jirou_rig_" + part)).AddComponent<PlayableDirector>().playableAsset = timeline;
+        }
+        // The trigger-point scene (CFDControll): the skin's pain areas, and the trigger points that cfdModelList lists.
+        var skin = new GameObject("ChuFaDianPF");
+        var points = new GameObject("CFD-TONGQU").AddComponent<cfdModelList>();
+        foreach (var row in Rows<TriggerSubmodel>())
+        {
+            Part(skin, row.tenton_quyu);
+            points.cfdModel.Add(Part(points.gameObject, row.trigger_no));
+        }
+        AssetRegistry.Register(skin.name, skin);
+        AssetRegistry.Register(points.name, points.gameObject);
+    }
+
+    static List<T> Rows<T>() where T : new()
+    {
+        var repository = new DbRepository<T>();
+        repository.CreateDb(Application.streamingAssetsPath + "/db/fensaro-ydjp.db");
+        var rows = repository.Select<T>(row => true).ToList();
+        repository.Close();
+        return rows;
+    }
+
+    /// <summary>A blank part under parent.</summary>
+    static GameObject Part(GameObject parent, string name)
+    {
+        var part = new GameObject(name);
+        part.transform.SetParent(parent.transform);
+        part.AddComponent<MeshRenderer>();
+        part.AddComponent<MeshCollider>();
+        return part;
     }
 
     /// <summary>A blank model prefab under key, with one part for each name.</summary>
@@ -42,14 +80,7 @@ public static class Models
     {
         var prefab = new GameObject(key);
         var models = new List<Model>();
-        foreach (var part in parts)
-        {
-            var child = new GameObject(part);
-            child.transform.SetParent(prefab.transform);
-            child.AddComponent<MeshRenderer>();
-            child.AddComponent<MeshCollider>();
-            models.Add(child.AddComponent<Model>());
-        }
+        foreach (var part in parts) models.Add(Part(prefab, part).AddComponent<Model>());
         var data = prefab.AddComponent<PrefabData>();
         data.models = models.ToArray();
         data.name = models.Select(model => model.name).ToArray();

@@ -66,6 +66,15 @@ public static class Scene
         AccountPanels();
         ToolBar();
         ScreenSets();
+        DebugTools();
+    }
+
+    // The scene's debug tools: the socket test panel (its buttons btn, connServer, sendMSG) and the hotkeys, key P
+    // showing the start-stop view its name field holds.
+    static void DebugTools()
+    {
+        new GameObject("SocketTest").AddComponent<SocketTest>();
+        new GameObject("TestADDprefab").AddComponent<TestADDprefab>().name = "{\"names\":\"HuanZhuiC1\",\"muscle\":\"SanJiaoJi_R_01\"}";
     }
 
     // ScreenChange's two UI sets, 0 portrait and 1 landscape (SetHorzontal shows the landscape set when React Native

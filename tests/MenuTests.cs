@@ -4,8 +4,6 @@ using System.Net.Sockets;
 using Assets.Scripts.Repository;
 using DB_Classes;
 using UnityEngine;
-using UnityEngine.Playables;
-using UnityEngine.Timeline;
 using UnityEngine.UI;
 using Xunit;
 
@@ -94,11 +92,6 @@ public class MenuTests
     [Fact]
     public void SupplyTabsOpenTheirSubScenesAndTheAnimationListOpensTheAnimation() => WithTabs(() =>
     {
-        var prefab = Models.Register("DA0100001", new[] { "jirou_rig_SanJiaoJi_R_01" });
-        var timeline = ScriptableObject.CreateInstance<TimelineAsset>();
-        timeline.CreateTrack<AnimationTrack>(null, "guge_take").CreateDefaultClip().duration = 3;
-        timeline.CreateTrack<AnimationTrack>(null, "jirou_take").CreateDefaultClip().duration = 3;
-        prefab.AddComponent<PlayableDirector>().playableAsset = timeline;
         World.Run("tap " + Part);
         Click(Tab("动脉供血").menuBtn);
         Assert.Equal(SceneTYPE.ARTERY_SUPPORT, SubScene.SceneType);

@@ -11,11 +11,9 @@ using Xunit;
 public class SubSceneTests
 {
     /// <summary>The main view YD0101047, opened as the home page does; returns its shown models.</summary>
-    static string[] MainView(Action content = null)
+    static string[] MainView()
     {
-        World.Build();
-        content?.Invoke();
-        Engine.RunSeconds(5);
+        World.Start();
         World.Run("rn changeSubmodel YD0101047");
         return Shown();
     }
@@ -151,30 +149,10 @@ public class SubSceneTests
         Assert.Equal(main, Shown());
     }
 
-    /// <summary>The trigger-point prefabs made for the try: skin patches, and the CFD-TONGQU list of trigger points.</summary>
-    static void TriggerPointPrefabs()
-    {
-        // the muscle a trigger point highlights is selected with its related parts (ModelControll.relation_names_3)
-        AssetRegistry.TryGet("JR", out var muscles);
-        Models.Register("JR", ((GameObject)muscles).GetComponent<PrefabData>().name.Append("SanJiaoJi_R_02"));
-        var skin = new GameObject("ChuFaDianPF");
-        AssetRegistry.Register("ChuFaDianPF", skin);
-        var points = new GameObject("CFD-TONGQU");
-        AssetRegistry.Register("CFD-TONGQU", points);
-        foreach (var (parent, name) in new[] { (skin, "TongQu20"), (skin, "TongQu21"), (points, "ChuFaDian20") })
-        {
-            var part = new GameObject(name);
-            part.AddComponent<MeshRenderer>();
-            part.AddComponent<MeshCollider>();
-            part.transform.SetParent(parent.transform);
-        }
-        points.AddComponent<cfdModelList>().cfdModel.Add(points.transform.GetChild(0).gameObject);
-    }
-
     [Fact]
     public void TriggerPointsTapASkinPatchSearchAPointAndBackToTheSkin()
     {
-        var main = MainView(TriggerPointPrefabs);
+        var main = MainView();
         World.Run("rn changeSubmodel QUYU0000");
         var cfd = CFDControll.instance;
         Assert.True(cfd.cp.gameObject.activeSelf);

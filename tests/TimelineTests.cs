@@ -2,8 +2,6 @@
 // details on the PC list), playing, pausing and scrubbing with the readout, highlighting, group looks, hide/fade,
 // the way back to the view it was opened from; the React Native command on a left muscle (mirrored).
 using UnityEngine;
-using UnityEngine.Playables;
-using UnityEngine.Timeline;
 using Xunit;
 
 public class TimelineTests
@@ -12,17 +10,6 @@ public class TimelineTests
     static CanvasAnimEntity Canvas => UIFunction.instance.canvasAnimEntity;
 
     static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
-
-    /// <summary>The animation prefab DA0100001 made for the try: its jirou_rig_ muscles and a 3 s timeline with the
-    /// bone and muscle tracks.</summary>
-    static void AnimationPrefab()
-    {
-        var prefab = Models.Register("DA0100001", new[] { "jirou_rig_SanJiaoJi_R_01", "jirou_rig_XiongDaJi_R_01", "jirou_rig_SanJiaoJi_R_03" });
-        var timeline = ScriptableObject.CreateInstance<TimelineAsset>();
-        timeline.CreateTrack<AnimationTrack>(null, "guge_take").CreateDefaultClip().duration = 3;
-        timeline.CreateTrack<AnimationTrack>(null, "jirou_take").CreateDefaultClip().duration = 3;
-        prefab.AddComponent<PlayableDirector>().playableAsset = timeline;
-    }
 
     static void Click(Component c)
     {
@@ -38,9 +25,7 @@ public class TimelineTests
     /// </summary>
     static void OpenFromList()
     {
-        World.Build();
-        AnimationPrefab();
-        Engine.RunSeconds(5);
+        World.Start();
         UserStateS.instance.userState = UserStateS.UserState.UserStatusVip;
         World.Run("rn changeSubmodel YD0101047");
         World.Run("tap SanJiaoJi_R_01");
@@ -68,7 +53,7 @@ public class TimelineTests
         // Both tracks are bound to the bone and muscle models.
         var director = Timeline.pad;
         Assert.Equal("DA0100001(Clone)", director.gameObject.name);
-        Assert.Equal(3f, Timeline.endtime);
+        Assert.Equal(5f, Timeline.endtime);
         var bound = Timeline.timeline.GetOutputTracks().Select(track => director.GetGenericBinding(track)?.name);
         Assert.Equal(new[] { "GG(Clone)", "JR(Clone)" }, bound);
         // The details reached the PC list: the menu under the animation's entry, one button per muscle.
@@ -107,8 +92,8 @@ public class TimelineTests
         World.Run("click PlayBtn");
         Assert.True(Timeline.isStart);
         Assert.Equal("", Canvas.textDynamicNum.text);
-        Engine.RunSeconds(6);
-        Assert.True(Timeline.time < 1.5f);
+        Engine.RunSeconds(10);
+        Assert.True(Timeline.time < 2.5f);
     }
 
     [Fact]
@@ -198,9 +183,7 @@ public class TimelineTests
         DBUtils._DBInstance().CloseDB();
         try
         {
-            World.Build(MainConfig.WebInterface);
-            AnimationPrefab();
-            Engine.RunSeconds(5);
+            World.Start(MainConfig.WebInterface);
             World.Run("rn UserPremission UserStatusVip");
             World.Run("rn changeSubmodel CS000008");
             World.Run("rn selectSubmodel SanJiaoJi_L_01");

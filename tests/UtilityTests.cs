@@ -119,17 +119,16 @@ public class UtilityTests
     [Fact]
     public void SocketTestPanelStartsTheServerConnectsSendsAndReceives()
     {
-        World.Build();
-        var panel = new GameObject("SocketTest").AddComponent<SocketTest>();
+        World.Start();
+        var panel = World.Get<SocketTest>("SocketTest");
         // a free loopback port instead of the panel's 8001, so that parallel runs do not clash
         var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         typeof(SocketTest).GetField("port", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, ((IPEndPoint)probe.LocalEndpoint).Port);
         probe.Stop();
-        Engine.RunFrames(2);
-        panel.btn.GetComponent<Button>().onClick.Invoke();
-        panel.connServer.GetComponent<Button>().onClick.Invoke();
-        panel.sendMSG.GetComponent<Button>().onClick.Invoke();
+        World.Run("click SocketTest/btn");
+        World.Run("click SocketTest/connServer");
+        World.Run("click SocketTest/sendMSG");
         for (int i = 0; i < 100 && !panel.recvStr.Contains("this is a msg"); i++) Thread.Sleep(50);
         Assert.Contains("127.0.0.1", panel.recvStr);
         Assert.Contains(" ----hello !  this is a msg!", panel.recvStr);
@@ -139,8 +138,6 @@ public class UtilityTests
     public void DebugHotkeysOpenTheirViews()
     {
         World.Start();
-        var keys = new GameObject("TestADDprefab").AddComponent<TestADDprefab>();
-        Engine.Step();
         World.Run("key M");
         Assert.Equal("PSJFB001", PublicData.instance.ydjpNoun.nounNo);
         World.Run("key Y");
@@ -149,6 +146,9 @@ public class UtilityTests
         Assert.True(ModelControll.instance.Multi_Selection);
         World.Run("key L");
         Assert.False(ModelControll.instance.Multi_Selection);
+        World.Run("key P"); // the start-stop view that the scene's name field holds
+        Assert.Equal(SceneTYPE.START_STOP, SceneManagement.instance.CurrentSubScene.SceneType);
+        Assert.True(ModelControll.instance.allModelData["SanJiaoJi_R_01"].isSeleted);
 
         var opera = new GameObject("KeyCodeTestOpera").AddComponent<KeyCodeTestOpera>();
         Engine.Step();
