@@ -67,6 +67,7 @@ public static class Scene
         ToolBar();
         ScreenSets();
         ZoomAndFields();
+        DebugTools();
     }
 
     // The wheel zoom (ChangeScale on the main camera, about the point on the background), and the login and register
@@ -90,6 +91,14 @@ public static class Scene
             field.gameObject.AddComponent<ChangeInputFieldCursor>();
             panel.GetType().GetField(fields[i]).SetValue(panel, field);
         }
+    }
+
+    // The scene's debug tools: the socket test panel (its buttons btn, connServer, sendMSG) and the hotkeys, key P
+    // showing the start-stop view its name field holds.
+    static void DebugTools()
+    {
+        new GameObject("SocketTest").AddComponent<SocketTest>();
+        new GameObject("TestADDprefab").AddComponent<TestADDprefab>().name = "{\"names\":\"HuanZhuiC1\",\"muscle\":\"SanJiaoJi_R_01\"}";
     }
 
     // ScreenChange's two UI sets, 0 portrait and 1 landscape (SetHorzontal shows the landscape set when React Native
