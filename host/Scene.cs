@@ -42,7 +42,6 @@ public static class Scene
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         new GameObject("EventSystem").AddComponent<EventSystem>();
-        new GameObject("Button-Reset").AddComponent<Button>();
         foreach (var name in Named) Engine.Placeholder(name);
         var root = new GameObject("MainRoot");
         root.SetActive(false);
@@ -85,7 +84,11 @@ public static class Scene
         change.CanvasAnimEntities = Both(Engine.Find("CanvasAnim").GetComponent<CanvasAnimEntity>());
         change.CanvasSplitEntities = Both(ui.canvasSplitEntity);
         change.CanvasDrawLineEntities = Both(Part<CanvasDrawLineEntity>(ui.gameObject));
-        change.CanvasIsoEntities = Both(Part<CanvasIsoEntity>(ui.gameObject));
+        var iso = Part<CanvasIsoEntity>(ui.gameObject);
+        change.CanvasIsoEntities = Both(iso);
+        iso.buttonBoom = BookmarkButton(iso.gameObject, "Boom", () => ModelControll.instance.BoomAll(false));
+        iso.buttonClearboom = BookmarkButton(iso.gameObject, "ClearBoom", () => ModelControll.instance.BoomAll(true));
+        iso.buttonClearboom.SetActive(false);
         change.CanvasQzdEntities = Both(Part<CanvasQzdEntity>(ui.gameObject));
         var menu = Engine.Find("RightMenuUIcontroll").GetComponent<RightMenuUIcontroll>();
         (change.rightButtonList_H, change.rightButtonParentList_H) = (menu.rightButtonList, menu.rightButtonParentList);
@@ -93,7 +96,8 @@ public static class Scene
         (change.ToolsUI_H, change.RecoverBtn_H) = (ui.ToolsUI, ui.RecoverBtn);
     }
 
-    // UIFunction's tool buttons, their clicks wired as the scene wires them (ToolBar/Hide, ..., RecoverBtn: undo).
+    // UIFunction's tool buttons, their clicks wired as the scene wires them (ToolBar/Hide, ..., RecoverBtn: undo);
+    // Clear's two looks (shown, cleared), and Button-Reset, which the voice reset finds by name.
     static void ToolBar()
     {
         var ui = Engine.Find("UIFunction").GetComponent<UIFunction>();
@@ -101,12 +105,15 @@ public static class Scene
         foreach (var (name, click) in new (string, UnityEngine.Events.UnityAction)[]
         {
             ("Hide", ui.hide), ("HideOther", ui.hideOther), ("Fade", ui.fade), ("FadeOther", ui.fadeOther),
-            ("Iso", ui.Iso), ("MultiChoose", ui.OpenMultiChoose), ("Search", ui.OpenSearch), ("Clear", ui.SelfClearBtnClick),
-            ("Tools", ui.ClickTools), ("Split", ui.OpenSplitMode), ("Reset", ui.ResetModel),
+            ("Iso", ui.Iso), ("MultiChoose", ui.OpenMultiChoose), ("Search", ui.OpenSearch), ("Library", ui.SelectModelBtnClick),
+            ("Tools", ui.ClickTools), ("Split", ui.OpenSplitMode), ("Button-Reset", ui.ResetModel),
         })
         {
             Control<Button>(bar, name).onClick.AddListener(click);
         }
+        var clear = Control<ClearBtnState>(bar, "Clear");
+        clear.btnStates = new[] { PlaceholderChild(clear.gameObject, "Shown"), Hidden(clear.gameObject, "Cleared") };
+        clear.gameObject.AddComponent<Button>().onClick.AddListener(() => ui.ClearUIBtnClick(clear));
         ui.RecoverBtn = Engine.Placeholder("RecoverBtn").AddComponent<Button>();
         ui.RecoverBtn.transform.SetParent(bar.transform);
         ui.RecoverBtn.onClick.AddListener(ui.BackLastStep);
@@ -222,7 +229,7 @@ public static class Scene
         var tools = new GameObject("ToolsGO_PC").AddComponent<RectTransform>();
         Engine.Find("UIFunction_PC").GetComponent<UIFunction_PC>().ToolsGO = tools;
         new GameObject("Button-Split").AddComponent<Button>().transform.SetParent(tools);
-        Engine.Find("Button-Reset").transform.SetParent(tools);
+        new GameObject("Reset").AddComponent<Button>().transform.SetParent(tools);
         Engine.Find("SplitMode").GetComponent<SplitMode>().skinList = new System.Collections.Generic.List<GameObject>();
         Engine.Placeholder("MouseTrack").AddComponent<MouseTrack>();
         var cursor = Inactive("Cursor");
@@ -288,10 +295,15 @@ public static class Scene
             {
                 var config = ScriptableObject.CreateInstance<ThemeConfig>();
                 config.themeType = type;
+                byte shade = new byte[] { 40, 70, 230 }[(int)type / 2]; // panels on black, grey, white
+                config.zero = new Color32(shade, shade, shade, 255);
                 theme.themeConfigs.Add(config);
             }
             theme.runTimeThemeConfig = theme.themeConfigs[0];
         }
+        // The panels the themes colour (colorZero) and the light the setting dims.
+        foreach (var part in new[] { "MessagePanel_PC", "RightMenuManager" }) Engine.Find(part).AddComponent<ThemeInitSprite>();
+        Engine.Find("SceneEvenrimentSetting").GetComponent<SceneEvenrimentSetting>().SceneLight = new GameObject("Directional Light").AddComponent<Light>();
         var canvas = new GameObject("CanvasAnim");
         canvas.SetActive(false);
         var entity = canvas.AddComponent<CanvasAnimEntity>();

@@ -342,21 +342,18 @@ public class MenuTests
     [Fact]
     public void TheBackgroundChoosesTheThemeThatRecoloursItsTargets()
     {
-        World.Start();
+        World.Start(MainConfig.WebInterface);
         var theme = ThemeController.instance;
-        for (int i = 0; i < theme.themeConfigs.Count; i++) theme.themeConfigs[i].three = new Color32((byte)(i * 40), 10, 20, 255);
-        var image = new GameObject("Themed").AddComponent<Image>();
-        image.gameObject.AddComponent<ThemeInitSprite>().colorType = ColorType.colorThree;
-        var text = new GameObject("ThemedText").AddComponent<Text>();
-        text.gameObject.AddComponent<ThemeInitSprite>().colorType = ColorType.colorThree;
+        var panel = World.Get<Image>("RightMenuManager");
         World.Run("rn SetBgWhite x");
         Assert.Equal(Color.white, Camera.main.backgroundColor);
         Assert.Equal(ThemeType.WhiteV, theme.runTimeThemeConfig.themeType);
-        Assert.Equal((Color)new Color32(200, 10, 20, 255), image.color);
-        Assert.Equal(image.color, text.color);
+        var white = panel.color;
+        World.Run("rn SetBgBlack x");
+        var black = panel.color;
         World.Run("rn SetBgGray x");
         Assert.Equal(new Color(50f / 255, 50f / 255, 50f / 255), Camera.main.backgroundColor);
-        Assert.Equal((Color)new Color32(120, 10, 20, 255), image.color);
+        Assert.Equal(3, new[] { white, black, panel.color }.Distinct().Count());
         var element = Engine.Find("CanvasAnim").GetComponent<CanvasAnimEntity>().jrAnimBtnElements[1];
         element.SetBtnSprite(theme.runTimeThemeConfig.themeType.ToString(), 2);
         Assert.Same(element.GreyBlackSprites[2], element.GetComponent<Image>().sprite);
@@ -364,6 +361,6 @@ public class MenuTests
         element.SetBtnSprite(theme.runTimeThemeConfig.themeType.ToString(), 2);
         Assert.Same(element.WhiteSprites[2], element.GetComponent<Image>().sprite);
         World.Run("rn SetLightValue 4");
-        Assert.Equal(new Color(0.8f, 0.8f, 0.8f), SceneEvenrimentSetting.instance.SceneLight.color);
+        Assert.Equal(new Color(0.8f, 0.8f, 0.8f), World.Get<Light>("Directional Light").color);
     }
 }

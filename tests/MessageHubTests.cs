@@ -73,10 +73,14 @@ public class MessageHubTests
         Assert.Equal(SceneTYPE.AR, SceneManagement.instance.CurrentSubScene.SceneType);
         World.Run("rn back x");
         Assert.Null(SceneManagement.instance.CurrentSubScene);
-        World.Run("rn hideModels HuanZhuiC1");
-        Assert.False(Part("HuanZhuiC1").isActive);
-        World.Run("rn voiceReset x");
-        Assert.True(Part("HuanZhuiC1").isActive);
+        World.Run("rn IsLandSpace true"); // the landscape tools, which a reset hides
+        for (int i = 0; i < 2; i++)
+        {
+            World.Run("rn hideModels HuanZhuiC1");
+            Assert.False(Part("HuanZhuiC1").isActive);
+            World.Run("rn voiceReset x");
+            Assert.True(Part("HuanZhuiC1").isActive);
+        }
     }
 
     [Fact]

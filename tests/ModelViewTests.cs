@@ -155,12 +155,14 @@ public class ModelViewTests
         Assert.Equal(new[] { "Di1LeiGu_R", "HuanZhuiC1" }, Shown());
         // centred on the middle of the two parts' stored positions (0,0.3,0) and (-0.2,0,0)
         Assert.Equal(new Vector3(0.1f, -0.15f, 0), TouchCtrl.instance.mMoveObject.transform.GetChild(0).localPosition);
-        Assert.True(UIFunction.instance.canvasIsoEntity.buttonBoom.activeSelf);
-        ModelControll.instance.BoomAll(false);
-        Engine.RunFrames(2);
-        Assert.Equal(2, ModelControll.instance.emptyGames.Count);
-        Assert.Contains(huan.parent.gameObject, ModelControll.instance.emptyGames);
-        Assert.True(UIFunction.instance.canvasIsoEntity.buttonClearboom.activeSelf);
+        // the two parts' distance in the view's space (the zoom box scales the view meanwhile)
+        float Apart() => Vector3.Distance(huan.position, M("Di1LeiGu_R").transform.position) / TouchCtrl.instance.mMoveObject.transform.localScale.x;
+        float before = Apart();
+        World.Run("click CanvasIsoEntity/Boom");
+        Assert.True(Apart() > before + 0.01f);
+        World.Run("click CanvasIsoEntity/ClearBoom");
+        Assert.Equal(before, Apart(), 3);
+        World.Run("click CanvasIsoEntity/Boom");
         Rn("back");
         Assert.Null(SceneManagement.instance.CurrentSubScene);
         Assert.Equal(all, Shown());
@@ -241,9 +243,9 @@ public class ModelViewTests
     public void ModelLibrarySwitchesToTheClickedModule()
     {
         World.Start(MainConfig.WebInterface);
-        UIFunction.instance.SelectModelBtnClick(); // the model library
-        Engine.RunFrames(2);
+        World.Run("click ToolBar/Library");
         var item = World.Find("ChangeView_PC").GetComponentsInChildren<Button>().First(b => b.GetComponentInChildren<Text>()?.text == "颈部骨骼");
+        Assert.NotNull(item.transform.GetChild(0).GetComponent<Image>().sprite); // its icon from the back-end
         item.onClick.Invoke();
         Engine.RunSeconds(1);
         Assert.Equal("MXST101F", SceneManagement.instance.CurrentMainScene.GetSceneName());
@@ -350,12 +352,12 @@ public class ModelViewTests
     {
         World.Start(MainConfig.WebInterface);
         var ui = UIFunction.instance;
-        var clear = Engine.Placeholder("ClearBtn").AddComponent<ClearBtnState>();
-        clear.btnStates = new[] { Engine.Placeholder("Cleared"), Engine.Placeholder("NotCleared") };
-        ui.ClearBtnClick(clear);
+        Assert.Contains("hideUI", World.Logged(() => World.Run("click ToolBar/Clear")));
         Assert.All(ui.uiList, go => Assert.False(go.activeSelf));
-        ui.ClearBtnClick(null);
+        Assert.Contains("showUI", World.Logged(() => World.Run("click ToolBar/Clear")));
         Assert.True(ui.uiList[6].activeSelf);
+        World.Run("click ToolBar/Clear");
+        Assert.Contains("showUI", World.Logged(() => World.Run("click Button-Reset"))); // a new view un-clears
         UserStateS.instance.userState = UserStateS.UserState.UserStatusNormal;
         ui.ClickTools();
         Assert.False(ui.ToolsGO.activeSelf);

@@ -14,20 +14,19 @@ namespace ZalmelioCommon
     public static class Zalmelio_DirFiles
     {
         /// <summary>
-        /// Downloads an image; callback gets null when the download or the decoding fails.
+        /// Downloads an image (a path without a host is on the back-end); callback runs only when it loads.
         /// </summary>
         public static IEnumerator DownloadImage(string url, Action<Texture2D> callback)
         {
-            UnityWebRequest request = UnityWebRequest.Get(url);
+            UnityWebRequest request = UnityWebRequest.Get(new Uri(new Uri(HttpHelper.base_url_jiepou), url).ToString());
             yield return request.SendWebRequest();
             if (!string.IsNullOrEmpty(request.error))
             {
                 Debug.LogError("DownloadImage " + url + ": " + request.error);
-                callback(null);
                 yield break;
             }
             Texture2D tex = new Texture2D(2, 2);
-            callback(tex.LoadImage(request.downloadHandler.data) ? tex : null);
+            if (tex.LoadImage(request.downloadHandler.data)) callback(tex);
         }
 
         /// <summary>

@@ -126,12 +126,12 @@ INSERT INTO ydjp_res_relation VALUES
 -- Model library (ResRelationDaoImpl.GetModelLibList): lib_type models/structs, grouped by title; app_id = nounNo.
 CREATE TABLE ydjp_model_lib (id INTEGER PRIMARY KEY, lib_type TEXT, title TEXT, model_name TEXT, icon_url TEXT, app_id TEXT);
 INSERT INTO ydjp_model_lib VALUES
- (1, 'models', '系统解剖', '运动系统', '', 'YD0101047'),
- (2, 'models', '系统解剖', '皮神经分布', '', 'PSJFB001'),
- (3, 'models', '局部解剖', '颈部骨骼', '', 'MXST101F'),
- (4, 'structs', '骨骼', '骨性标志', '', 'GXBZ0002'),
- (5, 'structs', '骨骼', '骨性结构', '', 'GXJG0001'),
- (6, 'structs', '肌肉', '疼痛区域', '', 'QUYU0000');
+ (1, 'models', '系统解剖', '运动系统', 'files/blank.png', 'YD0101047'),
+ (2, 'models', '系统解剖', '皮神经分布', 'files/blank.png', 'PSJFB001'),
+ (3, 'models', '局部解剖', '颈部骨骼', 'files/blank.png', 'MXST101F'),
+ (4, 'structs', '骨骼', '骨性标志', 'files/blank.png', 'GXBZ0002'),
+ (5, 'structs', '骨骼', '骨性结构', 'files/blank.png', 'GXJG0001'),
+ (6, 'structs', '肌肉', '疼痛区域', 'files/blank.png', 'QUYU0000');
 
 -- Model errors reported from CheckModel, kept locally (ResRelationDaoImpl.saveErrData).
 CREATE TABLE ydjp_check_error (sm_name TEXT, remark TEXT, add_time TEXT);
