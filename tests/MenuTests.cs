@@ -16,13 +16,6 @@ public class MenuTests
         Engine.RunSeconds(1);
     }
 
-    /// <summary>Opens a view as React Native's changeSubmodel does (PC mode has no React Native side).</summary>
-    static void View(string noun)
-    {
-        ModelControll.instance.ChangeView(noun, true, true, true, true, true, false);
-        Engine.RunSeconds(1);
-    }
-
     static MenuItemUI[] Tabs() => MenuItemManager.Instance.MenuContentTrans.GetComponentsInChildren<MenuItemUI>();
 
     static MenuItemUI Tab(string name) => Tabs().Single(tab => tab.m_data.res_fy_name == name);

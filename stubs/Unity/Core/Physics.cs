@@ -56,11 +56,11 @@ namespace UnityEngine
         // Called by the engine after FixedUpdate.
         internal static void RaiseTriggers()
         {
-            var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToArray();
+            var boxes = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToDictionary(c => c, BoxOf);
             var now = new HashSet<(Collider, Collider)>();
-            foreach (Collider t in colliders.Where(c => c.isTrigger))
-                foreach (Collider o in colliders)
-                    if (o != t && BoxOf(t).Intersects(BoxOf(o))) now.Add((t, o));
+            foreach (Collider t in boxes.Keys.Where(c => c.isTrigger))
+                foreach (var (o, box) in boxes)
+                    if (o != t && boxes[t].Intersects(box)) now.Add((t, o));
             foreach (var (t, o) in now.Except(touching)) t.SendMessage("OnTriggerEnter", o, SendMessageOptions.DontRequireReceiver);
             foreach (var (t, o) in touching.Except(now)) t.SendMessage("OnTriggerExit", o, SendMessageOptions.DontRequireReceiver);
             touching = now;
