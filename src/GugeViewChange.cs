@@ -438,9 +438,12 @@ public class GugeViewChange : MonoBehaviour
                 {
                     if (!string.IsNullOrEmpty(name))
                     {
-                        SceneManagement.instance.SetCurrentSubScene("startstop", SceneTYPE.START_STOP);
+                        if (SceneManagement.instance.CurrentSubScene == null || SceneManagement.instance.CurrentSubScene.SceneType != SceneTYPE.START_STOP)
+                        {
+                            ModelControll.instance.SaveMainScene();
+                        }
 
-                        ModelControll.instance.SaveMainScene();
+                        SceneManagement.instance.SetCurrentSubScene("startstop", SceneTYPE.START_STOP);
 
                         StartStopTest.instance.info = name;
 
@@ -455,7 +458,10 @@ public class GugeViewChange : MonoBehaviour
 
                 if (!string.IsNullOrEmpty(name))
                 {
-                    ModelControll.instance.SaveMainScene();
+                    if (SceneManagement.instance.CurrentSubScene == null || SceneManagement.instance.CurrentSubScene.SceneType != SceneTYPE.START_STOP)
+                    {
+                        ModelControll.instance.SaveMainScene();
+                    }
 
                     SceneManagement.instance.SetCurrentSubScene("startstop", SceneTYPE.START_STOP);
 

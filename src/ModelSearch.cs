@@ -77,8 +77,11 @@ public class ModelSearch : MonoBehaviour
     public void SingleQzd(string json)
     {
         JObject data = JObject.Parse(json);
+        if (SceneManagement.instance.CurrentSubScene == null || SceneManagement.instance.CurrentSubScene.SceneType != SceneTYPE.START_STOP)
+        {
+            ModelControll.instance.SaveMainScene();
+        }
         SceneManagement.instance.SetCurrentSubScene("startstop", SceneTYPE.START_STOP);
-        ModelControll.instance.SaveMainScene();
         ModelControll.instance.CancleSelect();
         List<string> names = new List<string>(data["names"].ToString().Split(','));
         List<string> muscle = new List<string>(data["muscle"].ToString().Split(','));

@@ -114,10 +114,12 @@ public class SubSceneTests
     }
 
     [Fact]
-    public void StartStopShowsTheMuscleAndItsOriginAndBackRestores()
+    public void StartStopShowsTheMuscleAndItsOriginAndBackAfterTwoPicksRestores()
     {
         var main = MainView();
-        World.Run("rn chooseQZD " + Payload("QZDZL001", "ydjp_rgb", Row<ydjp_rgb>(row => row.mod_name == "SanJiaoJi_R_01")));
+        var pick = "rn chooseQZD " + Payload("QZDZL001", "ydjp_rgb", Row<ydjp_rgb>(row => row.mod_name == "SanJiaoJi_R_01"));
+        World.Run(pick);
+        World.Run(pick); // a second pick keeps the main scene saved by the first
         World.Run("frames 60");
         Assert.Equal(SceneTYPE.START_STOP, SceneManagement.instance.CurrentSubScene.SceneType);
         Assert.True(ModelControll.instance.allModelData["SanJiaoJi_R_01"].gameObject.activeSelf);
@@ -128,9 +130,11 @@ public class SubSceneTests
         Assert.Equal(main, Shown());
         World.Run("tap HuanZhuiC1");
         Assert.True(ModelControll.instance.allModelData["HuanZhuiC1"].isSeleted);
+        World.Run("rn chooseQZD_V2 {\"names\":\"HuanZhuiC1\",\"camera_params\":\"\",\"muscle\":\"SanJiaoJi_R_01\"}");
         World.Run("rn chooseQZD_V2 {\"names\":\"ShuZhuiC2\",\"camera_params\":\"\",\"muscle\":\"SanJiaoJi_R_01\"}");
         Assert.Equal(new[] { "SanJiaoJi_R_01", "ShuZhuiC2" }, Shown());
         World.Run("rn back");
+        Assert.Equal(main, Shown());
         World.Run("tap ShuZhuiC2");
         Assert.True(ModelControll.instance.allModelData["ShuZhuiC2"].isSeleted);
     }
