@@ -21,6 +21,7 @@ public static class Commands
                 return;
             case "click":
                 var target = Find(arg);
+                if (!target.activeInHierarchy) break; // a user presses only what is shown
                 var toggle = target.GetComponents<Toggle>().FirstOrDefault(); // a placeholder would add one when asked
                 if (toggle != null) toggle.isOn = !toggle.isOn;
                 else if (target.GetComponent<Button>() is var button && button.IsInteractable()) button.onClick.Invoke();
@@ -30,21 +31,26 @@ public static class Commands
                 var slider = typed.GetComponents<Slider>().FirstOrDefault();
                 if (slider != null)
                 {
+                    var pointer = typed.GetComponents<PointerTrigger>().FirstOrDefault(); // a press, a move, a release
+                    pointer?.down.Invoke();
                     slider.value = float.Parse(rest);
+                    pointer?.drag.Invoke();
+                    pointer?.up.Invoke();
                     break;
                 }
                 EventSystem.current.SetSelectedGameObject(typed);
-                var input = typed.GetComponent<InputField>();
-                input.text = rest;
-                input.onEndEdit.Invoke(rest);
+                Type(typed.GetComponent<InputField>(), rest);
+                break;
+            case "text":
+                var focused = EventSystem.current.currentSelectedGameObject;
+                Type(focused?.GetComponents<InputField>().FirstOrDefault() ?? throw new ArgumentException("no input field has the focus"),
+                    line.Trim().Substring(4).Trim());
                 break;
             case "key":
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
                 break;
             case "tap":
-                var tapped = Find(arg);
-                Physics.SetTapTarget(tapped);
-                EventSystem.SetPointerOverUI(tapped.transform is RectTransform ? tapped : null);
+                Point(Find(arg));
                 for (int i = rest.Length > 0 ? int.Parse(rest) : 1; i > 0; i--) // each press a frame, each release the next
                 {
                     Input.SetMouseButton(0, true);
@@ -58,6 +64,15 @@ public static class Commands
                 Engine.Step();
                 Input.SetMouseButton(0, false);
                 break;
+            case "touch":
+                Point(Find(arg));
+                var move = rest.Split(' ');
+                Fingers(new Vector2(float.Parse(move[0]), float.Parse(move[1])));
+                return;
+            case "pinch":
+                float spread = float.Parse(arg) / 2;
+                Fingers(new Vector2(-spread, 0), new Vector2(spread, 0));
+                return;
             case "wheel":
                 Input.SetAxis("Mouse ScrollWheel", float.Parse(arg));
                 Engine.Step();
@@ -82,6 +97,44 @@ public static class Commands
         Engine.RunSeconds(1);
     }
 
+    static void Type(InputField input, string text)
+    {
+        input.text = text;
+        input.onEndEdit.Invoke(text);
+    }
+
+    // The raycast hits the object's collider; on a UI object the pointer is over the UI.
+    static void Point(GameObject target)
+    {
+        Physics.SetTapTarget(target);
+        EventSystem.SetPointerOverUI(target.transform is RectTransform ? target : null);
+    }
+
+    // Fingers on the screen, 100 px apart from the pointer rightward: down for a frame, each moved in ten frames (none
+    // when no finger moves), up for a frame, then a second with no touch. Unity's mouse follows the first finger.
+    static void Fingers(params Vector2[] moves)
+    {
+        var start = Input.mousePosition;
+        Vector2 At(int i, int step) => new Vector2(start.x + 100 * i + moves[i].x * step / 10, start.y + moves[i].y * step / 10);
+        void Frame(int step, TouchPhase phase)
+        {
+            Input.SetTouches(moves.Select((move, i) => new Touch
+            {
+                fingerId = i, position = At(i, step), phase = phase,
+                deltaPosition = phase == TouchPhase.Moved ? new Vector2(move.x / 10, move.y / 10) : Vector2.zero,
+            }).ToArray());
+            Input.SetMousePosition(new Vector3(At(0, step).x, At(0, step).y));
+            Engine.Step();
+        }
+        Input.SetMouseButton(0, true);
+        Frame(0, TouchPhase.Began);
+        for (int step = 1; step <= 10 && moves.Any(move => move != Vector2.zero); step++) Frame(step, TouchPhase.Moved);
+        Input.SetMouseButton(0, false);
+        Frame(10, TouchPhase.Ended);
+        Input.SetTouches();
+        Engine.RunSeconds(1);
+    }
+
     static GameObject Find(string path)
     {
         return Engine.Find(path) ?? throw new ArgumentException("no object " + path);
@@ -94,10 +147,15 @@ public static class Commands
         var text = t.GetComponents<Text>().FirstOrDefault();
         if (text != null && !string.IsNullOrEmpty(text.text)) output.WriteLine(text.text);
         var field = t.GetComponents<InputField>().FirstOrDefault();
-        if (field != null && field.text.Length == 0 && field.placeholder is Text hint) output.WriteLine(hint.text);
+        if (field != null) // its text as shown, else its hint; "> " marks the field with the focus
+        {
+            string shown = field.text.Length > 0 ? field.textComponent?.text : (field.placeholder as Text)?.text;
+            bool focused = EventSystem.current.currentSelectedGameObject == t.gameObject;
+            if (focused || !string.IsNullOrEmpty(shown)) output.WriteLine((focused ? "> " : "") + shown);
+        }
         foreach (Transform child in t)
         {
-            if (field == null || child.gameObject != field.placeholder?.gameObject) Show(child, output);
+            if (field == null || (child.gameObject != field.placeholder?.gameObject && child.gameObject != field.textComponent?.gameObject)) Show(child, output);
         }
     }
 }

@@ -41,6 +41,7 @@ public static class Scene
         var camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
+        camera.transform.SetParent(new GameObject("CameraRig").transform); // the rig that turns and lifts the camera
         new GameObject("EventSystem").AddComponent<EventSystem>();
         foreach (var name in Named) Engine.Placeholder(name);
         var root = new GameObject("MainRoot");
@@ -77,7 +78,10 @@ public static class Scene
         zoom.camera = zoom.GetComponent<Camera>();
         zoom.mMoveObject = Engine.Find("TouchCtrl").GetComponent<TouchCtrl>().mMoveObject = PlaceholderChild(Engine.Find("TouchCtrl"), "mMoveObject");
         new GameObject("BG") { tag = "BG" }.AddComponent<BoxCollider>().transform.position = new Vector3(0, 0, 10);
-        Column(Engine.Find("LoginViewPanel_PC").GetComponent<LoginViewPanel_PC>(), 100, "UserName", "UserPassword", "CheckCodePassword");
+        var login = Engine.Find("LoginViewPanel_PC").GetComponent<LoginViewPanel_PC>();
+        Column(login, 100, "UserName", "UserPassword", "CheckCodePassword");
+        login.UsernamePreTile = Control<Text>(login.UserName.gameObject, "Placeholder"); // the user name's hint
+        login.UserName.placeholder = login.UsernamePreTile;
         Column(Engine.Find("RegistPanel_PC").GetComponent<RegistPanel_PC>(), 500, "UserName", "CheckCodePassword", "UserPassword", "UserPassword2");
     }
 
@@ -88,6 +92,8 @@ public static class Scene
             var field = Control<InputField>(panel.gameObject, fields[i]);
             field.transform.position = new Vector3(x, -100 * i);
             field.gameObject.AddComponent<ChangeInputFieldCursor>();
+            field.textComponent = Control<Text>(field.gameObject, "Text");
+            if (fields[i].StartsWith("UserPassword")) field.contentType = InputField.ContentType.Password;
             panel.GetType().GetField(fields[i]).SetValue(panel, field);
         }
     }
@@ -112,6 +118,9 @@ public static class Scene
         change.mainUICanvers = Pair("MainCanvas");
         change.mainUICanvers[1].SetActive(false);
         ui.canvas_main = Engine.Find("ModelControll").GetComponent<ModelControll>().MainCanvas = change.mainUICanvers[0];
+        var ar = Engine.Find("ARControll").GetComponent<ARControll>(); // AR's canvas takes the place of the main camera and UI
+        (ar.MainCamera, ar.mainUI, ar.ARUI) = (Engine.Find("Main Camera"), change.mainUICanvers[0], Inactive("ARCanvas"));
+        ar.oldui = new System.Collections.Generic.List<GameObject> { Engine.Find("RightMenuManager"), Engine.Find("ToolBar") };
         (change.Canvas_publicTools, change.button_brush_main, change.rightMenuButton, change.leftMenuButton, change.ImageNoModel) =
             (Pair("PublicTools"), Pair("BrushMain"), Pair("RightMenuBtn"), Pair("LeftMenuBtn"), Pair("ImageNoModel"));
         change.CanvasAnimEntities = Both(Engine.Find("CanvasAnim").GetComponent<CanvasAnimEntity>());
@@ -181,14 +190,12 @@ public static class Scene
         var cfd = Engine.Find("CFDControll").GetComponent<CFDControll>();
         cfd.cp = None().transform;
         cfd.qiuP = cfd.showskinmodel = None();
-        var ar = Engine.Find("ARControll").GetComponent<ARControll>();
-        ar.go = None();
-        ar.oldui = new System.Collections.Generic.List<GameObject>();
+        Engine.Find("ARControll").GetComponent<ARControll>().go = None();
     }
 
     // The sub-scenes' other scene parts: the stepper's level data (the bone button of the right menu), the models'
     // parent the bone viewers broadcast their mark colours to, the trigger-point scene's button pairs and looks, the
-    // AR prefab (Void3DUIScript over ARModel, Location and Refresh) and the isolate zoom box (four trigger sides).
+    // AR prefab (Void3DUIScript over ARModel, Location and Refresh, its camera) and the isolate zoom box (four trigger sides).
     static void WireSubScenes()
     {
         Engine.Find("GugeViewChange").GetComponent<GugeViewChange>().rightMenuData = Engine.Find("RightMenuButton1").GetComponent<RightMenuData>();
@@ -200,7 +207,10 @@ public static class Scene
         cfd.messageUI = Pair("MessageUI").Select(image => image.gameObject).ToArray();
         (cfd.tongQuUI, cfd.muscleUI, cfd.skinUI) = (new Sprite[2], new Sprite[2], new Sprite[2]);
         var ar = Engine.Find("ARControll").GetComponent<ARControll>();
-        ar.ARPrefab = Prefab("ARPrefab", "ARModel", "Location", "Refresh");
+        ar.ARPrefab = Prefab("ARPrefab", "ARModel", "Location", "Refresh", "ARCamera");
+        var arCamera = ar.ARPrefab.transform.Find("ARCamera"); // the main camera while AR shows
+        arCamera.tag = "MainCamera";
+        arCamera.gameObject.AddComponent<Camera>();
         ar.ARPrefab.AddComponent<Void3DUIScript>();
         ar.ARPrefab.transform.Find("Refresh").gameObject.AddComponent<Button>();
         ar.ARPrefab.transform.Find("Location").gameObject.AddComponent<Image>();
@@ -272,7 +282,10 @@ public static class Scene
         Engine.Placeholder("MouseTrack").AddComponent<MouseTrack>();
         var cursor = Inactive("Cursor");
         cursor.transform.SetParent(Engine.Find("CursorModeCanvas").transform);
-        cursor.AddComponent<CursorMode>();
+        var mode = cursor.AddComponent<CursorMode>();
+        BookmarkButton(Engine.Find("CursorModeCanvas"), "PlayByButton", mode.PlayByButton);
+        BookmarkButton(Engine.Find("CursorModeCanvas"), "PlayByLongClick", mode.PlayByLongClick);
+        BookmarkButton(cursor, "Close", mode.CloseCursor);
         Engine.Find("ModelControll").GetComponent<ModelControll>().CFDCanvas = new[] { Inactive("CFDCanvas0"), Inactive("CFDCanvas1") };
 
         // The search panel: its input field lists the matching parts, one button (a copy of modelItem) each.
@@ -363,7 +376,11 @@ public static class Scene
         var slider = new GameObject("AnimSlider");
         slider.transform.SetParent(canvas.transform);
         entity.animslider = slider.AddComponent<Slider>();
-        slider.AddComponent<TimeLineSliderCtrl>();
+        var scrub = slider.AddComponent<TimeLineSliderCtrl>();
+        var trigger = slider.AddComponent<PointerTrigger>();
+        trigger.down.AddListener(scrub.PointerDown);
+        trigger.drag.AddListener(scrub.Drag);
+        trigger.up.AddListener(scrub.PointerUp);
         canvas.AddComponent<AnimationMenuitemUIManager>();
 
         var menu = Engine.Find("AnimationMenuItemManager").GetComponent<AnimationMenuItemManager>();

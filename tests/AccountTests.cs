@@ -153,7 +153,7 @@ public class AccountTests
         World.Run("click My_PC/logoutIcon");
         World.Run("click My_PC/tuichuBtn");
         World.Run("click LoginViewPanel_PC/OtherLoginBtn");
-        Assert.Contains("请输入手机号", World.Show("LoginViewPanel_PC"));
+        Assert.Equal("请输入手机号", World.Get<LoginViewPanel_PC>("LoginViewPanel_PC").UsernamePreTile.text); // the hint of a field that holds the last phone
         int since = Sent();
         World.Run("type LoginViewPanel_PC/UserName 12345");
         ClickToasts("LoginViewPanel_PC/GetCodeBtn", "手机号格式错误，请重新输入！");

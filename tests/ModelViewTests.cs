@@ -270,43 +270,43 @@ public class ModelViewTests
         World.Run("drag 100 0");
         Assert.Equal(330f, move.eulerAngles.y, 1);
 
-        var cursor = World.Find("CursorModeCanvas/Cursor").GetComponentInChildren<CursorMode>(true);
-        cursor.PlayByLongClick();
-        Physics.SetTapTarget(M("JingZhuiC3").gameObject);
-        Input.SetMouseButton(0, true);
-        Engine.Step();
-        Assert.Equal(Model.MouseColor, M("JingZhuiC3").GetComponent<Renderer>().material.color);
-        Input.SetMouseButton(0, false);
-        Engine.RunFrames(2);
-        Assert.Equal("第3颈椎", CheckModel.currModel["Chinese"].ToString()); // picked on release
+        World.Run("click CursorModeCanvas/PlayByLongClick"); // the next release picks, and the cursor closes
+        World.Run("tap JingZhuiC3");
+        Assert.Equal("第3颈椎", CheckModel.currModel["Chinese"].ToString());
+        Assert.False(World.Find("CursorModeCanvas/Cursor").activeSelf);
+        World.Run("click CursorModeCanvas/PlayByButton"); // each release picks, until closed
+        World.Run("tap HuanZhuiC1");
+        World.Run("tap ShuZhuiC2");
+        Assert.Equal("枢椎", CheckModel.currModel["Chinese"].ToString());
+        World.Run("click CursorModeCanvas/Cursor/Close");
+        Assert.False(World.Find("CursorModeCanvas/Cursor").activeSelf);
     }
 
     [Fact]
-    public void TwoFingersApartZoomInTogetherZoomOutAndOneFingerTurns()
+    public void TwoFingersApartZoomInTogetherZoomOutOneFingerTurnsAndATouchPicks()
     {
         World.Start(MainConfig.WebInterface);
         var move = TouchCtrl.instance.mMoveObject.transform;
-        Touch T(float x, float dx = 0, TouchPhase phase = TouchPhase.Moved, int id = 0) =>
-            new Touch { fingerId = id, position = new Vector2(x, 100), deltaPosition = new Vector2(dx, 0), phase = phase };
-        Input.SetTouches(T(100, 0, TouchPhase.Began), T(200, 0, TouchPhase.Began, 1));
-        Engine.Step();
-        Input.SetTouches(T(50), T(250, 0, TouchPhase.Moved, 1));
-        Engine.Step();
+        World.Run("pinch 100"); // 100 px apart, then 200
         Assert.Equal(2f, move.localScale.x, 3);
-        Input.SetTouches(T(125), T(175, 0, TouchPhase.Moved, 1));
-        Engine.Step();
+        World.Run("pinch -75");
         Assert.Equal(0.5f, move.localScale.x, 3);
-        Input.SetTouches(T(100, 0, TouchPhase.Began));
-        Engine.Step();
-        Input.SetTouches(T(200, 100));
-        Engine.Step();
-        Input.SetTouches(T(200, 0, TouchPhase.Ended));
-        Engine.Step();
-        Input.SetTouches();
-        Engine.Step();
+        World.Run("touch BG 100 0");
         Assert.Equal(330f, move.eulerAngles.y, 1);
-        Assert.Equal(0.5f, move.localScale.x, 3);
         Assert.Empty(ModelControll.instance.get_selection_list());
+        World.Run("touch HuanZhuiC1 0 0");
+        Assert.True(M("HuanZhuiC1").isSeleted);
+    }
+
+    [Fact]
+    public void AHiddenButtonCannotBeClicked()
+    {
+        World.Start(MainConfig.WebInterface);
+        Tap("HuanZhuiC1");
+        Rn("iso"); // one part: no explode
+        var place = M("HuanZhuiC1").transform.localPosition;
+        World.Run("click CanvasIsoEntity/Boom");
+        Assert.Equal(place, M("HuanZhuiC1").transform.localPosition);
     }
 
     [Fact]

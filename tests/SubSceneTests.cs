@@ -160,15 +160,19 @@ public class SubSceneTests
         World.Run("rn voiceAR");
         Assert.Equal(SceneTYPE.AR, SceneManagement.instance.CurrentSubScene.SceneType);
         Assert.False(LoadPrefab.instance.modelParent.gameObject.activeSelf);
-        Assert.True(ARControll.instance.ARUI.activeSelf);
-        Assert.False(ARControll.instance.mainUI.activeSelf);
+        Assert.True(World.Find("ARCanvas").activeSelf);
+        Assert.False(UIFunction.instance.canvas_main.activeSelf || World.Find("ToolBar").activeSelf || World.Find("Main Camera").activeSelf);
         Assert.Same(Void3DUIScript.instance.Model.transform, ARControll.instance.go3.transform.parent);
         Assert.NotNull(ARControll.instance.go3.GetComponentsInChildren<Model>(true).FirstOrDefault(m => m.name == "HuanZhuiC1"));
         Assert.Contains("markerless tracking started", World.Logged(() => World.Run("tap Location"))); // placed
         Assert.True(Void3DUIScript.instance.Model.activeSelf && World.Find("Refresh").activeSelf);
+        Assert.DoesNotContain("Exception", World.Logged(() => World.Run("touch ARModel 30 0"))); // one finger turns the copy, two pinch it
+        Assert.Equal(-10f, ARControll.instance.go3.transform.eulerAngles.y - 360, 1);
+        World.Run("pinch 100");
+        Assert.Equal(1.28f, Void3DUIScript.instance.Model.transform.localScale.x, 2);
         World.Run("rn back");
         Assert.True(LoadPrefab.instance.modelParent.gameObject.activeSelf);
-        Assert.True(ARControll.instance.mainUI.activeSelf);
+        Assert.True(UIFunction.instance.canvas_main.activeSelf && World.Find("ToolBar").activeSelf && World.Find("Main Camera").activeSelf);
         Assert.Null(SceneManagement.instance.CurrentSubScene);
         Assert.Equal(main, Shown());
     }
@@ -189,6 +193,9 @@ public class SubSceneTests
         Assert.True(ModelControll.instance.allModelData["SanJiaoJi_R_01"].isSeleted); // its muscle stays highlighted
         Assert.True(World.Find("ChuFaDian20").activeSelf);
         Assert.False(cfd.cp.gameObject.activeSelf);
+        World.Run("key B"); // the point's camera saved back as it stands: its rig turned -60, lifted 1.3
+        var saved = Newtonsoft.Json.Linq.JObject.Parse(Row<TriggerSubmodel>(row => row.trigger_no == "ChuFaDian20").camera_params);
+        Assert.Equal((300f, 1.3f), ((float)saved["camera_parent_rot"]["y"], (float)saved["camera_parent_pos"]["y"]));
         World.Run("rn backCFD");
         Assert.True(cfd.cp.gameObject.activeSelf);
         Assert.False(World.Find("ChuFaDian20").activeSelf);

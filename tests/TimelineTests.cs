@@ -77,11 +77,7 @@ public class TimelineTests
         Assert.False(Timeline.isStart);
         float start = (Timeline.angleStartTimer - Timeline.initTime) / (Timeline.endtime - Timeline.initTime);
         float end = (Timeline.angleEndTimer - Timeline.initTime) / (Timeline.endtime - Timeline.initTime);
-        TimeLineSliderCtrl.Instance.PointerDown();
-        Canvas.animslider.value = start + 0.45f * (end - start);
-        TimeLineSliderCtrl.Instance.Drag();
-        TimeLineSliderCtrl.Instance.PointerUp();
-        Engine.Step();
+        World.Run("type CanvasAnim/AnimSlider " + (start + 0.45f * (end - start)));
         Assert.Equal(Canvas.animslider.value * (Timeline.endtime - Timeline.initTime) + Timeline.initTime, (float)director.time, 4);
         // 0..90 degrees over the window: 45% of it reads 40 (+1).
         Assert.Equal("角度：", Canvas.textDynamicUnit.text);

@@ -163,13 +163,17 @@ public class UtilityTests
     }
 
     [Fact]
-    public void TypeSelectsTheFieldAndTabMovesToTheNextOne()
+    public void TypedTextShowsAndAfterTabGoesIntoTheNextField()
     {
         World.Start();
-        World.Run("click LoginViewPanel_PC/RegistBtn");
-        World.Run("type RegistPanel_PC/UserName 13900000000");
+        Assert.Contains("请输入账号", World.Show("LoginViewPanel_PC"));
+        World.Run("type LoginViewPanel_PC/UserName 13900000000");
         World.Run("key Tab");
-        Assert.Same(World.Find("RegistPanel_PC/CheckCodePassword"), EventSystem.current.currentSelectedGameObject);
+        World.Run("text secret1");
+        Assert.Equal("secret1", World.Get<InputField>("LoginViewPanel_PC/UserPassword").text);
+        var screen = World.Show("LoginViewPanel_PC");
+        Assert.Contains("13900000000\n> *******\n", screen);
+        Assert.DoesNotContain("请输入账号", screen);
     }
 
     [Fact]
