@@ -160,9 +160,9 @@ public class BoneJieGou : MonoBehaviour
 
         try
         {
-            GameObject.Find("RightMenuManager").SetActive(false);
-            GameObject.Find("XiaoRen").SetActive(false);
-            GameObject.Find("CursorModeCanvas").SetActive(false);
+            GameObject.Find("RightMenuManager")?.SetActive(false);
+            GameObject.Find("XiaoRen")?.SetActive(false);
+            GameObject.Find("CursorModeCanvas")?.SetActive(false);
         }
         catch (Exception)
         {

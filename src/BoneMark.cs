@@ -153,9 +153,9 @@ public class BoneMark : MonoBehaviour
         db_path = PublicData.instance.dbPath;
         try
         {
-            GameObject.Find("RightMenuManager").SetActive(false);
-            GameObject.Find("XiaoRen").SetActive(false);
-            GameObject.Find("CursorModeCanvas").SetActive(false);
+            GameObject.Find("RightMenuManager")?.SetActive(false);
+            GameObject.Find("XiaoRen")?.SetActive(false);
+            GameObject.Find("CursorModeCanvas")?.SetActive(false);
         }
         catch (Exception)
         {

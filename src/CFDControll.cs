@@ -320,6 +320,7 @@ public class CFDControll : MonoBehaviour
             showMuscless2();
         }
         GameObject temp = qiu.Find(target => target.name.Equals(name));
+        if (temp == null) return;
         if (temp.tag == "Untagged")
         {
             initData(temp);
@@ -332,10 +333,10 @@ public class CFDControll : MonoBehaviour
         {
             showMuscless();
             showMuscless2();
+            yincang();
+            yincang2();
+            Gaoliang();
         }
-        yincang();
-        yincang2();
-        Gaoliang();
         if (!isShowTTQ)
         {
             ShowTengTongQU();
@@ -346,7 +347,7 @@ public class CFDControll : MonoBehaviour
         }
         newMuscleState = 0;
         NewShowMuscle();
-        if(!string.IsNullOrEmpty(thisqiu.camera_params))
+        if(thisqiu != null && !string.IsNullOrEmpty(thisqiu.camera_params))
         {
             CameraParamsOpera.instance.ChangeCamera(thisqiu.camera_params);
         }

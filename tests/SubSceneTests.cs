@@ -205,6 +205,21 @@ public class SubSceneTests
     }
 
     [Fact]
+    public void TriggerPointWithoutItsRowStillShowsThePoint()
+    {
+        MainView();
+        World.Run("rn changeSubmodel QUYU0000");
+        var db = new DbRepository<TriggerSubmodel>();
+        db.CreateDb(PublicData.instance.dbPath);
+        db.Delete(Row<TriggerSubmodel>(row => row.trigger_no == "ChuFaDian20"));
+        db.Close();
+        World.Run("rn selectCFD ChuFaDian20");
+        Assert.Null(CFDControll.instance.thisqiu);
+        Assert.True(World.Find("ChuFaDian20").activeSelf);
+        Assert.False(CFDControll.instance.cp.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void IsolateZoomsUntilThePartMeetsTheBoxALargerPartLess()
     {
         float Zoom(Vector3 size)
