@@ -16,6 +16,8 @@ public class BookMarkUIElement : MonoBehaviour
     public string time_key;
     public GameObject delete;
     public Button thisBtn;
+    // The handler of the element whose name input was opened last; a cancelled input sends no name.
+    static UnityMessageManager.MessageDelegate waitingName;
     /// <summary>
     /// Type "0" is a fixed bookmark: it cannot be renamed, its delete button is never shown and its
     /// image is read from fix_bookmark_img/&lt;id&gt;.jpg. Type "1" holds a base64 icon. Any other
@@ -58,6 +60,7 @@ public class BookMarkUIElement : MonoBehaviour
     {
         BookMarkManager.instance.DeleteDbMark(bookmark);
         BookMarkUIManager.instance.DeleteItem(bookmark);
+        UnityMessageManager.Instance.GetNameEvent -= ChangeName;
         DestroyObject(gameObject);
     }
     /// <summary>
@@ -74,9 +77,11 @@ public class BookMarkUIElement : MonoBehaviour
     //打开输入法改名
     public void OpenInputInReact()
     {
-        // This is paired with the -= in ChangeName. Opening twice before a rename subscribes
-        // twice.
-        UnityMessageManager.Instance.GetNameEvent += ChangeName;
+        // This is paired with the -= in ChangeName. The handler of an input opened before and
+        // cancelled is taken off first, so only this element gets the name, once.
+        UnityMessageManager.Instance.GetNameEvent -= waitingName;
+        waitingName = ChangeName;
+        UnityMessageManager.Instance.GetNameEvent += waitingName;
         UnityMessageManager.Instance.SendMessageToRn(ReactMessage.SceneInnerMessage.OpenInputField, "");
     }
     

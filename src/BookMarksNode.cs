@@ -30,7 +30,7 @@ public class BookMarksNode : MonoBehaviour
         ChildList.Add(bookMark);
     }
     /// <summary>
-    /// bookmarks removes by reference, while ChildList matches by name. The GameObject is not
+    /// bookmarks and ChildList both remove by reference. The GameObject is not
     /// destroyed here; BookMarkUIElement destroys itself.
     /// </summary>
     public void RemoveChild(ydjp_bookmark t)
@@ -38,7 +38,7 @@ public class BookMarksNode : MonoBehaviour
         bookmarks.Remove(t);
         for (int i = 0; i < ChildList.Count; i++)
         {
-            if (ChildList[i].bookmark.name == t.name)
+            if (ChildList[i].bookmark == t)
             {
                 ChildList.Remove(ChildList[i]);
             }

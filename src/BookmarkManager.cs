@@ -138,10 +138,9 @@ public class BookMarkManager : MonoBehaviour
         // On a network error nothing is written and the UI is not rebuilt here.
         if (uwr.isDone && String.IsNullOrEmpty(uwr.error))
         {
-            // Single quotes are turned into double quotes so JObject.Parse accepts the body. This
-            // also changes any apostrophe inside a value. The expected shape is
-            // {"result":{"list":[...]}}.
-            ydjp_bookmark[] webBookarks = JsonConvert.DeserializeObject<ydjp_bookmark[]>(JObject.Parse(uwr.downloadHandler.text.Replace('\'', '"'))["result"]["list"].ToString());
+            // JObject.Parse also accepts single-quoted strings, so an apostrophe inside a value is
+            // kept. The expected shape is {"result":{"list":[...]}}.
+            ydjp_bookmark[] webBookarks = JsonConvert.DeserializeObject<ydjp_bookmark[]>(JObject.Parse(uwr.downloadHandler.text)["result"]["list"].ToString());
             tempMarks.Clear();
             tempShowMarks.Clear();
             index = 0;
@@ -186,15 +185,15 @@ public class BookMarkManager : MonoBehaviour
         db.CreateTable();
         if (db.SelectOne<ydjp_bookmark>(tmp=>
         {
-            if (tmp.id == book.id&&tmp.name==book.name)
+            if (tmp.add_time == book.add_time)
             {
                 return true;
             }
             return false;
         })!=null)
         {
-            // Update locates the row by its add_time primary key, not by the id and name test
-            // above.
+            // Update locates the row by its add_time primary key, as the test above does, so a
+            // name changed on the server updates the row instead of inserting its key twice.
             db.Update(book);
             print("update " + book.name);
         }
@@ -225,7 +224,7 @@ public class BookMarkManager : MonoBehaviour
     }
     /// <summary>
     /// Posts the bookmark as JSON and stores the server's "bookmark" object locally, not _mark. The
-    /// callback gets null on a network error.
+    /// callback gets null on a network error or a refused save.
     /// </summary>
     IEnumerator AddBookmarkToWeb(ydjp_bookmark _mark,Action<ydjp_bookmark> callback)
     {
@@ -243,7 +242,13 @@ public class BookMarkManager : MonoBehaviour
         yield return request.SendWebRequest();
         if (request.isDone && String.IsNullOrEmpty(request.error))
         {
-            JObject job = JObject.Parse(request.downloadHandler.text.Replace('\'', '"'));
+            JObject job = JObject.Parse(request.downloadHandler.text);
+            if (job["bookmark"] == null)
+            {
+                // A refused save (e.g. no valid token) answers without a bookmark.
+                callback(null);
+                yield break;
+            }
             print(job["bookmark"].ToString());
             ydjp_bookmark bookmark = JsonConvert.DeserializeObject<ydjp_bookmark>(job["bookmark"].ToString());
             DbRepository<ydjp_bookmark> db = new DbRepository<ydjp_bookmark>();

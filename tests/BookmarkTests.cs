@@ -158,6 +158,64 @@ public class BookmarkTests
     }
 
     [Fact]
+    public void NameGoesOnlyToTheBookmarkWhoseInputWasOpenedLast()
+    {
+        LoginToMainView(NewUser());
+        AddBookmark();
+        var renamed = AddBookmark();
+        var other = Shown()[1];
+        other.renameBtn.onClick.Invoke(); // this input is cancelled: no name comes back
+        renamed.renameBtn.onClick.Invoke();
+        renamed.renameBtn.onClick.Invoke();
+        MarkName("心脏");
+        Assert.Equal(new[] { other.bookmark.name, "心脏" }, Shown().Select(e => e.rename_txt.text));
+
+        // the input opened on a bookmark that is then deleted
+        Shown()[0].renameBtn.onClick.Invoke();
+        World.Run("click MainBookMarkUI/Edit");
+        Shown()[0].delete.GetComponent<Button>().onClick.Invoke();
+        World.Run("click MainBookMarkUI/Done");
+        Shown()[0].renameBtn.onClick.Invoke();
+        MarkName("肝");
+        Assert.Equal("肝", Assert.Single(Shown()).rename_txt.text);
+        Assert.Equal("肝", Assert.Single(LocalTable()).name);
+    }
+
+    [Fact]
+    public void RefusedSaveShowsThePanelAgain()
+    {
+        World.Start();
+        World.Run("click LoginViewPanel_PC/YkLoginBtn"); // a guest has no token: the back-end refuses the save
+        World.Run("click Home_PC/MainView");
+        Engine.RunSeconds(5);
+        World.Run("click MainUICanvas/Button-Bookmark");
+        World.Run("click MainBookMarkUI/Add");
+        Engine.RunSeconds(2);
+        Assert.True(World.Find("MainBookMarkUI").activeInHierarchy);
+        Assert.Empty(Shown());
+    }
+
+    [Fact]
+    public void SyncKeepsAnApostropheAndTakesANameChangedOnTheBackend()
+    {
+        string tell = NewUser();
+        string token = (string)JObject.Parse(Post("ultimate/app/member/loginForUltimate", new JObject { ["tellAndEmail"] = tell, ["password"] = "secret1" }.ToString()))["token"];
+        var mark = new ydjp_bookmark { name = "Tom's heart", add_time = "1", appid = "YD0101047", type = "1", icon = Convert.ToBase64String(new Texture2D(4, 4).EncodeToPNG()), mark = "{}" };
+        mark.id = (string)JObject.Parse(Post("ultimate/app/bookmark/save?token=" + token, Newtonsoft.Json.JsonConvert.SerializeObject(mark)))["bookmark"]["id"];
+        LoginToMainView(tell);
+        World.Run("click MainUICanvas/Button-Bookmark");
+        Assert.Equal("Tom's heart", Assert.Single(Shown()).rename_txt.text);
+
+        mark.name = "Tom's lung"; // renamed on another device
+        Post("ultimate/app/bookmark/update?token=" + token, Newtonsoft.Json.JsonConvert.SerializeObject(mark));
+        PublicData.instance.UserToken = "";
+        UnityMessageManager.Instance.ReactToPcMessage(ReactMessage.SceneReactMessage.SendUserData, new JObject { ["token"] = PlayerPrefs.GetString("token") }.ToString());
+        Engine.RunSeconds(3);
+        Assert.Equal("Tom's lung", Assert.Single(Shown()).rename_txt.text);
+        Assert.Equal("Tom's lung", Assert.Single(LocalTable()).name);
+    }
+
+    [Fact]
     public void SyncFillsTheListGroupedByFirstLetter()
     {
         string tell = NewUser();
