@@ -22,7 +22,7 @@ public class DBUtils : MonoBehaviour
     {
         if (_dbInstance == null)
         {
-           _dbInstance = new DBUtils();
+           _dbInstance = new GameObject("DBUtils").AddComponent<DBUtils>();
         }
         return _dbInstance;
     }
@@ -131,7 +131,7 @@ public class DBUtils : MonoBehaviour
         FieldInfo[] fieldInfos = _type.GetFields();
         for (int i = 0; i < fieldInfos.Length; i++)
         {
-            sqlQuery += " [ " + fieldInfos[i].Name + "] " + CS2DB(fieldInfos[i].FieldType) + ",";
+            sqlQuery += " [" + fieldInfos[i].Name + "] " + CS2DB(fieldInfos[i].FieldType) + ",";
         }
         sqlQuery = sqlQuery.TrimEnd(',') + ")";
         ExecuteQuery(sqlQuery);

@@ -3,7 +3,6 @@ using UnityEngine;
 public class ResolutionSetting
 {
     public static void RemoveMenuBar() {
-        PlayerPrefs.DeleteAll();
         Screen.SetResolution(Screen.width, Screen.height, true);
     }
     public static void SetResolution() {

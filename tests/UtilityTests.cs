@@ -22,6 +22,7 @@ public class UtilityTests
     {
         var db = DBUtils._DBInstance();
         Assert.Same(db, DBUtils._DBInstance());
+        Assert.Same(db, UnityEngine.Object.FindObjectOfType<DBUtils>());
         db.CreateTable("DbUtilsProbe", new[] { "id", "name", "size" }, new[] { "Int", "Text", "FLOAT" });
         try
         {
@@ -34,6 +35,21 @@ public class UtilityTests
             Assert.Equal(new[] { "1", "一", "1.5", "2", "二", "2" }, db.GetDataBySqlQuery("DbUtilsProbe", null));
             db.DeleteValues("DbUtilsProbe", new[] { "id", "1" });
             Assert.Equal(new[] { "2", "二", "2" }, db.GetDataBySqlQuery("DbUtilsProbe", null));
+        }
+        finally
+        {
+            db.CloseDB();
+            db.DeleteTable("DbUtilsProbe");
+            db.CloseDB();
+        }
+        // the table made from the type's fields answers to the fields' names
+        db.CreateTable<DbUtilsProbe>();
+        try
+        {
+            db.Insert(new DbUtilsProbe { id = 3, name = "三", size = 3 });
+            var reader = db.SelectData("DbUtilsProbe", new[] { "name" }, new[] { "id", "3" });
+            Assert.True(reader.Read());
+            Assert.Equal("三", reader["name"]);
         }
         finally
         {
@@ -194,6 +210,10 @@ public class UtilityTests
         Screen.SetResolution(800, 600, false);
         ResolutionSetting.SetResolution();
         Assert.Equal((1824, 972), (Screen.width, Screen.height));
+        // going full screen keeps the stored preferences
+        PlayerPrefs.SetString("token", "t1");
+        ResolutionSetting.RemoveMenuBar();
+        Assert.Equal((1824, "t1"), (PlayerPrefs.GetInt("width"), PlayerPrefs.GetString("token")));
 
         var change = ScreenChange.instance;
         GameObject[] Pair(string name) => new[] { new GameObject(name + "_V"), new GameObject(name + "_H") };
