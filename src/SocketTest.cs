@@ -34,6 +34,8 @@ public class SocketTest : MonoBehaviour
     /// </summary>
     public void Connetion()
     {
+        if (socket != null)
+            socket.Close();
         socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
         //开始连接
         socket.Connect(ip, port);
@@ -46,6 +48,8 @@ public class SocketTest : MonoBehaviour
 
     public void ReceiveCb(IAsyncResult ar)
     {
+        // The socket this receive was armed on, which a later connect may have replaced.
+        Socket socket = (Socket)ar.AsyncState;
         try
         {
             int count = socket.EndReceive(ar);//获取数据大小
@@ -68,6 +72,12 @@ public class SocketTest : MonoBehaviour
         {
             Debug.Log(ex);
         }
+    }
+
+    private void OnDestroy()
+    {
+        if (socket != null)
+            socket.Close();
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using Assets.Scripts.Repository;
 using DB_Classes;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -107,6 +108,7 @@ public class TestADDprefab : MonoBehaviour
         type = "bzjg";
         DbRepository<ydjp_bzjg> dbbzjg = new DbRepository<ydjp_bzjg>();
         dbbzjg.CreateDb(PublicData.instance.dbPath);
+        bzjgList.Clear();
         foreach (var item in dbbzjg.Select<ydjp_bzjg>(tempt => true))
         {
             bzjgList.Add(item);
@@ -121,6 +123,7 @@ public class TestADDprefab : MonoBehaviour
         type = "qzd";
         DbRepository<ydjp_rgb> dbqzd = new DbRepository<ydjp_rgb>();
         dbqzd.CreateDb(PublicData.instance.dbPath);
+        qzdList.Clear();
         foreach (var item in dbqzd.Select<ydjp_rgb>(temp => true))
         {
             qzdList.Add(item);
@@ -133,13 +136,13 @@ public class TestADDprefab : MonoBehaviour
         if (bzjg.type.Equals("BZ"))
         {
             string json = "{GXBZ_" + bzjg.sm_name + ":-1}";
-            bzjgstr = "{\"ydjp_bzjg\":{\"id\":\"" + bzjg.id + "\",\"sm_name\":\"" + bzjg.sm_name + "\",\"sm_ch_name\":\"" + bzjg.sm_ch_name + "\",\"sm_en_name\":\"" + bzjg.sm_en_name + "\",\"model_no\":\"" + bzjg.model_no + "\",\"r\":\"" + bzjg.r + "\",\"g\":\"" + bzjg.g + "\",\"b\":\"" + bzjg.b + "\",\"description\":\"" + bzjg.description + "\",\"camera_params\":\"" + bzjg.camera_params + "\",\"high_r\":\"" + bzjg.high_r + "\",\"high_g\":\"" + bzjg.high_g + "\",\"high_b\":\"" + bzjg.high_b + "\",\"type\":\"" + bzjg.type + "\"},\"ydjp_noun\":{\"nounNo\":\"\",\"camera_params\":\"\",\"camParentRot\":\"\",\"camParentPos\":\"\",\"nounName\":\"\",\"rm_list\":\"1\",\"layer_list\":\"\",\"collection_b\":\"\",\"nounType\":\"\",\"submodelList\":\"" + json+"\",\"cameraDistance\":\"\",\"secondLoad\":\"\",\"sceneType\":\"\"}}";
+            bzjgstr = "{\"ydjp_bzjg\":{\"id\":\"" + bzjg.id + "\",\"sm_name\":" + JsonConvert.ToString(bzjg.sm_name) + ",\"sm_ch_name\":" + JsonConvert.ToString(bzjg.sm_ch_name) + ",\"sm_en_name\":" + JsonConvert.ToString(bzjg.sm_en_name) + ",\"model_no\":\"" + bzjg.model_no + "\",\"r\":\"" + bzjg.r + "\",\"g\":\"" + bzjg.g + "\",\"b\":\"" + bzjg.b + "\",\"description\":" + JsonConvert.ToString(bzjg.description) + ",\"camera_params\":" + JsonConvert.ToString(bzjg.camera_params) + ",\"high_r\":\"" + bzjg.high_r + "\",\"high_g\":\"" + bzjg.high_g + "\",\"high_b\":\"" + bzjg.high_b + "\",\"type\":\"" + bzjg.type + "\"},\"ydjp_noun\":{\"nounNo\":\"\",\"camera_params\":\"\",\"camParentRot\":\"\",\"camParentPos\":\"\",\"nounName\":\"\",\"rm_list\":\"1\",\"layer_list\":\"\",\"collection_b\":\"\",\"nounType\":\"\",\"submodelList\":\"" + json+"\",\"cameraDistance\":\"\",\"secondLoad\":\"\",\"sceneType\":\"\"}}";
             GugeViewChange.instance.ChooseView(4, bzjgstr);
         }
         if (bzjg.type.Equals("JG"))
         {
             string json = "{GXJG_" + bzjg.sm_name + ":-1}";
-            bzjgstr = "{\"ydjp_bzjg\":{\"id\":\"" + bzjg.id + "\",\"sm_name\":\"" + bzjg.sm_name + "\",\"sm_ch_name\":\"" + bzjg.sm_ch_name + "\",\"sm_en_name\":\"" + bzjg.sm_en_name + "\",\"model_no\":\"" + bzjg.model_no + "\",\"r\":\"" + bzjg.r + "\",\"g\":\"" + bzjg.g + "\",\"b\":\"" + bzjg.b + "\",\"description\":\"" + bzjg.description + "\",\"camera_params\":\"" + bzjg.camera_params + "\",\"high_r\":\"" + bzjg.high_r + "\",\"high_g\":\"" + bzjg.high_g + "\",\"high_b\":\"" + bzjg.high_b + "\",\"type\":\"" + bzjg.type + "\"},\"ydjp_noun\":{\"nounNo\":\"\",\"camera_params\":\"\",\"camParentRot\":\"\",\"camParentPos\":\"\",\"nounName\":\"\",\"rm_list\":\"1\",\"layer_list\":\"\",\"collection_b\":\"\",\"nounType\":\"\",\"submodelList\":\"" + json + "\",\"cameraDistance\":\"\",\"secondLoad\":\"\",\"sceneType\":\"\"}}";
+            bzjgstr = "{\"ydjp_bzjg\":{\"id\":\"" + bzjg.id + "\",\"sm_name\":" + JsonConvert.ToString(bzjg.sm_name) + ",\"sm_ch_name\":" + JsonConvert.ToString(bzjg.sm_ch_name) + ",\"sm_en_name\":" + JsonConvert.ToString(bzjg.sm_en_name) + ",\"model_no\":\"" + bzjg.model_no + "\",\"r\":\"" + bzjg.r + "\",\"g\":\"" + bzjg.g + "\",\"b\":\"" + bzjg.b + "\",\"description\":" + JsonConvert.ToString(bzjg.description) + ",\"camera_params\":" + JsonConvert.ToString(bzjg.camera_params) + ",\"high_r\":\"" + bzjg.high_r + "\",\"high_g\":\"" + bzjg.high_g + "\",\"high_b\":\"" + bzjg.high_b + "\",\"type\":\"" + bzjg.type + "\"},\"ydjp_noun\":{\"nounNo\":\"\",\"camera_params\":\"\",\"camParentRot\":\"\",\"camParentPos\":\"\",\"nounName\":\"\",\"rm_list\":\"1\",\"layer_list\":\"\",\"collection_b\":\"\",\"nounType\":\"\",\"submodelList\":\"" + json + "\",\"cameraDistance\":\"\",\"secondLoad\":\"\",\"sceneType\":\"\"}}";
             GugeViewChange.instance.ChooseView(3, bzjgstr);
         }
     }

@@ -10,7 +10,7 @@ public static class WebClientHelper
     /// </summary>
     public static string Post(string url, string jsonData)
     {
-        WebClient client = new WebClient();
+        using WebClient client = new WebClient();
         client.Headers.Add(HttpRequestHeader.ContentType, "application/json");//设置json头文件
         client.Encoding = Encoding.UTF8;
         //将要发送的数据转为字节码串
@@ -30,6 +30,7 @@ public static class WebClientHelper
         Byte[] postBytes = Encoding.UTF8.GetBytes(jsonData);
         client.UploadDataCompleted += (s, e) =>
         {
+            client.Dispose();
             if (e.Error == null && e.Result != null)
             {
                 string result = Encoding.UTF8.GetString(e.Result);

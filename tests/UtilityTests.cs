@@ -176,6 +176,12 @@ public class UtilityTests
         Engine.RunSeconds(1);
         Assert.Equal(4, GugeViewChange.instance.num);
         Assert.True(GugeViewChange.instance.ctrlList[2].activeSelf);
+        // the structure tool hands a landmark row on with its camera parameters (JSON text) as a string
+        World.Get<TestADDprefab>("TestADDprefab").LoadjgbzModel(new DB_Classes.ydjp_bzjg { id = 1, sm_name = "HuanZhuiC1_QianJieJie", sm_ch_name = "寰椎前结节",
+            model_no = "HuanZhuiC1", r = "51", g = "102", b = "153", type = "BZ", camera_params = "{\"camera_pos\":{\"x\":0,\"y\":0,\"z\":-2},\"camera_parent_rot\":{\"x\":0,\"y\":0,\"z\":0},\"camera_parent_pos\":{\"x\":0,\"y\":1,\"z\":0}}" });
+        Engine.RunSeconds(1);
+        Assert.Null(BoneMark.instance.info);
+        Assert.Equal(-2, Camera.main.transform.localPosition.z);
     }
 
     [Fact]

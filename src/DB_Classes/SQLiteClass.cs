@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using DB_Classes;
 using Newtonsoft.Json.Linq;
 
@@ -283,8 +284,8 @@ namespace DB_Classes
         /// </summary>
         public string r { get; set; }
         /// <summary>
-        /// BoneMarkPoint reads r, g and b together with float.Parse under the current culture; all
-        /// three must hold numbers in that format, since a null or non-numeric value throws there.
+        /// BoneMarkPoint reads r, g and b together with float.Parse, a point as the decimal separator;
+        /// all three must hold numbers in that format, since a null or non-numeric value throws there.
         /// </summary>
         public string g { get; set; }
         public string b { get; set; }
@@ -342,8 +343,8 @@ namespace DB_Classes
             // Vector3.zero, except that startCol keeps its value when only the stop values fail.
             try
             {
-                this.startCol = new UnityEngine.Vector3(float.Parse(startStop.qr), float.Parse(startStop.qg), float.Parse(startStop.qb));
-                this.stopCol = new UnityEngine.Vector3(float.Parse(startStop.zr), float.Parse(startStop.zg), float.Parse(startStop.zb));
+                this.startCol = new UnityEngine.Vector3(float.Parse(startStop.qr, CultureInfo.InvariantCulture), float.Parse(startStop.qg, CultureInfo.InvariantCulture), float.Parse(startStop.qb, CultureInfo.InvariantCulture));
+                this.stopCol = new UnityEngine.Vector3(float.Parse(startStop.zr, CultureInfo.InvariantCulture), float.Parse(startStop.zg, CultureInfo.InvariantCulture), float.Parse(startStop.zb, CultureInfo.InvariantCulture));
             }
             catch (Exception e)
             {
@@ -370,7 +371,7 @@ namespace DB_Classes
         public BoneMarkPoint(ydjp_bzjg startStop)
         {
             // For example r "0.25", g "0.5", b "1" give (0.25, 0.5, 1).
-            this.startCol = new UnityEngine.Vector3(float.Parse(startStop.r), float.Parse(startStop.g), float.Parse(startStop.b));
+            this.startCol = new UnityEngine.Vector3(float.Parse(startStop.r, CultureInfo.InvariantCulture), float.Parse(startStop.g, CultureInfo.InvariantCulture), float.Parse(startStop.b, CultureInfo.InvariantCulture));
         }
 
         /// <summary>
