@@ -22,6 +22,7 @@ public class UtilityTests
     {
         var db = DBUtils._DBInstance();
         Assert.Same(db, DBUtils._DBInstance());
+        Assert.Same(db, UnityEngine.Object.FindObjectOfType<DBUtils>());
         db.CreateTable("DbUtilsProbe", new[] { "id", "name", "size" }, new[] { "Int", "Text", "FLOAT" });
         try
         {
@@ -34,6 +35,21 @@ public class UtilityTests
             Assert.Equal(new[] { "1", "一", "1.5", "2", "二", "2" }, db.GetDataBySqlQuery("DbUtilsProbe", null));
             db.DeleteValues("DbUtilsProbe", new[] { "id", "1" });
             Assert.Equal(new[] { "2", "二", "2" }, db.GetDataBySqlQuery("DbUtilsProbe", null));
+        }
+        finally
+        {
+            db.CloseDB();
+            db.DeleteTable("DbUtilsProbe");
+            db.CloseDB();
+        }
+        // the table made from the type's fields answers to the fields' names
+        db.CreateTable<DbUtilsProbe>();
+        try
+        {
+            db.Insert(new DbUtilsProbe { id = 3, name = "三", size = 3 });
+            var reader = db.SelectData("DbUtilsProbe", new[] { "name" }, new[] { "id", "3" });
+            Assert.True(reader.Read());
+            Assert.Equal("三", reader["name"]);
         }
         finally
         {
@@ -160,6 +176,12 @@ public class UtilityTests
         Engine.RunSeconds(1);
         Assert.Equal(4, GugeViewChange.instance.num);
         Assert.True(GugeViewChange.instance.ctrlList[2].activeSelf);
+        // the structure tool hands a landmark row on with its camera parameters (JSON text) as a string
+        World.Get<TestADDprefab>("TestADDprefab").LoadjgbzModel(new DB_Classes.ydjp_bzjg { id = 1, sm_name = "HuanZhuiC1_QianJieJie", sm_ch_name = "寰椎前结节",
+            model_no = "HuanZhuiC1", r = "51", g = "102", b = "153", type = "BZ", camera_params = "{\"camera_pos\":{\"x\":0,\"y\":0,\"z\":-2},\"camera_parent_rot\":{\"x\":0,\"y\":0,\"z\":0},\"camera_parent_pos\":{\"x\":0,\"y\":1,\"z\":0}}" });
+        Engine.RunSeconds(1);
+        Assert.Null(BoneMark.instance.info);
+        Assert.Equal(-2, Camera.main.transform.localPosition.z);
     }
 
     [Fact]
@@ -194,6 +216,10 @@ public class UtilityTests
         Screen.SetResolution(800, 600, false);
         ResolutionSetting.SetResolution();
         Assert.Equal((1824, 972), (Screen.width, Screen.height));
+        // going full screen keeps the stored preferences
+        PlayerPrefs.SetString("token", "t1");
+        ResolutionSetting.RemoveMenuBar();
+        Assert.Equal((1824, "t1"), (PlayerPrefs.GetInt("width"), PlayerPrefs.GetString("token")));
 
         var change = ScreenChange.instance;
         GameObject[] Pair(string name) => new[] { new GameObject(name + "_V"), new GameObject(name + "_H") };
