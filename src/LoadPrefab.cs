@@ -148,6 +148,8 @@ public class LoadPrefab : MonoBehaviour
                 this.currentEmergencyLoadList.Add(item);
             }
         }
+        // An asset mapped to an empty alias (low memory) is skipped, so the last one queued ends the phase.
+        this.currentEmergencyLoadList[this.currentEmergencyLoadList.Count - 1].flag = LOAD_FLAG.EMERGENCY_END;
 
         i = 0;
         switch (this.loadMemorySize)
@@ -234,29 +236,33 @@ public class LoadPrefab : MonoBehaviour
     private void OnCharacterAssetLoaded(AsyncOperationHandle<GameObject> obj)
     {
         lastDownloadPercent = 0;
-        if (workItem.location == 0)
+        // A failed load has no instance: nothing is kept or initialised, and the chain goes on.
+        if (obj.Result != null)
         {
-            prefabs.Add(obj.Result);
+            if (workItem.location == 0)
+            {
+                prefabs.Add(obj.Result);
+            }
+            else
+            {
+                this.secondLoadPerfabList.Add(obj.Result);
+            }
+            initModelList.Add(obj.Result);
+            if (obj.Result.name == "skeletal_4(Clone)")
+            {
+                guge = obj.Result;
+            }
+            if (obj.Result.name == "skeletal_3(Clone)")
+            {
+                gugeBZ = obj.Result;
+            }
+            if (obj.Result.name == "skeletal_2(Clone)")
+            {
+                gugeJG = obj.Result;
+            }
+            workItem.gameObject = obj.Result;
+            loadedList.Add(workItem);
         }
-        else
-        {
-            this.secondLoadPerfabList.Add(obj.Result);
-        }
-        initModelList.Add(obj.Result);
-        if (obj.Result.name == "skeletal_4(Clone)")
-        {
-            guge = obj.Result;
-        }
-        if (obj.Result.name == "skeletal_3(Clone)")
-        {
-            gugeBZ = obj.Result;
-        }
-        if (obj.Result.name == "skeletal_2(Clone)")
-        {
-            gugeJG = obj.Result;
-        }
-        workItem.gameObject = obj.Result;
-        loadedList.Add(workItem);
         if (loadPase == LOAD_PHASE.EMERGENCY)
         {
             float current = loadedList.Count;
@@ -277,7 +283,7 @@ public class LoadPrefab : MonoBehaviour
                 Debug.Log("bench mark:" + ftimeConsum.ToString());
                 break;
             case LOAD_FLAG.EMERGENCY_END:
-                checkFininshObjectName = obj.Result.name;
+                checkFininshObjectName = obj.Result != null ? obj.Result.name : "";
                 Debug.Log("emergency tasks load times: " + (((DateTime.Now.Ticks - start_time) / 10000000.0f)).ToString());
                 if (workItem.loaded_scene == "AAAAAA")
                 {
@@ -409,7 +415,7 @@ public class LoadPrefab : MonoBehaviour
                     break;
                 }
             } 
-            Destroy(obj); 
+            Addressables.Release<GameObject>(obj); 
 		}
     }  
     public void SecondLoadModel(string senceName, List<string> emergency_list, System.Action all_completed = null)
@@ -580,6 +586,10 @@ public class LoadPrefab : MonoBehaviour
         for (int i=0; i < this.loadedList.Count; i++)
         {
             loadedString = loadedString + this.loadedList[i].assetName + "#";
+        }
+        if (loadState == LOAD_STATE.LOADING && this.workItem != null)
+        {
+            loadedString = loadedString + this.workItem.assetName + "#";
         }
         string currentNeedLoadList = "#";
         for (int i = 0; i < emergency_list.Count; i++)
