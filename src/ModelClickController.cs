@@ -129,7 +129,12 @@ public class ModelClickController : MonoBehaviour
             // Hidden so the rays below pass through it. The check at the top of Update shows it
             // again next frame.
             plane.SetActive(false);
-            firstClicked = false;
+            // A press inside the window keeps the flag, so its release's single-click action does
+            // not run a second time.
+            if (ClickNumber <= 0)
+            {
+                firstClicked = false;
+            }
             if (Input.touchCount == 1)
             {
                 TouchFlag = true;
@@ -142,11 +147,12 @@ public class ModelClickController : MonoBehaviour
             lastClickTime = Time.time;
 
 
-            // 0 means a fresh gesture, so the target is picked now. Otherwise this press follows a
-            // counted release inside the window and reuses the first press's target without a new
-            // raycast.
-            if (ClickNumber == 0)
+            // 0 (or -1 left by a right-menu press released over UI) means a fresh gesture, so the
+            // target is picked now. Otherwise this press follows a counted release inside the window
+            // and reuses the first press's target without a new raycast.
+            if (ClickNumber <= 0)
             {
+                ClickNumber = 0;
                 FirstTouchLocation = Input.mousePosition;
                 MovedCount = 0;
                 List<Ray> _rays = new List<Ray>();
@@ -270,8 +276,8 @@ public class ModelClickController : MonoBehaviour
                     ClickNumber = 0;
                     timerSum = 0;
                 }
-                // Cleared on every press, so the single-click action fires once per release, right
-                // away, without waiting to rule out a double click.
+                // Cleared on each press that starts a gesture, so the single-click action fires once
+                // per gesture's first release, right away, without waiting to rule out a double click.
                 if (firstClicked == false)
                 {
                     firstClicked = true;

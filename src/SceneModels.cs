@@ -220,10 +220,11 @@ public class SceneModels : MonoBehaviour
     public void BackSelectModel(List<Model> selection_model)
     {
         selection_scene_model_name.Clear();
-        selection_scene_model_name.AddRange(selection_model);
+        // The last one is left out here, so that ChooseModel selects it rather than toggling it off.
+        selection_scene_model_name.AddRange(selection_model.Take(selection_model.Count - 1));
         try
         {
-            ChooseModel(selection_scene_model_name[selection_scene_model_name.Count - 1]);
+            ChooseModel(selection_model[selection_model.Count - 1]);
         }
         catch
         {
