@@ -1393,6 +1393,10 @@ public class ModelControll : MonoBehaviour
     {
 
         DB_Classes.ydjp_noun ydjpNoun = SetSceneType(noun);
+        if (ydjpNoun == null)
+        {
+            return;
+        }
 
         ChangeView(ydjpNoun, isSetCamera, isNeedXiaoRen, isNeedRightMenu, isNeedLeftMenu, isNeedShot, isNeedBookMark, afterLoaded);
     }

@@ -28,6 +28,7 @@ public class ShotManager : MonoBehaviour
     public void SaveMainSceneShot()
     {
         List<modelData> saveDatas = new List<modelData>();
+        error = "";
         foreach (var md in ModelControll.instance.currentModelData)
         {//遍历当前选中模型
             if (ModelControll.instance.allModelData.ContainsKey(md.Key))

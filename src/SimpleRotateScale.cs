@@ -42,12 +42,18 @@ public class SimpleRotateScale : MonoBehaviour
             }
             else if (Input.touchCount == 2)
             {
-                if (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved)
+                // A new pinch starts from where its fingers come down.
+                if (Input.GetTouch(1).phase == TouchPhase.Began)
+                {
+                    this.oldPos1 = Input.GetTouch(0).position;
+                    this.oldPos2 = Input.GetTouch(1).position;
+                }
+                else if (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved)
                 {
                     Vector2 oldPos1 = Input.GetTouch(0).position;
                     Vector2 oldPos2 = Input.GetTouch(1).position;
 
-                    // The fields hold the last pair seen, which may come from an earlier pinch.
+                    // The fields hold the last pair seen in this pinch.
                     if (isEnLarge(this.oldPos1, this.oldPos2, oldPos1, oldPos2))
                     {
                         // Scale is uniform and taken from x. Each moving frame multiplies or

@@ -58,6 +58,7 @@ public class SplitMode : MonoBehaviour
 
         // 重置拆分模式锁按钮
         uiFunction.canvasSplitEntity.lockBtnImage.sprite = uiFunction.canvasSplitEntity.lockSprites[0];
+        isLock = true;
 
         
         Debug.LogError("split====0");
