@@ -74,6 +74,21 @@ public class ModelViewTests
     }
 
     [Fact]
+    public void LowMemoryStartGetsReadyAndAnAssetInFlightIsNotLoadedTwice()
+    {
+        World.Build(MainConfig.WebInterface);
+        World.Get<LoadPrefab>("LoadPrefab").loadMemorySize = LOAD_MEMORY_SIZE.LOW; // the last first-stage asset has no low-memory alias
+        Engine.RunSeconds(5);
+        Assert.True(LoadPrefab.instance.getLoadReady() && LoadPrefab.instance.LoadFinished);
+
+        World.Build(MainConfig.WebInterface);
+        Engine.Step(); // GG, the first asset, is being instantiated
+        LoadPrefab.instance.SecondLoadModel("X", new List<string> { "GG" });
+        Engine.RunSeconds(5);
+        Assert.Single(LoadPrefab.instance.prefabs.Concat(LoadPrefab.instance.secondLoadPerfabList), g => g.name == "GG(Clone)");
+    }
+
+    [Fact]
     public void TapSelectsHighlightsAndPublishesTheChineseNameTapAgainDeselects()
     {
         World.Start(MainConfig.WebInterface);
@@ -90,6 +105,29 @@ public class ModelViewTests
         Assert.False(M("ShuZhuiC2").isSeleted);
         Assert.Empty(ModelControll.instance.get_selection_list());
         Assert.NotEqual(Model.HightColor, M("ShuZhuiC2").GetComponent<Renderer>().material.color);
+    }
+
+    [Fact]
+    public void ADoubleTapRunsTheSingleClickOncePerClickAndEndsAsTwoClicks()
+    {
+        World.Start(MainConfig.WebInterface);
+        string log = World.Logged(() => World.Run("tap HuanZhuiC1 2"));
+        Assert.Equal(2, log.Split("single click event").Length - 1);
+        Assert.False(M("HuanZhuiC1").isSeleted);
+        Assert.Empty(ModelControll.instance.get_selection_list());
+    }
+
+    [Fact]
+    public void SceneModelsBackSelectKeepsTheWholeSelectionChosen()
+    {
+        World.Build();
+        var models = new[] { "A", "B" }.Select(name => new GameObject(name).AddComponent<Model>()).ToArray();
+        var scene = new GameObject("SceneModels").AddComponent<SceneModels>();
+        Engine.Step();
+        scene.InitModel(models);
+        scene.BackSelectModel(new List<Model> { models[1] });
+        Assert.Equal(new[] { models[1] }, scene.getSelects());
+        Assert.True(models[1].isSeleted);
     }
 
     [Fact]
