@@ -197,8 +197,8 @@ public class BuyVip : BasePanel
 
             var temp = GameObject.Instantiate(PriceBtn, PriceList);
             temp.transform.GetChild(0).GetComponent<Text>().text = labelA.Replace("\"", "");
-            temp.transform.GetChild(1).GetComponent<Text>().text = "¥ " + sellPrice;
-            temp.transform.GetChild(2).GetComponent<Text>().text = "原价 " + oldPrice;
+            temp.transform.GetChild(1).GetComponent<Text>().text = "¥ " + sellPrice.Replace("\"", "");
+            temp.transform.GetChild(2).GetComponent<Text>().text = "原价 " + oldPrice.Replace("\"", "");
             temp.name = priceId;
             temp.GetComponentInChildren<Button>().onClick.AddListener(() =>
             {

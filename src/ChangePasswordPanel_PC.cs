@@ -136,7 +136,7 @@ public class ChangePasswordPanel_PC : BasePanel
         }
         else
         {
-            CancelInvoke();
+            CancelInvoke("Time_count");
             Time_text.text = "获取验证码";
             GetCodeBtn.interactable = true;
             count_down = TimeData;
@@ -150,13 +150,12 @@ public class ChangePasswordPanel_PC : BasePanel
     public void submit(string tell, string password, string code)
     {
         if (!CheckFrom(tell, password, code)) return;
-        JSONNode vJSONNode = JSON.Parse(HttpHelper.HTTPJsonPost(HttpHelper.base_url_jiepou + "v1/app/member/updateTellPassword?tell=" + System.Uri.EscapeDataString(tell) + "&password=" + System.Uri.EscapeDataString(password) + "&code=" + System.Uri.EscapeDataString(code), ""));
+        JSONNode vJSONNode = JSON.Parse(HttpHelper.HTTPJsonPost(HttpHelper.base_url_jiepou + "v1/app/member/updateTellPassword?tell=" + System.Uri.EscapeDataString(tell) + "&code=" + System.Uri.EscapeDataString(code), JsonConvert.SerializeObject(new { password })));
         if (vJSONNode["code"] == 0)
         {
             Debug.LogError("密码修改成功");
             ToastManager.GetInstance().CreatToast("密码修改成功!");
-            System.Threading.Thread.Sleep(1000);
-            UIManager.Instance.PopPanel();
+            Invoke("BackLastPanel", 1);
         }
         else
         {

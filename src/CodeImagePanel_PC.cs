@@ -28,10 +28,10 @@ public class CodeImagePanel_PC : BasePanel
     {
         // The captcha is tied to this uuid, so the same uuid must be sent with the answer. The
         // refresh button makes a new one.
-        uuid = Time.time + "";
+        uuid = System.Guid.NewGuid().ToString("N");
         ImgUrl = HttpHelper.base_url_jiepou + "appCaptcha?uuid=" + uuid;
         CheckCodeBtn.onClick.AddListener(() => {
-            uuid = Time.time + "";
+            uuid = System.Guid.NewGuid().ToString("N");
             ChangeImage(ImgUrl = HttpHelper.base_url_jiepou + "appCaptcha?uuid=" + uuid);
 
         });
@@ -89,7 +89,7 @@ public class CodeImagePanel_PC : BasePanel
     {
         if (input.text.Length >= 6)
         {
-            input.text = input.text.Substring(5, input.text.Length - 6);
+            input.text = input.text.Substring(0, 5);
         }
 
     }

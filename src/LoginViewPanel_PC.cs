@@ -259,6 +259,7 @@ public class LoginViewPanel_PC : BasePanel
         catch (Exception ex)
         {
             Debug.LogError("无网络错误");
+            ToastManager.GetInstance().CreatToast("无网络错误");
         }
     }
 

@@ -19,7 +19,7 @@ public class ToastHandler : MonoBehaviour
         int lineNum = 1;
         if (strLength > 10)
         {
-            lineNum = strLength / 10 + 1;
+            lineNum = (strLength + 9) / 10;
             lineWords = 10;
         }
         else

@@ -34,6 +34,7 @@ public class UIFunction_PC : MonoBehaviour {
     public bool IsHideUI;
 
     public GameObject mainSystem;
+    private Coroutine eventSystemSync;
     public RectTransform ToolsGO;
     GameObject ToolsOld;
 
@@ -185,8 +186,9 @@ public class UIFunction_PC : MonoBehaviour {
     {
         LoadingManager.GetInstance().Loading(active, "加载中...");
         // Input is blocked while loading shows and comes back 0.5 s after it is hidden, so a click
-        // made during loading is not handled at once.
-        StartCoroutine(SetEventSystemSync(!active));
+        // made during loading is not handled at once; a later call replaces a pending switch.
+        if (eventSystemSync != null) StopCoroutine(eventSystemSync);
+        eventSystemSync = StartCoroutine(SetEventSystemSync(!active));
     }
 
     /// <summary>

@@ -91,6 +91,11 @@ public class AccountTests
         Assert.NotNull(World.Get<Image>("CodeImagePanel_PC/CheckCodeImg").sprite);
         World.Run("type CodeImagePanel_PC/CodeInput XXXX");
         ClickToasts("CodeImagePanel_PC/Enter", "图形验证码错误");
+        var captcha = World.Get<CodeImagePanel_PC>("CodeImagePanel_PC");
+        World.Run("type CodeImagePanel_PC/CodeInput ABCDEF");
+        captcha.OnChangeView(captcha.CodeInput); // cut to five characters
+        Assert.Equal("ABCDE", captcha.CodeInput.text);
+        World.Run("click CodeImagePanel_PC/CheckCodeBtn"); // a new captcha; the one shown on return is answered
         World.Run("click CodeImagePanel_PC/BackBtn");
         World.Run("click RegistPanel_PC/BackBtn");
         Register(phone, "secret1");
@@ -200,6 +205,8 @@ public class AccountTests
         Step("type ChangePasswordPanel_PC/UserPassword secret2");
         Step("click ChangePasswordPanel_PC/EnterBtn");
         Assert.Contains("密码修改成功!", Toasts());
+        Assert.False(Requested("secret2", since)); // the new password goes in the body, not the address
+        World.Run("frames 1"); // the panel closes a second after the toast
         Assert.False(Shown("ChangePasswordPanel_PC"));
         LogIn(phone, "secret1");
         Assert.False(Shown("Home_PC"));
@@ -376,6 +383,20 @@ public class AccountTests
         World.Run("click Set_PC/BackBtn");
         Assert.Equal(UserStateS.UserState.UserStatusVip, UserStateS.instance.userState);
         Assert.True(UserStateS.instance.GetState(2));
+    }
+
+    [Fact]
+    public void LoadingShownAgainSoonAfterHidingKeepsInputOff()
+    {
+        World.Start();
+        var ui = UIFunction_PC.instance;
+        ui.SetLoading(true);
+        World.Run("frames 5");
+        ui.SetLoading(false);
+        World.Run("frames 5");
+        ui.SetLoading(true);
+        World.Run("frames 30");
+        Assert.False(ui.mainSystem.activeSelf);
     }
 
     [Fact]
