@@ -616,7 +616,7 @@ public static class Scene
         acu.rightMenuPicList = Enumerable.Range(0, 10).Select(_ => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)).ToArray();
         var entry = Engine.Placeholder("ACUMenuEntry").AddComponent<JLRightMenuUICtrl>();
         entry.transform.GetChild(1).GetChild(0).gameObject.SetActive(false);
-        entry.uiAnimationCtrl = PlaceholderChild(entry.gameObject, "Options"); // shown while the entry is open
+        entry.uiAnimationCtrl = entry.transform.GetChild(1).GetChild(0).gameObject; // shown while the entry is open
         entry.uiAnimationCtrl.SetActive(false);
         entry.addBut = PlaceholderChild(entry.uiAnimationCtrl, "AddBtn").GetComponent<Button>();
         PersistentCall.Add(entry.addBut, entry, "clickAddBtn");

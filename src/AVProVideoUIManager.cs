@@ -117,7 +117,7 @@ public class AVProVideoUIManager : MonoBehaviour
     public void Close()
     {
         Debug.LogError("close------video------");
-        if (IsPlaying())
+        if (_mediaPlayer != null && _mediaPlayer.Control != null)
             _mediaPlayer.Control.CloseVideo();
         SetPlayPanel(false);
         CameraSynchronization.instance.SetLittleMapState(true);

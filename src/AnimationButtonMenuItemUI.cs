@@ -8,7 +8,7 @@ public class AnimationButtonMenuItemUI : MonoBehaviour
     public Image animImage;
     public Text animLabel;
     public Image switchImage;
-    List<GameObject> m_relation_list;
+    List<GameObject> m_relation_list = new List<GameObject>();
     public Image SplitLine;
     public string anim_no;
     Dictionary<string, object> m_data;

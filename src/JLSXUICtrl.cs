@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 
@@ -33,9 +34,9 @@ public class JLSXUICtrl : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Physics.Raycast only sees 3D colliders. A press that hits nothing, or hits an object not
-        // tagged RightMenu, closes every entry.
-        if (Input.GetMouseButtonDown(0))
+        // Physics.Raycast only sees 3D colliders, so a press over the UI is left to its buttons. Any other
+        // press that hits nothing, or hits an object not tagged RightMenu, closes every entry.
+        if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
         {
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
              RaycastHit hit;

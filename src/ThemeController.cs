@@ -62,7 +62,7 @@ public class ThemeController : MonoBehaviour
                 break;
         }
 
-        isInit = !isInit;
+        isInit = true;
     }
 
 
