@@ -84,6 +84,27 @@ public class MenuTests
         new[] { "NJG", "骨性结构", "", "", "", "", "[" + Bone.Replace("\"BZ\"", "\"JG\"") + "]" });
 
     [Fact]
+    public void EachTextTabShowsItsOwnText_AndLandmarksWithQuotesAndLineBreaksOpen() => WithTabs(() =>
+    {
+        World.Run("tap " + Part);
+        Assert.Equal("功能的文字", World.Show("MessageContent").Trim()); // the last text tab is the one chosen
+        Click(Tab("释义").menuBtn);
+        Assert.Equal("前斜角肌的释义", World.Show("MessageContent").Trim());
+        // a landmark whose description or name holds quotes and a line break still reaches its viewer, which shows it
+        Click(Tab("骨性标志").menuBtn);
+        Click(Tab("骨性标志").ContentPanel.GetComponentInChildren<ButtonMenuItemUI>().ClickBtn);
+        Assert.Equal(new[] { "GXBZ_HuanZhuiC1_QianJieJie" }, ModelControll.instance.currentModelData.Keys);
+        World.Run("rn back x");
+        Click(Tab("骨性结构").menuBtn);
+        Click(Tab("骨性结构").ContentPanel.GetComponentInChildren<ButtonMenuItemUI>().ClickBtn);
+        Assert.Equal(new[] { "GXJG_HuanZhuiC1_QianJieJie" }, ModelControll.instance.currentModelData.Keys);
+    },
+        new[] { "text", "释义", "", "", "", "", "前斜角肌的释义" },
+        new[] { "text", "功能", "", "", "", "", "功能的文字" },
+        new[] { "NBZ", "骨性标志", "", "", "", "", "[" + Bone.Replace("\"d\"", "\"\\\"前\\\"结节\\n在前弓\"") + "]" },
+        new[] { "NJG", "骨性结构", "", "", "", "", "[" + Bone.Replace("\"BZ\"", "\"JG\"").Replace("\"A\"", "\"Atlas \\\"C1\\\"\"") + "]" });
+
+    [Fact]
     public void SupplyTabsOpenTheirSubScenesAndTheAnimationListOpensTheAnimation() => WithTabs(() =>
     {
         World.Run("tap " + Part);
@@ -203,6 +224,7 @@ public class MenuTests
         Assert.True(player.Control.IsFinished());
         World.Run("click PlayPanel/Close");
         Assert.False(controls.playPanel.activeSelf);
+        Assert.Equal(0f, player.Info.GetDurationMs()); // the finished video is closed too
         var kept = File.GetLastWriteTimeUtc(file);
         Click(Tab("教学视频").menuBtn); // the kept file plays at once, with no new download
         Assert.True(player.Control.IsPlaying());
@@ -296,6 +318,11 @@ public class MenuTests
         Assert.Equal((first.addButSprite[0], first.selectButSprite[1]), (first.addImage.sprite, first.selectImage.sprite));
         Click(ui.jlRightMenuList[1].transform.GetChild(1));
         Assert.False(first.uiAnimationCtrl.activeSelf);
+        // the open entry's own button closes it: the press on it (the UI, missed by the raycast), then its click
+        Assert.True(ui.jlRightMenuList[1].uiAnimationCtrl.activeSelf);
+        World.Run("tap ACUMenuEntry(Clone)#2/Child1");
+        Click(ui.jlRightMenuList[1].transform.GetChild(1));
+        Assert.False(ui.jlRightMenuList[1].uiAnimationCtrl.activeSelf);
     }
 
     [Fact]
