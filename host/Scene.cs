@@ -607,7 +607,8 @@ public static class Scene
         for (int i = 0; i < menu.rightButtonParentList.Length; i++)
         {
             var item = menu.rightButtonParentList[i];
-            item.transform.GetChild(1).GetChild(0).gameObject.SetActive(false); // child 1's child 0 shows an open menu
+            item.uiAnimationCtrl = item.transform.GetChild(1).GetChild(0).gameObject; // child 1's child 0 shows an open menu
+            item.uiAnimationCtrl.SetActive(false);
             menu.rightButtonList[i].onClick.AddListener(() => menu.ClickControllBtn(item));
             item.addBtn = BookmarkButton(item.gameObject, "Add", () => menu.ClickAddBtn(item)).GetComponent<Button>();
             item.reduceBtn = BookmarkButton(item.gameObject, "Reduce", () => menu.ClickReduceBtn(item)).GetComponent<Button>();

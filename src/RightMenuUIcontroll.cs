@@ -1,5 +1,6 @@
 using UnityEngine.UI;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using DB_Classes;
 using dao;
 using dao.impl;
@@ -125,7 +126,8 @@ public class RightMenuUIcontroll : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetMouseButtonDown(0))//检测鼠标左键是否按下
+        // A press over the UI is left to its buttons, so an open menu's own button can close it.
+        if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))//检测鼠标左键是否按下
         {
             RaycastHit hit;
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);

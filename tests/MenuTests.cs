@@ -292,6 +292,11 @@ public class MenuTests
         World.Run("click ToolBar/RecoverBtn"); // undo: one step back
         Assert.Equal(layer2, Shown(layer2));
         Assert.EndsWith(",2,0,0,0", menu.GetRMState());
+        // the open menu's own button closes it: the press on it (the UI, missed by the raycast), then its click
+        Assert.True(muscles.uiAnimationCtrl.activeSelf);
+        World.Run("tap RightMenuButton2");
+        World.Run("click RightMenuButton2");
+        Assert.False(muscles.uiAnimationCtrl.activeSelf);
     }
 
     [Fact]
