@@ -181,7 +181,7 @@ public class MenuItemManager : MonoBehaviour
             ButtonMenuItemUI itemUI = Instantiate(ButtonMenuItemPrefab, ButtonTrans).GetComponent<ButtonMenuItemUI>();
             ButtonMenuItemData itemData = new ButtonMenuItemData(item);
             itemUI.gameObject.SetActive(true);
-			string bzjgstr = "{\"ydjp_bzjg\":{\"id\":\"" + item["id"] + "\",\"sm_name\":\"" + item["sm_name"] + "\",\"sm_ch_name\":\"" + JsonText(item["sm_ch_name"]) + "\",\"sm_en_name\":\"" + JsonText(item["sm_en_name"]) + "\",\"model_no\":\"" + item["model_no"] + "\",\"r\":\"" + item["r"] + "\",\"g\":\"" + item["g"] + "\",\"b\":\"" + item["b"] + "\",\"description\":\"" + JsonText(item["description"]) + "\",\"camera_params\":\"" + item["camera_params"].ToString().Replace("\"", string.Empty) + "\",\"high_r\":\"" + item["high_r"] + "\",\"high_g\":\"" + item["high_g"] + "\",\"high_b\":\"" + item["high_b"] + "\",\"type\":\"" + item["type"] + "\"},\"ydjp_noun\":{\"nounNo\":\"\",\"camera_params\":\"\",\"camParentRot\":\"\",\"camParentPos\":\"\",\"nounName\":\"\",\"rm_list\":\"" + 1 + "\",\"layer_list\":\"\",\"collection_b\":\"\",\"nounType\":\"\",\"submodelList\":\"" + "{GXBZ_" + item["sm_name"] + ":-1}" + "\",\"cameraDistance\":\"\",\"secondLoad\":\"\",\"sceneType\":\"\"}}";
+			string bzjgstr = "{\"ydjp_bzjg\":{\"id\":\"" + item["id"] + "\",\"sm_name\":\"" + item["sm_name"] + "\",\"sm_ch_name\":" + JsonConvert.ToString(item["sm_ch_name"].ToString()) + ",\"sm_en_name\":" + JsonConvert.ToString(item["sm_en_name"].ToString()) + ",\"model_no\":\"" + item["model_no"] + "\",\"r\":\"" + item["r"] + "\",\"g\":\"" + item["g"] + "\",\"b\":\"" + item["b"] + "\",\"description\":" + JsonConvert.ToString(item["description"].ToString()) + ",\"camera_params\":\"" + item["camera_params"].ToString().Replace("\"", string.Empty) + "\",\"high_r\":\"" + item["high_r"] + "\",\"high_g\":\"" + item["high_g"] + "\",\"high_b\":\"" + item["high_b"] + "\",\"type\":\"" + item["type"] + "\"},\"ydjp_noun\":{\"nounNo\":\"\",\"camera_params\":\"\",\"camParentRot\":\"\",\"camParentPos\":\"\",\"nounName\":\"\",\"rm_list\":\"" + 1 + "\",\"layer_list\":\"\",\"collection_b\":\"\",\"nounType\":\"\",\"submodelList\":\"" + "{GXBZ_" + item["sm_name"] + ":-1}" + "\",\"cameraDistance\":\"\",\"secondLoad\":\"\",\"sceneType\":\"\"}}";
 			itemUI.InitData(itemData, () => {
 				UIFunction_PC.instance.SetLoading(true);
                 UnityMessageManager.Instance.ReactToPcMessage(ReactMessage.SceneReactMessage.chooseGXBZ,bzjgstr,()=>{
@@ -193,13 +193,6 @@ public class MenuItemManager : MonoBehaviour
     }
 
 
-    // A value for inside a JSON string: its quotes, backslashes and line breaks escaped.
-    static string JsonText(object value)
-    {
-        string text = JsonConvert.ToString(value.ToString());
-        return text.Substring(1, text.Length - 2);
-    }
-
     GameObject SetNJGContent(List<Dictionary<string,object>> _data)
     {
         GameObject go = Instantiate(ButtonMenuContentPrefab, ButtonMenuListTrans);
@@ -210,7 +203,7 @@ public class MenuItemManager : MonoBehaviour
             ButtonMenuItemUI uItem = Instantiate(ButtonMenuItemPrefab, ButtonTrans).GetComponent<ButtonMenuItemUI>();
             ButtonMenuItemData itemData = new ButtonMenuItemData(item);
             uItem.gameObject.SetActive(true);
-			string bzjgstr = "{\"ydjp_bzjg\":{\"id\":\"" + item["id"] + "\",\"sm_name\":\"" + item["sm_name"] + "\",\"sm_ch_name\":\"" + JsonText(item["sm_ch_name"]) + "\",\"sm_en_name\":\"" + JsonText(item["sm_en_name"]) + "\",\"model_no\":\"" + item["model_no"] + "\",\"r\":\"" + item["r"] + "\",\"g\":\"" + item["g"] + "\",\"b\":\"" + item["b"] + "\",\"description\":\"" + JsonText(item["description"]) + "\",\"camera_params\":\"" + item["camera_params"].ToString().Replace("\"", string.Empty) + "\",\"high_r\":\"" + item["high_r"] + "\",\"high_g\":\"" + item["high_g"] + "\",\"high_b\":\"" + item["high_b"] + "\",\"type\":\"" + item["type"] + "\"},\"ydjp_noun\":{\"nounNo\":\"\",\"camera_params\":\"\",\"camParentRot\":\"\",\"camParentPos\":\"\",\"nounName\":\"\",\"rm_list\":\"" + 1 + "\",\"layer_list\":\"\",\"collection_b\":\"\",\"nounType\":\"\",\"submodelList\":\"" + "{GXJG_" + item["sm_name"] + ":-1}" + "\",\"cameraDistance\":\"\",\"secondLoad\":\"\",\"sceneType\":\"\"}}";
+			string bzjgstr = "{\"ydjp_bzjg\":{\"id\":\"" + item["id"] + "\",\"sm_name\":\"" + item["sm_name"] + "\",\"sm_ch_name\":" + JsonConvert.ToString(item["sm_ch_name"].ToString()) + ",\"sm_en_name\":" + JsonConvert.ToString(item["sm_en_name"].ToString()) + ",\"model_no\":\"" + item["model_no"] + "\",\"r\":\"" + item["r"] + "\",\"g\":\"" + item["g"] + "\",\"b\":\"" + item["b"] + "\",\"description\":" + JsonConvert.ToString(item["description"].ToString()) + ",\"camera_params\":\"" + item["camera_params"].ToString().Replace("\"", string.Empty) + "\",\"high_r\":\"" + item["high_r"] + "\",\"high_g\":\"" + item["high_g"] + "\",\"high_b\":\"" + item["high_b"] + "\",\"type\":\"" + item["type"] + "\"},\"ydjp_noun\":{\"nounNo\":\"\",\"camera_params\":\"\",\"camParentRot\":\"\",\"camParentPos\":\"\",\"nounName\":\"\",\"rm_list\":\"" + 1 + "\",\"layer_list\":\"\",\"collection_b\":\"\",\"nounType\":\"\",\"submodelList\":\"" + "{GXJG_" + item["sm_name"] + ":-1}" + "\",\"cameraDistance\":\"\",\"secondLoad\":\"\",\"sceneType\":\"\"}}";
 			uItem.InitData(itemData, () => {
 				UIFunction_PC.instance.SetLoading(true);
                 UnityMessageManager.Instance.ReactToPcMessage(ReactMessage.SceneReactMessage.chooseGXJG,bzjgstr,()=>{
