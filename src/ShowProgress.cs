@@ -11,7 +11,7 @@ public class ShowProgress : MonoBehaviour
     public float current_progress;
     private System.Action StartNetError;        //网络异常时的委托
     private HttpDownLoad http;                  //数据下载时存储大小
-    private int temp_size;
+    private int lastSize;
     private bool startload;
     public bool StartLoad
     {
@@ -34,8 +34,8 @@ public class ShowProgress : MonoBehaviour
         progressSlider.value = 0;
         StartLoad = true;
         StartNetError = _startNetError;
-        temp_size = 0;
-        // The first stall check runs 3 seconds after start, then every 3 seconds. temp_size is
+        lastSize = 0;
+        // The first stall check runs 3 seconds after start, then every 3 seconds. lastSize is
         // reset so the first check compares against 0.
         InvokeRepeating("CheckOutTime", 3, 3);
     }
@@ -67,8 +67,8 @@ public class ShowProgress : MonoBehaviour
         if (StartLoad)
         {
             Debug.LogError("http.Size" + http.Size);
-            Debug.Log(temp_size);
-            // StartNetError is called only here. Execution continues, and with temp_size still 0
+            Debug.Log(lastSize);
+            // StartNetError is called only here. Execution continues, and with lastSize still 0
             // the stall check below also closes the connection.
             if (http.Size == 0)
             {
@@ -78,14 +78,14 @@ public class ShowProgress : MonoBehaviour
             }
             // Less than 1000 bytes gained in 3 seconds counts as stalled. The connection is closed
             // and the flag is set, but StartNetError is not called.
-            if (Mathf.Abs(http.Size - temp_size) < 1000)
+            if (Mathf.Abs(http.Size - lastSize) < 1000)
             {
                 http.Close();
                 CancelInvoke();
                 IsNetError = true;
                 return;
             }
-            temp_size = (int)http.Size;
+            lastSize = (int)http.Size;
         }
         else
         {
