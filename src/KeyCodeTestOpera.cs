@@ -25,9 +25,9 @@ public class KeyCodeTestOpera : MonoBehaviour
         string str = "";
         DbRepository<ydjp_bzjg> dbRepository = new DbRepository<ydjp_bzjg>();
         dbRepository.CreateDb(PublicData.instance.dbPath);
-        var tempOne = dbRepository.SelectOne<ydjp_bzjg>(temp =>
+        var bzjg = dbRepository.SelectOne<ydjp_bzjg>(row =>
         {
-            if (bzjgId == temp.id)
+            if (bzjgId == row.id)
             {
                 Debug.Log("当前标志id==" + bzjgId);
                 return true;
@@ -36,20 +36,20 @@ public class KeyCodeTestOpera : MonoBehaviour
                 return false;
         });
         dbRepository.Close();
-        if (tempOne != null)
+        if (bzjg != null)
         {
-            if (tempOne.type == "BZ")
+            if (bzjg.type == "BZ")
             {
-                string subwl = "{" + "GXBZ_" + tempOne.sm_name + ":-1}";
-                str = "{\"ydjp_bzjg\":{\"id\":\"" + tempOne.id + "\",\"sm_name\":" + JsonConvert.ToString(tempOne.sm_name) + ",\"sm_ch_name\":" + JsonConvert.ToString(tempOne.sm_ch_name) + ",\"sm_en_name\":" + JsonConvert.ToString(tempOne.sm_en_name) + ",\"model_no\":\"" + tempOne.model_no + "\",\"r\":\"" + tempOne.r + "\"," +
-                      "\"g\":\"" + tempOne.g + "\",\"b\":\"" + tempOne.b + "\",\"description\":" + JsonConvert.ToString(tempOne.description) + ",\"camera_params\":\"" + tempOne.camera_params.Replace("\"",string.Empty) + "\",\"high_r\":\"" + tempOne.high_r + "\",\"high_g\":\"" + tempOne.high_g + "\",\"high_b\":\"" + tempOne.high_b + "\",\"type\":\"" + tempOne.type + "\"},\"ydjp_noun\":{\"nounNo\":\"\",\"camera_params\":\"\",\"camParentRot\":\"\",\"camParentPos\":\"\",\"nounName\":\"\",\"rm_list\":\"1\",\"layer_list\":\"\",\"collection_b\":\"\",\"nounType\":\"\",\"submodelList\":\"" + subwl + "\",\"cameraDistance\":\"\",\"secondLoad\":\"\",\"sceneType\":\"\"}}";
+                string subwl = "{" + "GXBZ_" + bzjg.sm_name + ":-1}";
+                str = "{\"ydjp_bzjg\":{\"id\":\"" + bzjg.id + "\",\"sm_name\":" + JsonConvert.ToString(bzjg.sm_name) + ",\"sm_ch_name\":" + JsonConvert.ToString(bzjg.sm_ch_name) + ",\"sm_en_name\":" + JsonConvert.ToString(bzjg.sm_en_name) + ",\"model_no\":\"" + bzjg.model_no + "\",\"r\":\"" + bzjg.r + "\"," +
+                      "\"g\":\"" + bzjg.g + "\",\"b\":\"" + bzjg.b + "\",\"description\":" + JsonConvert.ToString(bzjg.description) + ",\"camera_params\":\"" + bzjg.camera_params.Replace("\"",string.Empty) + "\",\"high_r\":\"" + bzjg.high_r + "\",\"high_g\":\"" + bzjg.high_g + "\",\"high_b\":\"" + bzjg.high_b + "\",\"type\":\"" + bzjg.type + "\"},\"ydjp_noun\":{\"nounNo\":\"\",\"camera_params\":\"\",\"camParentRot\":\"\",\"camParentPos\":\"\",\"nounName\":\"\",\"rm_list\":\"1\",\"layer_list\":\"\",\"collection_b\":\"\",\"nounType\":\"\",\"submodelList\":\"" + subwl + "\",\"cameraDistance\":\"\",\"secondLoad\":\"\",\"sceneType\":\"\"}}";
                 GugeViewChange.instance.ChooseView(4, str);
             }
             else
             {
-                string subwl = "{" + "GXJG_" + tempOne.sm_name + ":-1}";
-                str = "{\"ydjp_bzjg\":{\"id\":\"" + tempOne.id + "\",\"sm_name\":" + JsonConvert.ToString(tempOne.sm_name) + ",\"sm_ch_name\":" + JsonConvert.ToString(tempOne.sm_ch_name) + ",\"sm_en_name\":" + JsonConvert.ToString(tempOne.sm_en_name) + ",\"model_no\":\"" + tempOne.model_no + "\",\"r\":\"" + tempOne.r + "\"," +
-                     "\"g\":\"" + tempOne.g + "\",\"b\":\"" + tempOne.b + "\",\"description\":" + JsonConvert.ToString(tempOne.description) + ",\"camera_params\":\"" + tempOne.camera_params.Replace("\"", string.Empty) + "\",\"high_r\":\"" + tempOne.high_r + "\",\"high_g\":\"" + tempOne.high_g + "\",\"high_b\":\"" + tempOne.high_b + "\",\"type\":\"" + tempOne.type + "\"},\"ydjp_noun\":{\"nounNo\":\"\",\"camera_params\":\"\",\"camParentRot\":\"\",\"camParentPos\":\"\",\"nounName\":\"\",\"rm_list\":\"1\",\"layer_list\":\"\",\"collection_b\":\"\",\"nounType\":\"\",\"submodelList\":\"" + subwl + "\",\"cameraDistance\":\"\",\"secondLoad\":\"\",\"sceneType\":\"\"}}";
+                string subwl = "{" + "GXJG_" + bzjg.sm_name + ":-1}";
+                str = "{\"ydjp_bzjg\":{\"id\":\"" + bzjg.id + "\",\"sm_name\":" + JsonConvert.ToString(bzjg.sm_name) + ",\"sm_ch_name\":" + JsonConvert.ToString(bzjg.sm_ch_name) + ",\"sm_en_name\":" + JsonConvert.ToString(bzjg.sm_en_name) + ",\"model_no\":\"" + bzjg.model_no + "\",\"r\":\"" + bzjg.r + "\"," +
+                     "\"g\":\"" + bzjg.g + "\",\"b\":\"" + bzjg.b + "\",\"description\":" + JsonConvert.ToString(bzjg.description) + ",\"camera_params\":\"" + bzjg.camera_params.Replace("\"", string.Empty) + "\",\"high_r\":\"" + bzjg.high_r + "\",\"high_g\":\"" + bzjg.high_g + "\",\"high_b\":\"" + bzjg.high_b + "\",\"type\":\"" + bzjg.type + "\"},\"ydjp_noun\":{\"nounNo\":\"\",\"camera_params\":\"\",\"camParentRot\":\"\",\"camParentPos\":\"\",\"nounName\":\"\",\"rm_list\":\"1\",\"layer_list\":\"\",\"collection_b\":\"\",\"nounType\":\"\",\"submodelList\":\"" + subwl + "\",\"cameraDistance\":\"\",\"secondLoad\":\"\",\"sceneType\":\"\"}}";
                 GugeViewChange.instance.ChooseView(3, str);
             }
         }

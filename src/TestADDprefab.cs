@@ -90,9 +90,9 @@ public class TestADDprefab : MonoBehaviour
     public void testOpenArtery()
     {
 
-        string temp = "{\"highModelName\":\"QianXieJiaoJi_R\",\"modelList\": \"QianXieJiaoJi_R,Di5JingShenJing_L,Di6JingShenJing_L,Di7JingShenJing_L,HuanZhuiC1,ShuZhuiC2,JingZhuiC3,JingZhuiC4,JingZhuiC5,JingZhuiC6,JingZhuiC7,Di1LeiGu_R\",\"camera_params\": \"\"}";
+        string showInfo = "{\"highModelName\":\"QianXieJiaoJi_R\",\"modelList\": \"QianXieJiaoJi_R,Di5JingShenJing_L,Di6JingShenJing_L,Di7JingShenJing_L,HuanZhuiC1,ShuZhuiC2,JingZhuiC3,JingZhuiC4,JingZhuiC5,JingZhuiC6,JingZhuiC7,Di1LeiGu_R\",\"camera_params\": \"\"}";
 
-        ArteryNerveCtrl.instance.OpenArteryNerveScene(temp,SceneTYPE.ARTERY_SUPPORT);
+        ArteryNerveCtrl.instance.OpenArteryNerveScene(showInfo,SceneTYPE.ARTERY_SUPPORT);
     }
     public void testCloseArtery()
     {
@@ -109,7 +109,7 @@ public class TestADDprefab : MonoBehaviour
         DbRepository<ydjp_bzjg> dbbzjg = new DbRepository<ydjp_bzjg>();
         dbbzjg.CreateDb(PublicData.instance.dbPath);
         bzjgList.Clear();
-        foreach (var item in dbbzjg.Select<ydjp_bzjg>(tempt => true))
+        foreach (var item in dbbzjg.Select<ydjp_bzjg>(row => true))
         {
             bzjgList.Add(item);
         }
@@ -124,7 +124,7 @@ public class TestADDprefab : MonoBehaviour
         DbRepository<ydjp_rgb> dbqzd = new DbRepository<ydjp_rgb>();
         dbqzd.CreateDb(PublicData.instance.dbPath);
         qzdList.Clear();
-        foreach (var item in dbqzd.Select<ydjp_rgb>(temp => true))
+        foreach (var item in dbqzd.Select<ydjp_rgb>(row => true))
         {
             qzdList.Add(item);
         }
