@@ -67,8 +67,7 @@ public class DBUtils : MonoBehaviour
         {
             for (int i = 0; i < reader.FieldCount; i++)
             {
-                object result = reader.GetValue(i);
-                lstStrResult.Add(result.ToString());
+                lstStrResult.Add(reader.GetValue(i).ToString());
             }
         }
         return lstStrResult;
@@ -183,10 +182,10 @@ public class DBUtils : MonoBehaviour
     {
         List<string> parameters = new List<string>();
         string sqlQuery = "INSERT INTO " + tableName + " values (";
-        foreach (string a in values)
+        foreach (string value in values)
         {
             sqlQuery += "@p" + parameters.Count + ",";
-            parameters.Add(a);
+            parameters.Add(value);
         }
         sqlQuery = sqlQuery.TrimEnd(',') + ")";
         Debug.Log("插入成功");

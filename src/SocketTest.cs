@@ -20,7 +20,7 @@ public class SocketTest : MonoBehaviour
     /// <summary>
     /// One buffer is reused for every receive, sized to buffer_Size.
     /// </summary>
-    public byte[] readBuff = new byte[1024];
+    public byte[] readBuff = new byte[buffer_Size];
     private const int buffer_Size = 1024;
     public string recvStr;
     void Start()

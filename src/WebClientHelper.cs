@@ -33,8 +33,7 @@ public static class WebClientHelper
             client.Dispose();
             if (e.Error == null && e.Result != null)
             {
-                string result = Encoding.UTF8.GetString(e.Result);
-                onComplete(result);
+                onComplete(Encoding.UTF8.GetString(e.Result));
             }
             else
             {
