@@ -36,7 +36,7 @@ public class BookMarkUIElement : MonoBehaviour
 
         if (bookmark.type=="1")
         {
-            rawimage.texture = (Texture)Zalmelio_DirFiles.Base64ToImg(bookmark.icon);
+            rawimage.texture = Zalmelio_DirFiles.Base64ToImg(bookmark.icon);
         }
         else
         {

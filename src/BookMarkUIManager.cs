@@ -206,11 +206,11 @@ public class BookMarkUIManager : MonoBehaviour
     /// The old entry is removed before the new one is added. The scroll to the new letter comes
     /// last and overrides the scroll to the top done inside Create_T.
     /// </summary>
-    public void ChangeNodel(ydjp_bookmark t1, ydjp_bookmark t2)
+    public void ChangeNodel(ydjp_bookmark oldData, ydjp_bookmark newData)
     {
-        DeleteItem(t1);
-        Create_T(t2);
-        SetScrollViewPosition(t2.first);
+        DeleteItem(oldData);
+        Create_T(newData);
+        SetScrollViewPosition(newData.first);
     }
 
     /// <summary>

@@ -234,8 +234,8 @@ public class BookMarkManager : MonoBehaviour
         string url = PublicData.server_ip + "/ultimate/app/bookmark/save?token=" + PublicData.instance.UserToken;
         UnityWebRequest request = new UnityWebRequest(url, UnityWebRequest.kHttpVerbPOST);
         byte[] bodyRaw = Encoding.UTF8.GetBytes(markserial);
-        request.uploadHandler = (UploadHandler)new UploadHandlerRaw(bodyRaw);
-        request.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
+        request.uploadHandler = new UploadHandlerRaw(bodyRaw);
+        request.downloadHandler = new DownloadHandlerBuffer();
         request.SetRequestHeader("Content-Type", "application/json");
         // This timeout is also in seconds.
         request.timeout = 10;
@@ -316,8 +316,8 @@ public class BookMarkManager : MonoBehaviour
         string url = PublicData.server_ip + "/ultimate/app/bookmark/update?token=" + PublicData.instance.UserToken;
         UnityWebRequest request = new UnityWebRequest(url, UnityWebRequest.kHttpVerbPOST);
         byte[] bodyRaw = Encoding.UTF8.GetBytes(mark);
-        request.uploadHandler = (UploadHandler)new UploadHandlerRaw(bodyRaw);
-        request.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
+        request.uploadHandler = new UploadHandlerRaw(bodyRaw);
+        request.downloadHandler = new DownloadHandlerBuffer();
         request.SetRequestHeader("Content-Type", "application/json");
         request.timeout = 10;
         yield return request.SendWebRequest();
@@ -357,26 +357,24 @@ public class BookMarkManager : MonoBehaviour
         db.Close();
     }
     /// <summary>
-    /// Builds a new object instead of changing a, because DeleteItem and RemoveChild must still
-    /// find a by reference and by its old name and first. first here has no "#" fallback; Create_T
+    /// Builds a new object instead of changing oldData, because DeleteItem and RemoveChild must still
+    /// find oldData by reference and by its old name and first. first here has no "#" fallback; Create_T
     /// applies it.
     /// </summary>
-    private ydjp_bookmark DoChange(ydjp_bookmark a,string new_name)
+    private ydjp_bookmark DoChange(ydjp_bookmark oldData,string new_name)
     {
-        ydjp_bookmark tempdata = new ydjp_bookmark()
+        return new ydjp_bookmark()
         {
             first = ("" + Zalmelio_DirFiles.GetFirstPY(new_name)).ToUpper(),
             name = new_name,
-            add_time = a.add_time,
-            appid = a.appid,
-            icon = a.icon,
-            id = a.id,
-            mark = a.mark,
-            mb_id = a.mb_id,
-            type = a.type
+            add_time = oldData.add_time,
+            appid = oldData.appid,
+            icon = oldData.icon,
+            id = oldData.id,
+            mark = oldData.mark,
+            mb_id = oldData.mb_id,
+            type = oldData.type
         };
-
-        return tempdata;
     }
     private void Update()
     {
