@@ -34,7 +34,7 @@ public class UnityMessageManager : MonoBehaviour
 
     public event MessageDelegate OnMessage;
 
-    private bool _tempBool;
+    private bool messagePanelClosedByBrush;
 
     public delegate void MessageHandlerDelegate(MessageHandler handler);
 	public event MessageHandlerDelegate OnRNMessage;
@@ -85,10 +85,6 @@ public class UnityMessageManager : MonoBehaviour
 
 	}
 
-	/// <summary>
-	/// Sends the message T o r.
-	/// </summary>
-	/// <param name="message">Message.</param>
 	public void SendMessageToRN(UnityMessage message){
 		// Sent out with a fresh id; the callback waits for the "end" answer with that id.
 		int id = generateId();
@@ -110,14 +106,14 @@ public class UnityMessageManager : MonoBehaviour
             case ReactMessage.SceneInnerMessage.openBrush:
 			{
 				UIFunction_PC.instance.IsForbidMessagePanel_PC(true);
-				_tempBool = UIFunction_PC.instance.SetMessagePanelActive_PC(false, true);
+				messagePanelClosedByBrush = UIFunction_PC.instance.SetMessagePanelActive_PC(false, true);
 
 
 			}break;
             case ReactMessage.SceneInnerMessage.closeBrush:
 			{
 				UIFunction_PC.instance.IsForbidMessagePanel_PC(false);
-				if(_tempBool)
+				if(messagePanelClosedByBrush)
 					UIFunction_PC.instance.SetMessagePanelActive_PC(true, true);
 			}break;
             case ReactMessage.SceneInnerMessage.sspModel:
@@ -350,10 +346,6 @@ public class UnityMessageManager : MonoBehaviour
 			callBack ();
         }
     }
-	/// <summary>
-	/// RNs the message.
-	/// </summary>
-	/// <param name="message">Message.</param>
 	public void onRNMessage(string message)
 	{
 		if (message.StartsWith (MessagePrefix)) {
@@ -497,8 +489,8 @@ public class UnityMessageManager : MonoBehaviour
                 case ReactMessage.SceneReactMessage.back:
                         if (SceneManagement.instance.CurrentSubScene != null)
                         {
-                            SceneTYPE type2 = SceneManagement.instance.CurrentSubScene.SceneType;
-                            switch (type2)
+                            SceneTYPE subSceneType = SceneManagement.instance.CurrentSubScene.SceneType;
+                            switch (subSceneType)
                             {
                             case SceneTYPE.ISOLATE:
 							UnityEngine.Debug.LogError ("back"+"  iso");
@@ -534,7 +526,7 @@ public class UnityMessageManager : MonoBehaviour
                                                 break;
                             }
 
-                            Instance.SendMessageToRn(ReactMessage.SceneInnerMessage.backSubSceneComplete, type2.ToString());
+                            Instance.SendMessageToRn(ReactMessage.SceneInnerMessage.backSubSceneComplete, subSceneType.ToString());
 
                         }
                         else
