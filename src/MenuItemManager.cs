@@ -50,7 +50,7 @@ public class MenuItemManager : MonoBehaviour
         model_name = message_data["ModelName"].ToString();
         Chinese.text = message_data["Chinese"].ToString();
         English.text = message_data["English"].ToString();
-        var enumerable = PublicData.instance.PC_QueryData(model_name);
+        var menuGroups = PublicData.instance.PC_QueryData(model_name);
         SetCurrentMenuContentActive(false);
         foreach (MenuItemUI menuItemUi in MenuItemList)
         {
@@ -66,7 +66,7 @@ public class MenuItemManager : MonoBehaviour
 
         
         
-        foreach (var grouping in enumerable)
+        foreach (var grouping in menuGroups)
         {
             Dictionary<string, object> _data = grouping.First();
             

@@ -88,18 +88,18 @@ public class RightMenuControll : MonoBehaviour
             // as text.
             for (int i = 1; i < global::RightMenuUIcontroll.instance.rightButtonParentList.Length; i++)
             {
-                var temp = false;
+                var found = false;
                 for (int j = 0; j < rm_list_list.Length; j++)
                 {
                     if (rm_list_list[j] == i.ToString())
                     {
                         RightMenuUIcontroll.InitRMUI(rm_list_list[j], layer_list_list[j], rm_layerlist_list[j]);
-                        temp = true;
+                        found = true;
                         break;
                     }
                 }
                 // Buttons missing from rm_list are still set up, with false.
-                if (!temp)
+                if (!found)
                 {
                     RightMenuUIcontroll.InitRMUI(i.ToString(), false);
                 }
