@@ -68,7 +68,7 @@ public class ThemeController : MonoBehaviour
 
     public Color32 SetThemeSprite(ColorType type)
     {
-        Color32 tempcolor = new Color32(); ;
+        Color32 tempcolor = new Color32();
 
         switch (type)
         {

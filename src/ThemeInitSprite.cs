@@ -15,8 +15,7 @@ public class ThemeInitSprite : MonoBehaviour
             {
                 image.color = ThemeController.instance.SetThemeSprite(colorType);
             }else{
-                var Message = GetComponent<Text>();
-                Message.color = ThemeController.instance.SetThemeSprite(colorType);
+                GetComponent<Text>().color = ThemeController.instance.SetThemeSprite(colorType);
             }
             currentConfig = ThemeController.instance.runTimeThemeConfig;
         }
