@@ -58,14 +58,14 @@ public class JLSXUICtrl : MonoBehaviour
     /// <summary>
     /// 初始右侧菜单列表
     /// </summary>
-    public void InitRMPic(int num)
+    public void InitRMPic(int picIndex)
     {
-        // num must be a valid index into rightMenuPicList. Each call appends a new entry, so
-        // repeated calls with the same num give duplicates.
+        // picIndex must be a valid index into rightMenuPicList. Each call appends a new entry, so
+        // repeated calls with the same picIndex give duplicates.
         GameObject rmpic = Instantiate(rightMenuPrefab, rightMenuParent);
         JLRightMenuUICtrl jLRightMenu= rmpic.GetComponent<JLRightMenuUICtrl>();
         jlRightMenuList.Add(jLRightMenu);
-        jLRightMenu.InitBtn(rightMenuPicList[num]);
+        jLRightMenu.InitBtn(rightMenuPicList[picIndex]);
         // The lambda captures this entry, so each button toggles only its own menu.
         rmpic.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(() =>
         {
@@ -76,7 +76,7 @@ public class JLSXUICtrl : MonoBehaviour
     /// <summary>
     /// 点击控制按钮的事件
     /// </summary>
-    public void ClickControllBtn(JLRightMenuUICtrl go)
+    public void ClickControllBtn(JLRightMenuUICtrl entry)
     {
         // Without permission state 1 nothing opens. The current user state is sent to the host as
         // PermissionDenied instead.
@@ -100,10 +100,10 @@ public class JLSXUICtrl : MonoBehaviour
 
         // The open state is read before the others are closed. An active child 1/child 0 means the
         // entry is open.
-        bool isActive = go.transform.GetChild(1).GetChild(0).gameObject.activeSelf;
+        bool isActive = entry.transform.GetChild(1).GetChild(0).gameObject.activeSelf;
         foreach (var item in jlRightMenuList)
         {
-            if (item != go)
+            if (item != entry)
             {
                 
                 // Every other entry is closed and its button re-enabled, so at most one stays
@@ -114,11 +114,11 @@ public class JLSXUICtrl : MonoBehaviour
         }
         if(isActive==false)
         {
-            go.ClickControllBtn();
+            entry.ClickControllBtn();
             
         }
         else{
-            go.ConsoleBtn();
+            entry.ConsoleBtn();
         }
     }
 

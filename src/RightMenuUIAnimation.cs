@@ -74,9 +74,9 @@ public class RightMenuUIAnimation : MonoBehaviour
         uiAnimationCtrl.SetActive(false);
     }
 
-    public void initLayerNum(int num)
+    public void initLayerNum(int layerNo)
     {
-        if (num == 0)
+        if (layerNo == 0)
         {
             RightMenuData.nowLayerNo = 0;
         }
@@ -84,7 +84,7 @@ public class RightMenuUIAnimation : MonoBehaviour
         {
             for (int i = 0; i < RightMenuData.nowLayerDataList.Count; i++)
             {
-                if (num == RightMenuData.nowLayerDataList[i])
+                if (layerNo == RightMenuData.nowLayerDataList[i])
                 {
                     RightMenuData.nowLayerNo = i + 1;
                 }

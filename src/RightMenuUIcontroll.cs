@@ -39,33 +39,33 @@ public class RightMenuUIcontroll : MonoBehaviour
         }
     }
 
-    public void InitRMUI(string num, bool isshow)
+    public void InitRMUI(string buttonIndex, bool isshow)
     {
 
-        rightButtonList[int.Parse(num)].interactable = isshow;
+        rightButtonList[int.Parse(buttonIndex)].interactable = isshow;
         if (isshow)
         {
-            PublicTools.EnableBtnColor(rightButtonParentList[int.Parse(num)].circleBg.gameObject, rightButtonParentList[int.Parse(num)].icon.gameObject, rightButtonParentList[int.Parse(num)].border.gameObject);
+            PublicTools.EnableBtnColor(rightButtonParentList[int.Parse(buttonIndex)].circleBg.gameObject, rightButtonParentList[int.Parse(buttonIndex)].icon.gameObject, rightButtonParentList[int.Parse(buttonIndex)].border.gameObject);
         }
         //根据是否为权限显示内容，按钮恢复初始点击状态
-        if(int.Parse(num)!=1){
-            rightButtonParentList[int.Parse(num)].initLayerNum(0);
+        if(int.Parse(buttonIndex)!=1){
+            rightButtonParentList[int.Parse(buttonIndex)].initLayerNum(0);
         }
     }
 
-    public void InitRMUI(string num, string layerNum, string layerLevel)
+    public void InitRMUI(string buttonIndex, string layerNum, string layerLevel)
     {
         layerLevel = layerLevel.Replace("(", "");
         layerLevel = layerLevel.Replace(")", "");
-        rightButtonParentList[int.Parse(num)].initLayerLevel(layerLevel);
+        rightButtonParentList[int.Parse(buttonIndex)].initLayerLevel(layerLevel);
 
-        rightButtonList[int.Parse(num)].interactable = true;
-        PublicTools.EnableBtnColor(rightButtonParentList[int.Parse(num)].circleBg.gameObject, rightButtonParentList[int.Parse(num)].icon.gameObject, rightButtonParentList[int.Parse(num)].border.gameObject);
+        rightButtonList[int.Parse(buttonIndex)].interactable = true;
+        PublicTools.EnableBtnColor(rightButtonParentList[int.Parse(buttonIndex)].circleBg.gameObject, rightButtonParentList[int.Parse(buttonIndex)].icon.gameObject, rightButtonParentList[int.Parse(buttonIndex)].border.gameObject);
 
-        if (int.Parse(num) != 1)
+        if (int.Parse(buttonIndex) != 1)
         {
-            rightButtonParentList[int.Parse(num)].initLayerNum(int.Parse(layerNum));
-            rightButtonParentList[int.Parse(num)].ChangeChildrenBtnState();
+            rightButtonParentList[int.Parse(buttonIndex)].initLayerNum(int.Parse(layerNum));
+            rightButtonParentList[int.Parse(buttonIndex)].ChangeChildrenBtnState();
         }
         else
         {
@@ -75,7 +75,7 @@ public class RightMenuUIcontroll : MonoBehaviour
     }
 
     //右侧大菜单按钮点击展开功能
-    public void ClickControllBtn(RightMenuUIAnimation go)
+    public void ClickControllBtn(RightMenuUIAnimation entry)
     {
         if(!(UserStateS.instance.GetState(1)))
         {
@@ -94,10 +94,10 @@ public class RightMenuUIcontroll : MonoBehaviour
         }
 
 
-        bool isShow = go.transform.GetChild(1).GetChild(0).gameObject.activeSelf;
+        bool isShow = entry.transform.GetChild(1).GetChild(0).gameObject.activeSelf;
         foreach (var item in rightButtonParentList)
         {
-            if (item != go)
+            if (item != entry)
             {
                 item.transform.GetChild(1).GetComponent<Button>().enabled = true;
                 item.ConsoleBtn();
@@ -106,11 +106,11 @@ public class RightMenuUIcontroll : MonoBehaviour
 
         if (!isShow)
         {
-            go.ClickControllBtn();
+            entry.ClickControllBtn();
         }
         else
         {
-            go.ConsoleBtn();
+            entry.ConsoleBtn();
         }
     }
 
@@ -160,7 +160,7 @@ public class RightMenuUIcontroll : MonoBehaviour
     private int index;
 
     //右侧菜单增加减少，点击
-    public void ClickAddBtn(RightMenuUIAnimation go)
+    public void ClickAddBtn(RightMenuUIAnimation entry)
     {
         index = 0;
         if(UIFunction.instance.ImageNoModel)
@@ -169,17 +169,17 @@ public class RightMenuUIcontroll : MonoBehaviour
         }
         
         RecordManager.instance.SaveRecord();
-        go.RightMenuData.nowLayerNo++;
-        go.ChangeChildrenBtnState();
-        rightMenuControll.ModelAdd(go.RightMenuData);
+        entry.RightMenuData.nowLayerNo++;
+        entry.ChangeChildrenBtnState();
+        rightMenuControll.ModelAdd(entry.RightMenuData);
     }
 
-    public void ClickReduceBtn(RightMenuUIAnimation go)
+    public void ClickReduceBtn(RightMenuUIAnimation entry)
     {
         RecordManager.instance.SaveRecord();
-        go.RightMenuData.nowLayerNo--;
-        rightMenuControll.ModelReduce(go.RightMenuData);
-        go.ChangeChildrenBtnState();
+        entry.RightMenuData.nowLayerNo--;
+        rightMenuControll.ModelReduce(entry.RightMenuData);
+        entry.ChangeChildrenBtnState();
         index = 0;
         //判断是否都减少到父级
         foreach (var item in rightButtonParentList)
