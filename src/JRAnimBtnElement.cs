@@ -7,20 +7,20 @@ public class JRAnimBtnElement : MonoBehaviour
     public Sprite[] WhiteSprites, GreyBlackSprites;
     public int layer;
 
-    public void SetBtnSprite(string type,int num)
+    public void SetBtnSprite(string type,int layerNo)
     {
-        layer = num;
+        layer = layerNo;
         switch(type)
         {
             case "BlackH":
             case "BlackV":
             case "GreyV":
             case "GreyH":
-                GetComponent<Image>().sprite = (GreyBlackSprites[num]);
+                GetComponent<Image>().sprite = (GreyBlackSprites[layerNo]);
                 break;
             case "WhiteV":
             case "WhiteH":
-                GetComponent<Image>().sprite = (WhiteSprites[num]);
+                GetComponent<Image>().sprite = (WhiteSprites[layerNo]);
                 break;
         }
     }

@@ -838,11 +838,11 @@ public class TimeLineController : MonoBehaviour
     }
 
     //改变肌肉颜色
-    public void ChangeJrsColor(int num)
+    public void ChangeJrsColor(int group)
     {
         List<GameObject> jrList = new List<GameObject>();
         JRAnimBtnElement jrbtn = new JRAnimBtnElement();
-        switch (num)
+        switch (group)
         {
             case 0:
                 jrbtn = uiFunction.canvasAnimEntity.jrAnimBtnElements[0];
@@ -884,7 +884,7 @@ public class TimeLineController : MonoBehaviour
                 {
                     if (!jr.GetComponent<Model>().isSeleted)
                     {
-                        switch (num)
+                        switch (group)
                         {
                             case 0:
                                 jr.GetComponent<Model>().BecomeYDHigh();
@@ -914,11 +914,11 @@ public class TimeLineController : MonoBehaviour
     }
 
     //还原肌肉颜色
-    public void RecoveryJrsColor(int num)
+    public void RecoveryJrsColor(int group)
     {
         List<GameObject> jrList = new List<GameObject>();
         JRAnimBtnElement jrbtn = new JRAnimBtnElement();
-        switch (num)
+        switch (group)
         {
             case 0:
                 jrbtn = uiFunction.canvasAnimEntity.jrAnimBtnElements[0];
@@ -951,7 +951,7 @@ public class TimeLineController : MonoBehaviour
                 {
                     if (!jr.GetComponent<Model>().isSeleted)
                     {
-                        switch (num)
+                        switch (group)
                         {
                             case 0:
                                 jr.GetComponent<Model>().BecomeYDHigh();
