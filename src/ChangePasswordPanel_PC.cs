@@ -54,9 +54,9 @@ public class ChangePasswordPanel_PC : BasePanel
 
         // The number is refused only if it fails the pattern and is also not 11 characters long,
         // so any 11-character text passes.
-        bool isPhoneNumber_1 = System.Text.RegularExpressions.Regex.IsMatch(tell, @"^0{0,1}(13[4-9]|15[7-9]|15[0-2]|18[7-8])[0-9]{8}$");
-        bool num2 = tell.Length != 11;
-        if (!isPhoneNumber_1 && num2)
+        bool isPhoneNumber = System.Text.RegularExpressions.Regex.IsMatch(tell, @"^0{0,1}(13[4-9]|15[7-9]|15[0-2]|18[7-8])[0-9]{8}$");
+        bool wrongLength = tell.Length != 11;
+        if (!isPhoneNumber && wrongLength)
         {
             ToastManager.GetInstance().CreatToast("手机号格式错误，请重新输入！");
             Debug.LogError("手机号格式错误，请重新输入！");
@@ -191,9 +191,9 @@ public class ChangePasswordPanel_PC : BasePanel
             return false;
         }
 
-        bool isPhoneNumber_1 = System.Text.RegularExpressions.Regex.IsMatch(UserName.text.ToString(), @"^0{0,1}(13[4-9]|15[7-9]|15[0-2]|18[7-8])[0-9]{8}$");
-        bool num2 = UserName.text.ToString().Length != 11;
-        if (!isPhoneNumber_1 && num2)
+        bool isPhoneNumber = System.Text.RegularExpressions.Regex.IsMatch(UserName.text.ToString(), @"^0{0,1}(13[4-9]|15[7-9]|15[0-2]|18[7-8])[0-9]{8}$");
+        bool wrongLength = UserName.text.ToString().Length != 11;
+        if (!isPhoneNumber && wrongLength)
         {
             Debug.LogError("手机号格式错误，请重新输入！");
             ToastManager.GetInstance().CreatToast("手机号格式错误，请重新输入！");
