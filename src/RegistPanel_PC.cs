@@ -149,8 +149,8 @@ public class RegistPanel_PC : BasePanel
             return false;
         }
         // Accepts 6 to 20 characters made of letters, digits or ')'.
-        Regex regex2 = new Regex("^[0-9a-zA-Z)]{6,20}$");
-        if (!regex2.IsMatch(UserPassword.text)) {
+        Regex passwordRegex = new Regex("^[0-9a-zA-Z)]{6,20}$");
+        if (!passwordRegex.IsMatch(UserPassword.text)) {
             ToastManager.GetInstance().CreatToast("请输入6-12个字符的密码");
             return false;
         }
@@ -167,10 +167,10 @@ public class RegistPanel_PC : BasePanel
         // no choices in it.
         foreach (IdentityElement old in infoDic.Values) Destroy(old.gameObject);
         infoDic.Clear();
-        JSONNode modelTens = JSON.Parse(HttpHelper.HTTPJsonGet(HttpHelper.base_url_jiepou + "v1/app/member/getAllIdentity?state=enabled&business=anatomymaster"));
-        if (modelTens["code"] == 0)
+        JSONNode res = JSON.Parse(HttpHelper.HTTPJsonGet(HttpHelper.base_url_jiepou + "v1/app/member/getAllIdentity?state=enabled&business=anatomymaster"));
+        if (res["code"] == 0)
         {
-            foreach (KeyValuePair<string, JSONNode> pair in modelTens["List"])
+            foreach (KeyValuePair<string, JSONNode> pair in res["List"])
             {
                 var panelTemp = Instantiate(IdentityElement, IdentityParent, false).GetComponent<IdentityElement>();
                 panelTemp.Id = (string)pair.Value["identityId"];
@@ -217,11 +217,11 @@ public class RegistPanel_PC : BasePanel
     public  void register()
     {
         Dictionary<string, string> reg = getRegFrom();
-        JSONNode modelTens = JSON.Parse(HttpHelper.HTTPJsonPost(HttpHelper.base_url_jiepou+ "ultimate/app/member/register", JsonConvert.SerializeObject(reg)));
+        JSONNode res = JSON.Parse(HttpHelper.HTTPJsonPost(HttpHelper.base_url_jiepou+ "ultimate/app/member/register", JsonConvert.SerializeObject(reg)));
         // The identity panel closes whatever the result. Only a success pops back to the login
         // panel.
         IdentityPanel.gameObject.SetActive(false);
-        if (modelTens["code"] == 0)
+        if (res["code"] == 0)
         {
             UIManager.Instance.PopPanel();
             ToastManager.GetInstance().CreatToast("注册成功，去登录");
