@@ -220,8 +220,8 @@ public class LoginViewPanel_PC : BasePanel
     //发送验证码
     private void sendCode(string tell, string uuid, string code)
     {
-        string getCode = HttpHelper.base_url_jiepou + "v1/app/member/getCodeAndCheckCapt?tellAndEmail=" + tell + "&uuid=" + uuid + "&captchaCode=" + code + "&option=register";
-        JSONNode res = JSON.Parse(HttpHelper.HTTPJsonGet(getCode));
+        string url = HttpHelper.base_url_jiepou + "v1/app/member/getCodeAndCheckCapt?tellAndEmail=" + tell + "&uuid=" + uuid + "&captchaCode=" + code + "&option=register";
+        JSONNode res = JSON.Parse(HttpHelper.HTTPJsonGet(url));
         if (res["code"] == 0)
         {
             Debug.LogError("验证码发送成功");
@@ -341,8 +341,8 @@ public class LoginViewPanel_PC : BasePanel
     //检查是否扫描成功
     private void CheckLogin()
     {
-        string getCode = HttpHelper.base_url_jiepou + "ultimate/pc/login/loginRotationTraining" + "?key=" + GetState("uuid");
-        JSONNode res = JSON.Parse(HttpHelper.HTTPJsonGet(getCode));
+        string url = HttpHelper.base_url_jiepou + "ultimate/pc/login/loginRotationTraining" + "?key=" + GetState("uuid");
+        JSONNode res = JSON.Parse(HttpHelper.HTTPJsonGet(url));
         if (res["code"] == 0)
         {
             IsStartCheck = false;
