@@ -177,15 +177,15 @@ public class HelpFeedBack_PC : BasePanel
         List<Dictionary<string, object>> contentData =JsonConvert.DeserializeObject<List<Dictionary<string, object>>>(item["children"].ToString());
         if (contentData != null)
         {
-            foreach (var strings in contentData)
+            foreach (var child in contentData)
             {
                 var itemMain = Instantiate(itemData.Item, itemData.Parent).GetComponent<Button>();
 
                 itemMain.gameObject.SetActive(true);
-                itemMain.GetComponentInChildren<Text>().text = strings["title"].ToString();
+                itemMain.GetComponentInChildren<Text>().text = child["title"].ToString();
 
                 //判断类型
-                if (strings["type"].ToString() == "TEXT")
+                if (child["type"].ToString() == "TEXT")
                 {
                     //文本类型
                     //展示web页面
@@ -193,8 +193,8 @@ public class HelpFeedBack_PC : BasePanel
                     {
                         //显示网页
                         ChangePanel(browserController.gameObject);
-                        Debug.LogError("show web page :" + strings["content"]);
-                        browserController.SetWebUrl(strings["content"].ToString());
+                        Debug.LogError("show web page :" + child["content"]);
+                        browserController.SetWebUrl(child["content"].ToString());
                     }));
                 }
                 else
@@ -204,8 +204,8 @@ public class HelpFeedBack_PC : BasePanel
                     {
                         ChangePanel(VideoPlayerController.gameObject);
                         //显示视频
-                        Debug.LogError("show web video :" + strings["content"]);
-                        VideoPlayerController.LoadVideo(strings["content"].ToString(), true);
+                        Debug.LogError("show web video :" + child["content"]);
+                        VideoPlayerController.LoadVideo(child["content"].ToString(), true);
                     }));
                 }
             }

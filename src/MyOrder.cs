@@ -95,8 +95,8 @@ public class MyOrder : MonoBehaviour
     }
 
     private void renderOrderList(JSONNode res) {
-        JSONNode page = res["page"]["list"];
-        if (page.Count == 0)
+        JSONNode orders = res["page"]["list"];
+        if (orders.Count == 0)
         {
             NotData.SetActive(true);
             ToastManager.GetInstance().CreatToast("暂无订单数据!");
@@ -106,7 +106,7 @@ public class MyOrder : MonoBehaviour
             NotData.SetActive(false);
         }
 
-        foreach (var item in page)
+        foreach (var item in orders)
         {
             var temp = GameObject.Instantiate(modelItem, listView);
             temp.transform.GetChild(0).GetComponent<Text>().text = dao.utils.StringUtils.ToStr(item.Value["combo_name"]);
