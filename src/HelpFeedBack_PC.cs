@@ -96,9 +96,8 @@ public class HelpFeedBack_PC : BasePanel
             { "business",HttpHelper.business}
 
         };
-        var HTTPJsonPost = HttpHelper.HTTPJsonPost(HttpHelper.base_url_jiepou + "/ultimate/app/personalCenter/pushMsg",
-            JsonConvert.SerializeObject(postData));
-        JSONNode res = JSON.Parse(HTTPJsonPost);
+        JSONNode res = JSON.Parse(HttpHelper.HTTPJsonPost(HttpHelper.base_url_jiepou + "/ultimate/app/personalCenter/pushMsg",
+            JsonConvert.SerializeObject(postData)));
         if (res["code"] == 0)
         {
             ToastManager.GetInstance().CreatToast("反馈提交成功!");

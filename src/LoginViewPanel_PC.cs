@@ -292,7 +292,7 @@ public class LoginViewPanel_PC : BasePanel
     //获取登陆框参数
     private Dictionary<string, string> getFrom()
     {
-        Dictionary<string, string> postData = new Dictionary<string, string>
+        return new Dictionary<string, string>
         {
             {"tellAndEmail", UserName.text},
             {"password", UserPassword.text},
@@ -304,7 +304,6 @@ public class LoginViewPanel_PC : BasePanel
             {"business",HttpHelper.business},
             {"code",CheckCodePassword.text}
         };
-        return postData;
     }
 
     private void StartCheckResult()

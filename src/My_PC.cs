@@ -46,8 +46,7 @@ public class My_PC : BasePanel
         initVipInfo();
         // A missing "win" state is null, and comparing from the literal side makes it simply fail
         // the check. Clearing first keeps only the purchase subpanel visible.
-        object obj = GetState("win");
-        if ("vip".Equals(obj)) {
+        if ("vip".Equals(GetState("win"))) {
             clear();
             buyVip.BuyVipPanel.SetActive(true);
         }

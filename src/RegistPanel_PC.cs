@@ -248,7 +248,7 @@ public class RegistPanel_PC : BasePanel
     /// </summary>
     public Dictionary<string,string> getRegFrom()
     {
-        Dictionary<string, string> d = new Dictionary<string, string>()
+        return new Dictionary<string, string>()
         {
             {"tellAndEmail",UserName.text },
             {"password",UserPassword.text },
@@ -264,7 +264,5 @@ public class RegistPanel_PC : BasePanel
             {"business",HttpHelper.business},
             {"code", CheckCodePassword.text},
         };
-
-        return d;
     }
 }
