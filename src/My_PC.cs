@@ -66,7 +66,7 @@ public class My_PC : BasePanel
         // parse and the key lookups.
         if (StringUtils.isNull(member)) {
             ToastManager.GetInstance().CreatToast("用户token过期! 请重新登录!");
-            nickname.GetComponent<Text>().text = "请先登录账户".ToStr();
+            nickname.GetComponent<Text>().text = "请先登录账户";
             return;
         }
         // The keys mbName, mbTell and mbHeadUrl must be present; the dictionary indexer throws
@@ -92,7 +92,7 @@ public class My_PC : BasePanel
             KaiTongBtnText.GetComponent<Text>().text = "立即续费";
         } else {
             KaiTongBtnText.GetComponent<Text>().text = "立即开通";
-            ExpireTime.GetComponent<Text>().text = "未开通会员 立即开通".ToStr();
+            ExpireTime.GetComponent<Text>().text = "未开通会员 立即开通";
         }
     }
     
