@@ -187,7 +187,6 @@ public class BuyVip : BasePanel
     private void renderPricePanel(JSONNode res)
     {
         comboPrices = res["comboPrices"];
-        int x = 0;
         foreach (var item in comboPrices)
         {
             string labelA = item.Value["labelA"].ToString();
