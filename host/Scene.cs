@@ -128,8 +128,8 @@ public static class Scene
         change.CanvasDrawLineEntities = Both(Part<CanvasDrawLineEntity>(ui.gameObject));
         var iso = Part<CanvasIsoEntity>(ui.gameObject);
         change.CanvasIsoEntities = Both(iso);
-        iso.buttonBoom = BookmarkButton(iso.gameObject, "Boom", () => ModelControll.instance.BoomAll(false));
-        iso.buttonClearboom = BookmarkButton(iso.gameObject, "ClearBoom", () => ModelControll.instance.BoomAll(true));
+        iso.buttonBoom = PlaceholderButton(iso.gameObject, "Boom", () => ModelControll.instance.BoomAll(false));
+        iso.buttonClearboom = PlaceholderButton(iso.gameObject, "ClearBoom", () => ModelControll.instance.BoomAll(true));
         iso.buttonClearboom.SetActive(false);
         change.CanvasQzdEntities = Both(Part<CanvasQzdEntity>(ui.gameObject));
         var menu = Engine.Find("RightMenuUIcontroll").GetComponent<RightMenuUIcontroll>();
@@ -283,9 +283,9 @@ public static class Scene
         var cursor = Inactive("Cursor");
         cursor.transform.SetParent(Engine.Find("CursorModeCanvas").transform);
         var mode = cursor.AddComponent<CursorMode>();
-        BookmarkButton(Engine.Find("CursorModeCanvas"), "PlayByButton", mode.PlayByButton);
-        BookmarkButton(Engine.Find("CursorModeCanvas"), "PlayByLongClick", mode.PlayByLongClick);
-        BookmarkButton(cursor, "Close", mode.CloseCursor);
+        PlaceholderButton(Engine.Find("CursorModeCanvas"), "PlayByButton", mode.PlayByButton);
+        PlaceholderButton(Engine.Find("CursorModeCanvas"), "PlayByLongClick", mode.PlayByLongClick);
+        PlaceholderButton(cursor, "Close", mode.CloseCursor);
         Engine.Find("ModelControll").GetComponent<ModelControll>().CFDCanvas = new[] { Inactive("CFDCanvas0"), Inactive("CFDCanvas1") };
 
         // The search panel: its input field lists the matching parts, one button (a copy of modelItem) each.
@@ -439,12 +439,12 @@ public static class Scene
         ui.gridFrame = PlaceholderChild(ui.contentFrame.gameObject, "Grid").GetComponent<RectTransform>();
         ui.MainMarkParent = ui.BookmarkParent = ui.gridFrame;
         ui.RightItemParent = PlaceholderChild(ui.MainBookMarkUI, "Index").transform;
-        ui.AddBookmarkSprite = BookmarkButton(ui.MainBookMarkUI, "Add", ui.Add);
-        ui.EditorSprite = BookmarkButton(ui.MainBookMarkUI, "Edit", ui.EditorBookmarkList);
-        ui.EditorComplieSprite = BookmarkButton(ui.MainBookMarkUI, "Done", ui.EditorBookmarkList);
+        ui.AddBookmarkSprite = PlaceholderButton(ui.MainBookMarkUI, "Add", ui.Add);
+        ui.EditorSprite = PlaceholderButton(ui.MainBookMarkUI, "Edit", ui.EditorBookmarkList);
+        ui.EditorComplieSprite = PlaceholderButton(ui.MainBookMarkUI, "Done", ui.EditorBookmarkList);
         ui.EditorComplieSprite.SetActive(false);
-        BookmarkButton(ui.MainBookMarkUI, "Back", ui.Back);
-        BookmarkButton(ui.MainUICanvas, "Button-Bookmark", ui.OpenBookmarkUI);
+        PlaceholderButton(ui.MainBookMarkUI, "Back", ui.Back);
+        PlaceholderButton(ui.MainUICanvas, "Button-Bookmark", ui.OpenBookmarkUI);
     }
 
     /// <summary>A part of an object whose content is unknown here: a blank placeholder.</summary>
@@ -455,7 +455,7 @@ public static class Scene
         return part;
     }
 
-    static GameObject BookmarkButton(GameObject parent, string name, UnityEngine.Events.UnityAction click)
+    static GameObject PlaceholderButton(GameObject parent, string name, UnityEngine.Events.UnityAction click)
     {
         var button = PlaceholderChild(parent, name);
         button.GetComponent<Button>().onClick.AddListener(click);
@@ -587,12 +587,12 @@ public static class Scene
         menu.MessageContentPrefab.SetActive(false);
         menu.ContentText = PlaceholderChild(menu.MessageContentPrefab, "ContentText").GetComponent<Text>();
         menu.VideoPanelProgress = Inactive("VideoPanelProgress").AddComponent<ShowProgress>();
-        BookmarkButton(menu.VideoPanelProgress.gameObject, "Cancel", () => menu.CancelDownLoad(menu.VideoPanelProgress.gameObject));
+        PlaceholderButton(menu.VideoPanelProgress.gameObject, "Cancel", () => menu.CancelDownLoad(menu.VideoPanelProgress.gameObject));
         var video = Engine.Placeholder("VideoPanel").AddComponent<AVProVideoUIManager>();
         video.playPanel = PlaceholderChild(video.gameObject, "PlayPanel");
         video.playPanel.SetActive(false);
-        video.Playbutton = BookmarkButton(video.playPanel, "Play", video.PlayOrPause).GetComponent<Button>();
-        BookmarkButton(video.playPanel, "Close", video.Close);
+        video.Playbutton = PlaceholderButton(video.playPanel, "Play", video.PlayOrPause).GetComponent<Button>();
+        PlaceholderButton(video.playPanel, "Close", video.Close);
         video.mSlider = PlaceholderChild(video.playPanel, "Seek").GetComponent<Slider>();
         video.mSlider.onValueChanged.AddListener(_ => video.OnVideoSeekSlider());
         video.time = PlaceholderChild(video.playPanel, "Time").GetComponent<Text>();
@@ -610,13 +610,12 @@ public static class Scene
             item.uiAnimationCtrl = item.transform.GetChild(1).GetChild(0).gameObject; // child 1's child 0 shows an open menu
             item.uiAnimationCtrl.SetActive(false);
             menu.rightButtonList[i].onClick.AddListener(() => menu.ClickControllBtn(item));
-            item.addBtn = BookmarkButton(item.gameObject, "Add", () => menu.ClickAddBtn(item)).GetComponent<Button>();
-            item.reduceBtn = BookmarkButton(item.gameObject, "Reduce", () => menu.ClickReduceBtn(item)).GetComponent<Button>();
+            item.addBtn = PlaceholderButton(item.gameObject, "Add", () => menu.ClickAddBtn(item)).GetComponent<Button>();
+            item.reduceBtn = PlaceholderButton(item.gameObject, "Reduce", () => menu.ClickReduceBtn(item)).GetComponent<Button>();
         }
         var acu = Engine.Placeholder("JLSXUI").AddComponent<JLSXUICtrl>();
         acu.rightMenuPicList = Enumerable.Range(0, 10).Select(_ => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)).ToArray();
         var entry = Engine.Placeholder("ACUMenuEntry").AddComponent<JLRightMenuUICtrl>();
-        entry.transform.GetChild(1).GetChild(0).gameObject.SetActive(false);
         entry.uiAnimationCtrl = entry.transform.GetChild(1).GetChild(0).gameObject; // shown while the entry is open
         entry.uiAnimationCtrl.SetActive(false);
         entry.addBut = PlaceholderChild(entry.uiAnimationCtrl, "AddBtn").GetComponent<Button>();
