@@ -70,7 +70,7 @@ namespace RenderHeads.Media.AVProVideo
 
         readonly MediaPlayerEvent events = new MediaPlayerEvent();
         readonly Clock clock = new Clock();
-        // The open in progress (a new open or a close makes an older one stale); its result, once known.
+        // The open in progress (a new open makes an older one stale); its result, once known.
         Task<float> loading;
         bool autoPlay;
 

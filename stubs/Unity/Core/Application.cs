@@ -29,7 +29,6 @@ namespace UnityEngine
         public static void Quit() { Engine.QuitRequested = true; }
     }
 
-
     public enum RuntimePlatform
     {
         OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,

@@ -27,13 +27,8 @@ namespace UnityEngine
         {
             while (e is System.Reflection.TargetInvocationException && e.InnerException != null) e = e.InnerException;
             string where = "";
-            if (e.StackTrace != null)
-            {
-                string first = e.StackTrace.Split('\n')[0].Trim();
-                where = " " + first;
-            }
+            if (e.StackTrace != null) where = " " + e.StackTrace.Split('\n')[0].Trim();
             return e.GetType().FullName + ": " + e.Message + where;
         }
-
     }
 }

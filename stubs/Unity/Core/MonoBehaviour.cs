@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         internal bool awoken, live, started, filled;
 
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");

@@ -53,7 +53,7 @@ namespace UnityEngine.Playables
     internal sealed class GraphData
     {
         internal readonly List<PlayableNode> nodes = new List<PlayableNode>();
-        internal object owner;
+        internal PlayableDirector owner;
         internal bool destroyed;
     }
 

@@ -69,11 +69,11 @@ namespace UnityEngine.EventSystems
         public bool IsPointerOverGameObject() { return IsPointerOverGameObject(-1); }
         public bool IsPointerOverGameObject(int pointerId) { return pointerTarget != null && pointerTarget.activeInHierarchy; }
 
-        public void RaycastAll(PointerEventData eventDataPosition, List<RaycastResult> raycastResults)
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
             if (IsPointerOverGameObject())
-                raycastResults.Add(new RaycastResult { gameObject = pointerTarget, screenPosition = eventDataPosition.position });
+                raycastResults.Add(new RaycastResult { gameObject = pointerTarget, screenPosition = eventData.position });
         }
     }
 }
