@@ -62,37 +62,34 @@ public class ARControll : MonoBehaviour
     }
     public void clickAR()
     {
-        // This local shadows the field. It becomes a new empty root for the AR copy and is stored
-        // in the field below.
-        GameObject go3 = new GameObject();
-        // allModels must not be empty. Despite its name, maxY ends as the lowest Y among active
-        // models, seeded by model 0 whether active or not.
-        GameObject go2 = ModelControll.instance.allModels[0].gameObject;
-        float maxY = go2.transform.position.y;
-        foreach (var obj in ModelControll.instance.allModels)
+        // A new empty root for the AR copy, stored in the field below.
+        GameObject arRoot = new GameObject();
+        // allModels must not be empty. minY ends as the lowest Y among active models, seeded by
+        // model 0 whether active or not.
+        float minY = ModelControll.instance.allModels[0].transform.position.y;
+        foreach (var model in ModelControll.instance.allModels)
         {
-            if (obj.isActive)
+            if (model.isActive)
             {
-                if (maxY > obj.transform.position.y)
+                if (minY > model.transform.position.y)
                 {
-                    maxY = obj.transform.position.y;
+                    minY = model.transform.position.y;
                 }
             }
         }
 
         // A copy goes into AR, so the original is only hidden and can be shown again by CloseAR.
-        GameObject go4 = Instantiate(LoadPrefab.instance.modelParent.gameObject);
+        GameObject modelCopy = Instantiate(LoadPrefab.instance.modelParent.gameObject);
         LoadPrefab.instance.modelParent.gameObject.SetActive(false);//隐藏初始模型
         // A lowest Y of -2 puts the copy at y=2.
-        go4.transform.position = new Vector3(0, -(maxY), 0);
-        go4.transform.SetParent(go3.transform);
-        this.go3 = go3;
-        foreach (var go in oldui)
+        modelCopy.transform.position = new Vector3(0, -minY, 0);
+        modelCopy.transform.SetParent(arRoot.transform);
+        go3 = arRoot;
+        foreach (var ui in oldui)
         {
-            go.SetActive(false);
+            ui.SetActive(false);
         }
-        // This is the field, not the loop variable. The first entry builds the AR prefab, and
-        // later entries reuse it.
+        // The first entry builds the AR prefab, and later entries reuse it.
         if (go == null)
         {
             go = Instantiate(ARPrefab);
@@ -152,9 +149,9 @@ public class ARControll : MonoBehaviour
         ARUI.SetActive(false);
         mainUI.SetActive(true);
         MainCamera.SetActive(true);
-        foreach (var go in oldui)
+        foreach (var ui in oldui)
         {
-            go.SetActive(true);
+            ui.SetActive(true);
         }
         ModelClickController.instance.SetClickActive(true);
         ShotManager.instance.RecoveryMainSceneShot();

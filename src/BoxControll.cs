@@ -22,7 +22,7 @@ public class BoxControll : MonoBehaviour {
 
 	public void StartTrigger(float x,float y,float z){
 
-		go = (GameObject)GameObject.Instantiate(BoxPrefab);
+		go = GameObject.Instantiate(BoxPrefab);
 		go.transform.localPosition += new Vector3 (x, y, z);
 
 		isclickBox = true;

@@ -79,11 +79,10 @@ public class Void3DUIScript : MonoBehaviour
     {
         isTouchReset = true;
         refreshCount += 1;
-        DateTime rightNow = DateTime.Now;
-        timeCount Seconds = new timeCount();
-        Seconds.id = refreshCount;
-        Seconds.time = rightNow;
-        timeCountArr.Add(Seconds);
+        timeCount record = new timeCount();
+        record.id = refreshCount;
+        record.time = DateTime.Now;
+        timeCountArr.Add(record);
         // Three resets with the newest within 10 s of the third-newest drop back to placement. For
         // example, resets at 0, 4 and 8 s give 8 < 10.
         if (refreshCount >= 3)
