@@ -122,7 +122,7 @@ public class ArteryNerveCtrl : MonoBehaviour
         }
 
         uiFunction.canvas_main.SetActive(false);
-        string[] list = modelList.Split(',');
+        string[] modelNames = modelList.Split(',');
         if (sceneType == SceneTYPE.ARTERY_SUPPORT)
         {
             SceneManagement.instance.SetCurrentSubScene(highModelName, SceneTYPE.ARTERY_SUPPORT);
@@ -135,7 +135,7 @@ public class ArteryNerveCtrl : MonoBehaviour
         //当前这样去寻找比较耗性能，但是目前也没有一个好的办法直接获取模型的树结构
         foreach (var item in ModelControll.instance.allModelData.Values)
         {
-            foreach (var modelName in list)
+            foreach (var modelName in modelNames)
             {
                 if (item.name.Equals(modelName))
                 {
@@ -257,9 +257,9 @@ public class ArteryNerveCtrl : MonoBehaviour
     public void HalfTranslucentDue()
     {
         halfTranslucentModel.BecomeTranslucent();
-        var tempColor2 = halfTranslucentModel.gameObject.GetComponent<MeshRenderer>().material.color;
-        tempColor2.a = 0.5f;
-        halfTranslucentModel.gameObject.GetComponent<MeshRenderer>().material.color = tempColor2;
+        var color = halfTranslucentModel.gameObject.GetComponent<MeshRenderer>().material.color;
+        color.a = 0.5f;
+        halfTranslucentModel.gameObject.GetComponent<MeshRenderer>().material.color = color;
     }
 
     #endregion
