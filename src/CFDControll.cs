@@ -137,8 +137,7 @@ public class CFDControll : MonoBehaviour
         #region ChuFaDianPF.prefab  [Start]
         if (cp == null)
         {
-            GameObject temp = GameObject.Find("ChuFaDianPF(Clone)");
-            cp = temp.transform;
+            cp = GameObject.Find("ChuFaDianPF(Clone)").transform;
             cp.transform.SetParent(LoadPrefab.instance.modelParent);
         }
         else
@@ -151,8 +150,7 @@ public class CFDControll : MonoBehaviour
         #region CFD-TONGQU.prefab  [Start]
         if (qiuP == null)
         {
-            GameObject temp = GameObject.Find("CFD-TONGQU(Clone)");
-            qiuP = temp;
+            qiuP = GameObject.Find("CFD-TONGQU(Clone)");
             qiuP.transform.SetParent(LoadPrefab.instance.modelParent);
             qiu = qiuP.GetComponent<cfdModelList>().cfdModel;
             qiuP.transform.localPosition = Vector3.zero;
@@ -205,12 +203,10 @@ public class CFDControll : MonoBehaviour
     void initData(GameObject go)
     {
 
-        string db_path = PublicData.instance.dbPath;
-        getTriggerSubmodel_db.CreateDb(db_path);
+        getTriggerSubmodel_db.CreateDb(PublicData.instance.dbPath);
         go.AddComponent<CFDData>();
         go.AddComponent<MeshCollider>();
-        TriggerSubmodel test = getTriggerSubmodel_db.SelectOne<TriggerSubmodel>(tmp => tmp.trigger_no == go.name);
-        go.GetComponent<CFDData>().triggerSubmodel = test;
+        go.GetComponent<CFDData>().triggerSubmodel = getTriggerSubmodel_db.SelectOne<TriggerSubmodel>(tmp => tmp.trigger_no == go.name);
         go.tag = "Finish";
     }
     /// <summary>
@@ -219,15 +215,13 @@ public class CFDControll : MonoBehaviour
     void initData()
     {
 
-        string db_path = PublicData.instance.dbPath;
-        getTriggerSubmodel_db.CreateDb(db_path);
+        getTriggerSubmodel_db.CreateDb(PublicData.instance.dbPath);
         for (int i = 0; i < qiu.Count; i++)
         {
             qiu[i].AddComponent<CFDData>();
               qiu[i].AddComponent<MeshCollider>();
 
-            TriggerSubmodel test = getTriggerSubmodel_db.SelectOne<TriggerSubmodel>(tmp => tmp.trigger_no == qiu[i].name);
-            qiu[i].GetComponent<CFDData>().triggerSubmodel = test;
+            qiu[i].GetComponent<CFDData>().triggerSubmodel = getTriggerSubmodel_db.SelectOne<TriggerSubmodel>(tmp => tmp.trigger_no == qiu[i].name);
         }
         yincangQiu();
     }
@@ -246,7 +240,6 @@ public class CFDControll : MonoBehaviour
     /// </summary>
     public string[] dbTest(string name)
     {
-        string db_path = this.db_path;
         getSkin_db.CreateDb(db_path);
         skin _skin = getSkin_db.SelectOne<skin>(tmp => tmp.name == name);
         return _skin.cfd.Split(',');
@@ -319,13 +312,13 @@ public class CFDControll : MonoBehaviour
             showMuscless();
             showMuscless2();
         }
-        GameObject temp = qiu.Find(target => target.name.Equals(name));
-        if (temp == null) return;
-        if (temp.tag == "Untagged")
+        GameObject point = qiu.Find(target => target.name.Equals(name));
+        if (point == null) return;
+        if (point.tag == "Untagged")
         {
-            initData(temp);
+            initData(point);
         }
-        thisqiu = temp.GetComponent<CFDData>().triggerSubmodel;
+        thisqiu = point.GetComponent<CFDData>().triggerSubmodel;
         Debug.Log(name);
 
         cp.gameObject.SetActive(false);
@@ -377,7 +370,7 @@ public class CFDControll : MonoBehaviour
         searchBtn.gameObject.SetActive(false);
         SearchEvent(name);
     }
-    int i = 0;
+    int cfdNumber = 0;
     // Update is called once per frame
     void Update()
     {
@@ -444,19 +437,19 @@ public class CFDControll : MonoBehaviour
         }
         if (Input.GetKeyDown(KeyCode.C))
         {
-            i++;
+            cfdNumber++;
             string name;
-            if (i < 10)
+            if (cfdNumber < 10)
             {
-                name = "CFD00" + i + "_R";
+                name = "CFD00" + cfdNumber + "_R";
             }
-            else if (i < 100)
+            else if (cfdNumber < 100)
             {
-                name = "CFD0" + i + "_R";
+                name = "CFD0" + cfdNumber + "_R";
             }
             else
             {
-                name = "CFD" + i + "_R";
+                name = "CFD" + cfdNumber + "_R";
             }
             SearchEvent(name);
         }
@@ -529,13 +522,13 @@ public class CFDControll : MonoBehaviour
     /// </summary>
     public void sendSkinName(string skinName)
     {
-        JObject tempClass = new JObject();
-        tempClass["skinName"] = skinName;
-        Debug.Log(tempClass.ToString());
+        JObject skinMsg = new JObject();
+        skinMsg["skinName"] = skinName;
+        Debug.Log(skinMsg.ToString());
         UnityMessageManager.Instance.SendMessageToRN(new UnityMessage
         {
             name = "skinName",
-            data = tempClass,
+            data = skinMsg,
             callBack = (data) =>
              {
                  Debug.Log("message : " + data);
