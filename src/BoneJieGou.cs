@@ -428,7 +428,7 @@ public class BoneJieGou : MonoBehaviour
         local_db = new DbRepository<ydjp_bzjg>();
         local_db.CreateDb(db_path);
 
-        var list_rgb = local_db.Select<ydjp_bzjg>(mod_name => mod_name != null && mod_name.type == "JG");
+        var list_rgb = local_db.Select<ydjp_bzjg>(row => row != null && row.type == "JG");
 
         sspInfoList = new List<ydjp_bzjg>();
 
@@ -449,7 +449,7 @@ public class BoneJieGou : MonoBehaviour
         tex_db = new DbRepository<StartStopTex>();
         tex_db.CreateDb(db_path);
 
-        var list_rgb = tex_db.Select<StartStopTex>(ss_id => ss_id != null);
+        var list_rgb = tex_db.Select<StartStopTex>(row => row != null);
 
         texInfoList = new List<StartStopTex>();
 

@@ -408,7 +408,7 @@ public class BoneMark : MonoBehaviour
 
         local_db.CreateDb(db_path);
 
-        var data = local_db.Select<ydjp_bzjg>(mod_name => mod_name != null && mod_name.type == "BZ");
+        var data = local_db.Select<ydjp_bzjg>(row => row != null && row.type == "BZ");
         sspInfoList = new List<ydjp_bzjg>();
         foreach (var item in data)
         {
@@ -434,7 +434,7 @@ public class BoneMark : MonoBehaviour
     {
         tex_db = new DbRepository<StartStopTex>();
         tex_db.CreateDb(db_path);
-        var data = tex_db.Select<StartStopTex>(ss_id => ss_id != null);
+        var data = tex_db.Select<StartStopTex>(row => row != null);
         texInfoList = new List<StartStopTex>();
         foreach (var item in data)
         {
