@@ -15,7 +15,7 @@ public class GugeViewChange : MonoBehaviour
     public GameObject[] ctrlList;
     public static GugeViewChange instance;
     public RightMenuData rightMenuData;//当前模型菜单控制参数
-    string name;
+    string subSceneInfo;
     public Image circleBg;
     public Image bg;
 
@@ -59,7 +59,7 @@ public class GugeViewChange : MonoBehaviour
        
     }
 
-    private int index;
+    private int zeroLayerCount;
 
 
 
@@ -133,19 +133,19 @@ public class GugeViewChange : MonoBehaviour
     /// <summary>
     /// 区组释义开关用
     /// </summary>
-    /// <param name="a"></param>
-    /// <param name="name"></param>
-    public void ChooseView(int a, string name)
+    /// <param name="level"></param>
+    /// <param name="info"></param>
+    public void ChooseView(int level, string info)
     {
-        this.name = name;
+        subSceneInfo = info;
         if(isNX)
-            transform.GetChild(1).GetComponent<Image>().sprite = RightMenuUIcontroll.instance.oneScene[a];//切换图片
+            transform.GetChild(1).GetComponent<Image>().sprite = RightMenuUIcontroll.instance.oneScene[level];//切换图片
         else
-            transform.GetChild(1).GetComponent<Image>().sprite = RightMenuUIcontroll.instance.fourScene[a];//切换图片
+            transform.GetChild(1).GetComponent<Image>().sprite = RightMenuUIcontroll.instance.fourScene[level];//切换图片
         bg.sprite = transform.GetChild(1).GetChild(1).GetComponent<Image>().sprite;
         fill.sprite = transform.GetChild(1).GetComponent<Image>().sprite;
-        ChangeCtrl(a);
-        num = a;
+        ChangeCtrl(level);
+        num = level;
         if (num >= subLength)
         {
             addBtn.interactable = false;
@@ -172,22 +172,22 @@ public class GugeViewChange : MonoBehaviour
     /// <summary>
     /// 点击按钮改变状态
     /// </summary>
-    /// <param name="a"></param>是返回还是加
-    public void change(int a)
+    /// <param name="step"></param>是返回还是加
+    public void change(int step)
     {
-        if(a+num<=1 )
+        if(step+num<=1 )
         {
-            Changew(a);
+            Changew(step);
         }
         else
         {
             UIFunction_PC.instance.SetLoading(true);
-            StartCoroutine(ChangeNew(a));
+            StartCoroutine(ChangeNew(step));
         }
     }
-    IEnumerator ChangeNew(int a)
+    IEnumerator ChangeNew(int step)
     {
-        if (num == 1 && a == 1 && UserStateS.instance.GetState(2) == false)
+        if (num == 1 && step == 1 && UserStateS.instance.GetState(2) == false)
         {
             JObject req = new JObject();
 
@@ -217,7 +217,7 @@ public class GugeViewChange : MonoBehaviour
 
         if (isTittle)
         {
-            if (num == 1 && a == -1 || num == 0 && a == 1)
+            if (num == 1 && step == -1 || num == 0 && step == 1)
             {
 
             }
@@ -225,8 +225,8 @@ public class GugeViewChange : MonoBehaviour
             {
                 isTittle = false;
             }
-            changenum = a;
-            num = num + a;
+            changenum = step;
+            num = num + step;
 
             if (num >= subLength)
             {
@@ -257,24 +257,24 @@ public class GugeViewChange : MonoBehaviour
 
             ChangeCtrl(num);
         }
-        if (a == -1)
+        if (step == -1)
         {
-            index = 0;
+            zeroLayerCount = 0;
             foreach (var model in RightMenuUIcontroll.instance.rightButtonParentList)
             {
                 if (model.GetComponent<RightMenuData>().nowLayerNo == 0)
                 {
-                    index++;
+                    zeroLayerCount++;
                 }
             }
-            if (index == RightMenuUIcontroll.instance.rightButtonParentList.Length && ModelControll.instance.orphanList.Count == 0)
+            if (zeroLayerCount == RightMenuUIcontroll.instance.rightButtonParentList.Length && ModelControll.instance.orphanList.Count == 0)
             {
                 UIFunction.instance.ImageNoModel.SetActive(true);
             }
         }
         else
         {
-            index = 0;
+            zeroLayerCount = 0;
             if (UIFunction.instance.ImageNoModel)
             {
                 UIFunction.instance.ImageNoModel.SetActive(false);
@@ -282,9 +282,9 @@ public class GugeViewChange : MonoBehaviour
         }
     }
 
-    private void Changew(int a)
+    private void Changew(int step)
     {
-        if(num==1&&a==1&&!UserStateS.instance.GetState(2))
+        if(num==1&&step==1&&!UserStateS.instance.GetState(2))
         {
            
             JObject req = new JObject();
@@ -313,7 +313,7 @@ public class GugeViewChange : MonoBehaviour
 
         if (isTittle)
         {
-            if (num == 1 && a == -1 || num == 0 && a == 1)
+            if (num == 1 && step == -1 || num == 0 && step == 1)
             {
 
             }
@@ -321,8 +321,8 @@ public class GugeViewChange : MonoBehaviour
             {
                 isTittle = false;
             }
-            changenum = a;
-            num = num + a;
+            changenum = step;
+            num = num + step;
 
             if (num >= subLength)
             {
@@ -353,24 +353,24 @@ public class GugeViewChange : MonoBehaviour
 
             ChangeCtrl(num);
         }
-        if (a == -1 )
+        if (step == -1 )
         {
-            index = 0;
+            zeroLayerCount = 0;
             foreach (var model in RightMenuUIcontroll.instance.rightButtonParentList)
             {
                 if (model.GetComponent<RightMenuData>().nowLayerNo == 0)
                 {
-                    index++;
+                    zeroLayerCount++;
                 }
             }
-            if (index == RightMenuUIcontroll.instance.rightButtonParentList.Length  && ModelControll.instance.orphanList.Count == 0)
+            if (zeroLayerCount == RightMenuUIcontroll.instance.rightButtonParentList.Length  && ModelControll.instance.orphanList.Count == 0)
             {
                 UIFunction.instance.ImageNoModel.SetActive(true);
             }
         }
         else
         {
-            index = 0;
+            zeroLayerCount = 0;
             if(UIFunction.instance.ImageNoModel)
             {
                 UIFunction.instance.ImageNoModel.SetActive(false);
@@ -436,7 +436,7 @@ public class GugeViewChange : MonoBehaviour
                 });
                 if (StartStopTest.instance != null)
                 {
-                    if (!string.IsNullOrEmpty(name))
+                    if (!string.IsNullOrEmpty(subSceneInfo))
                     {
                         if (SceneManagement.instance.CurrentSubScene == null || SceneManagement.instance.CurrentSubScene.SceneType != SceneTYPE.START_STOP)
                         {
@@ -445,9 +445,9 @@ public class GugeViewChange : MonoBehaviour
 
                         SceneManagement.instance.SetCurrentSubScene("startstop", SceneTYPE.START_STOP);
 
-                        StartStopTest.instance.info = name;
+                        StartStopTest.instance.info = subSceneInfo;
 
-                        name = null;
+                        subSceneInfo = null;
                     }
                     StartStopTest.instance.Start();
                 }
@@ -456,7 +456,7 @@ public class GugeViewChange : MonoBehaviour
                 ctrlList[2].SetActive(false);
 
 
-                if (!string.IsNullOrEmpty(name))
+                if (!string.IsNullOrEmpty(subSceneInfo))
                 {
                     if (SceneManagement.instance.CurrentSubScene == null || SceneManagement.instance.CurrentSubScene.SceneType != SceneTYPE.START_STOP)
                     {
@@ -465,9 +465,9 @@ public class GugeViewChange : MonoBehaviour
 
                     SceneManagement.instance.SetCurrentSubScene("startstop", SceneTYPE.START_STOP);
 
-                    StartStopTest.instance.info = name;
+                    StartStopTest.instance.info = subSceneInfo;
 
-                    name = null;
+                    subSceneInfo = null;
                 }
 
                 ModelClickController.instance.SetClickActive(false);
@@ -486,7 +486,7 @@ public class GugeViewChange : MonoBehaviour
                 });
                 if (BoneJieGou.instance != null)
                 {
-                    if (!string.IsNullOrEmpty(name))
+                    if (!string.IsNullOrEmpty(subSceneInfo))
                     {
                         if (SceneManagement.instance.CurrentSubScene == null || SceneManagement.instance.CurrentSubScene.SceneType != SceneTYPE.BONE_STRUCTRURE)
                         {
@@ -495,9 +495,9 @@ public class GugeViewChange : MonoBehaviour
 
                         SceneManagement.instance.SetCurrentSubScene("bone_structrure", SceneTYPE.BONE_STRUCTRURE);
 
-                        BoneJieGou.instance.info = name;
+                        BoneJieGou.instance.info = subSceneInfo;
 
-                        name = null;
+                        subSceneInfo = null;
                     }
                     BoneJieGou.instance.Start();
                 }
@@ -505,15 +505,15 @@ public class GugeViewChange : MonoBehaviour
                 ctrlList[1].SetActive(true); 
                 ctrlList[2].SetActive(false);
 
-                if (!string.IsNullOrEmpty(name))
+                if (!string.IsNullOrEmpty(subSceneInfo))
                 {
                     ShotManager.instance.SaveMainSceneShot();
 
                     SceneManagement.instance.SetCurrentSubScene("bone_structrure", SceneTYPE.BONE_STRUCTRURE);
 
-                    BoneJieGou.instance.info = name;
+                    BoneJieGou.instance.info = subSceneInfo;
 
-                    name = null;
+                    subSceneInfo = null;
                 }
 
                 ModelClickController.instance.SetClickActive(false);
@@ -532,7 +532,7 @@ public class GugeViewChange : MonoBehaviour
                 });
                 if (BoneMark.instance != null)
                 {
-                    if (!string.IsNullOrEmpty(name))
+                    if (!string.IsNullOrEmpty(subSceneInfo))
                     {
                         if (SceneManagement.instance.CurrentSubScene == null || SceneManagement.instance.CurrentSubScene.SceneType != SceneTYPE.BONE_SIGN)
                         {
@@ -540,9 +540,9 @@ public class GugeViewChange : MonoBehaviour
                         }
                         SceneManagement.instance.SetCurrentSubScene("bone_sign", SceneTYPE.BONE_SIGN);
 
-                        BoneMark.instance.info = name;
+                        BoneMark.instance.info = subSceneInfo;
 
-                        name = null;
+                        subSceneInfo = null;
                     }
 
                     BoneMark.instance.Start();
@@ -551,15 +551,15 @@ public class GugeViewChange : MonoBehaviour
                 ctrlList[1].SetActive(false);
                 ctrlList[2].SetActive(true);
 
-                if (!string.IsNullOrEmpty(name))
+                if (!string.IsNullOrEmpty(subSceneInfo))
                 {
                     ShotManager.instance.SaveMainSceneShot();
 
                     SceneManagement.instance.SetCurrentSubScene("bone_sign", SceneTYPE.BONE_SIGN);
 
-                    BoneMark.instance.info = name;
+                    BoneMark.instance.info = subSceneInfo;
 
-                    name = null;
+                    subSceneInfo = null;
                 }
 
                 ModelClickController.instance.SetClickActive(false);
