@@ -185,9 +185,9 @@ public class GugeViewChange : MonoBehaviour
             StartCoroutine(ChangeNew(step));
         }
     }
-    IEnumerator ChangeNew(int step)
+    IEnumerator ChangeNew(int a)
     {
-        if (num == 1 && step == 1 && UserStateS.instance.GetState(2) == false)
+        if (num == 1 && a == 1 && UserStateS.instance.GetState(2) == false)
         {
             JObject req = new JObject();
 
@@ -217,7 +217,7 @@ public class GugeViewChange : MonoBehaviour
 
         if (isTittle)
         {
-            if (num == 1 && step == -1 || num == 0 && step == 1)
+            if (num == 1 && a == -1 || num == 0 && a == 1)
             {
 
             }
@@ -225,8 +225,8 @@ public class GugeViewChange : MonoBehaviour
             {
                 isTittle = false;
             }
-            changenum = step;
-            num = num + step;
+            changenum = a;
+            num = num + a;
 
             if (num >= subLength)
             {
@@ -257,7 +257,7 @@ public class GugeViewChange : MonoBehaviour
 
             ChangeCtrl(num);
         }
-        if (step == -1)
+        if (a == -1)
         {
             zeroLayerCount = 0;
             foreach (var model in RightMenuUIcontroll.instance.rightButtonParentList)
@@ -282,9 +282,9 @@ public class GugeViewChange : MonoBehaviour
         }
     }
 
-    private void Changew(int step)
+    private void Changew(int a)
     {
-        if(num==1&&step==1&&!UserStateS.instance.GetState(2))
+        if(num==1&&a==1&&!UserStateS.instance.GetState(2))
         {
            
             JObject req = new JObject();
@@ -313,7 +313,7 @@ public class GugeViewChange : MonoBehaviour
 
         if (isTittle)
         {
-            if (num == 1 && step == -1 || num == 0 && step == 1)
+            if (num == 1 && a == -1 || num == 0 && a == 1)
             {
 
             }
@@ -321,8 +321,8 @@ public class GugeViewChange : MonoBehaviour
             {
                 isTittle = false;
             }
-            changenum = step;
-            num = num + step;
+            changenum = a;
+            num = num + a;
 
             if (num >= subLength)
             {
@@ -353,7 +353,7 @@ public class GugeViewChange : MonoBehaviour
 
             ChangeCtrl(num);
         }
-        if (step == -1 )
+        if (a == -1 )
         {
             zeroLayerCount = 0;
             foreach (var model in RightMenuUIcontroll.instance.rightButtonParentList)
