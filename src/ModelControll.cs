@@ -367,7 +367,6 @@ public class ModelControll : MonoBehaviour
         TouchCtrl.instance.mMoveObject.transform.localScale = Vector3.one;
         TouchCtrl.instance.mMoveObject.transform.position = new Vector3(0, 0, -4.5f);
         TouchCtrl.instance.mMoveObject.transform.GetChild(0).localPosition = Vector3.zero;
-        Transform tran2 = TouchCtrl.instance.mMoveObject.transform.GetChild(0);
         for (int i = 0; i < nums; i++)
         {
             if (infoDic.ContainsKey(thismodel[i].name))
@@ -510,9 +509,9 @@ public class ModelControll : MonoBehaviour
         // if the row has no position, or the origin if no row matches.
         DbRepository<DB_Classes.ydjp_submodel> repo = new DbRepository<DB_Classes.ydjp_submodel>();
         repo.CreateDb(PublicData.instance.dbPath);
-        DB_Classes.ydjp_submodel models = repo.SelectOne<DB_Classes.ydjp_submodel>(model_name =>
+        DB_Classes.ydjp_submodel submodel = repo.SelectOne<DB_Classes.ydjp_submodel>(row =>
          {
-             if (model_name.sm_name == modelname)
+             if (row.sm_name == modelname)
              {
                  return true;
              }
@@ -521,13 +520,12 @@ public class ModelControll : MonoBehaviour
          });
         repo.Close();
 
-        if (models != null)
+        if (submodel != null)
         {
-            if (models.position != null)
+            if (submodel.position != null)
             {
-                Vector3 position = PublicTools.Parse(models.position);
-                Vector3 getposi = new Vector3(-position.x, position.y, position.z);
-                return getposi;
+                Vector3 position = PublicTools.Parse(submodel.position);
+                return new Vector3(-position.x, position.y, position.z);
             }
             else
             {
@@ -551,9 +549,9 @@ public class ModelControll : MonoBehaviour
         // twice in a row.
         if (isboom == false && gameObject.activeSelf)
         {
-            foreach (GameObject i in thismodel)
+            foreach (GameObject model in thismodel)
             {
-                i.gameObject.transform.position = i.gameObject.transform.position * boomNum;
+                model.transform.position = model.transform.position * boomNum;
             }
             CalculateCamera();
             isboom = true;
@@ -567,9 +565,9 @@ public class ModelControll : MonoBehaviour
     {
         if (isboom == true && gameObject.activeSelf)
         {
-            foreach (GameObject i in thismodel)
+            foreach (GameObject model in thismodel)
             {
-                i.gameObject.transform.position = i.gameObject.transform.position / boomNum;
+                model.transform.position = model.transform.position / boomNum;
             }
             CalculateCamera();
             isboom = false;
@@ -1112,13 +1110,13 @@ public class ModelControll : MonoBehaviour
     /// <summary>
     /// 减量加载
     /// </summary>
-    public void decrementInitModel(GameObject gameObject)
+    public void decrementInitModel(GameObject prefebSet)
     {
 
         // Uses the same parallel name and model arrays as the loading methods. Names that are not
         // registered are only hidden.
-        Model[] models = gameObject.GetComponent<PrefabData>().models;
-        string[] name = gameObject.GetComponent<PrefabData>().name;
+        Model[] models = prefebSet.GetComponent<PrefabData>().models;
+        string[] name = prefebSet.GetComponent<PrefabData>().name;
         int length = models.Length;//总个数
         for (int i = 0; i < length; i++)
         {
@@ -1198,7 +1196,7 @@ public class ModelControll : MonoBehaviour
     {
         // Replaces the dictionary with the parsed JSON object, which maps model names to states.
         // InitModelState truncates each value to an int state_index, so {"A":2} gives state 2.
-        currentModelData = (Dictionary<string, float>)JsonConvert.DeserializeObject(submodellist, typeof(Dictionary<string, float>));
+        currentModelData = JsonConvert.DeserializeObject<Dictionary<string, float>>(submodellist);
         print("currentModelData------------------:" + currentModelData.Count);
     }
     /// <summary>
@@ -1527,8 +1525,7 @@ public class ModelControll : MonoBehaviour
         if (PublicData.instance.ydjpNoun.sceneType == "PSJ")
         {
             GXBZCtrl.SetActive(true);
-            var gxbz = GXBZProduct.instance;
-            gxbz.InitModel();
+            GXBZProduct.instance.InitModel();
             ModelClickController.instance.SetClickActive(false);
         }
         else if (PublicData.instance.ydjpNoun.sceneType == "CFD")
