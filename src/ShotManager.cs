@@ -37,15 +37,15 @@ public class ShotManager : MonoBehaviour
                 Model model = ModelControll.instance.allModelData[md.Key];
                 if (model.gameObject.activeSelf)
                 {
-                    modelData ms_trans = default(modelData);
-                    ms_trans.name = md.Key;
+                    modelData saveData = default(modelData);
+                    saveData.name = md.Key;
 
-                    ms_trans.isselect = model.isSeleted;
+                    saveData.isselect = model.isSeleted;
 
-                    ms_trans.isTrans = model.isTranslucent;
+                    saveData.isTrans = model.isTranslucent;
 
-                    ms_trans.indexState = model.state_index;
-                    saveDatas.Add(ms_trans);
+                    saveData.indexState = model.state_index;
+                    saveDatas.Add(saveData);
                 }
             }
             else
@@ -78,8 +78,7 @@ public class ShotManager : MonoBehaviour
         ModelControll.instance.initModels.Clear();
         foreach (var item in SceneRecoveryallmark.mdatas)
         {
-            Model model;
-            model = ModelControll.instance.allModelData[item.name];
+            Model model = ModelControll.instance.allModelData[item.name];
             ModelControll.instance.allModelData[item.name].state_index = item.indexState;
             model.BecomeDisplay();
             if (item.isselect)
@@ -115,9 +114,9 @@ public class ShotManager : MonoBehaviour
 
         ModelControll.instance.afterLoadedInChangeView = null;
     }
-    public void UpdateStandardData(Model[] modelss)
+    public void UpdateStandardData(Model[] models)
     {
-        if (modelss.Length != 0 && modelss.Length == allmodels.Count)
+        if (models.Length != 0 && models.Length == allmodels.Count)
         {
             return;
         }
@@ -128,11 +127,11 @@ public class ShotManager : MonoBehaviour
         mod.Clear();
         ms_trans.Clear();
 
-        for (int i = 0; i < modelss.Length; i++)
+        for (int i = 0; i < models.Length; i++)
         {
-            allmodels.Add(modelss[i].gameObject);
-            pos.Add(modelss[i].transform.position);
-            Model ms = modelss[i];
+            allmodels.Add(models[i].gameObject);
+            pos.Add(models[i].transform.position);
+            Model ms = models[i];
             modss.Add(ms);
 
             modelmessage ms_message;
@@ -146,11 +145,8 @@ public class ShotManager : MonoBehaviour
     public allMark SaveShot()
     {
         //遍历标准数据和当前数据
-        int i;
-        i = 0;
-        allMark mark;
-
-        mark = new allMark();
+        int i = 0;
+        allMark mark = new allMark();
         ms_trans.Clear();
         foreach (var item in allmodels)
         {
@@ -238,10 +234,10 @@ public class ShotManager : MonoBehaviour
         print("shot model count :"+mdatas.Length);
         print("shot models :"+JsonConvert.SerializeObject(mdatas));
 
-        foreach (var ms_trans in mdatas)
+        foreach (var mdata in mdatas)
         {
-            GameObject target = allmodels.Find(go => go.name.Equals(ms_trans.name));
-            if (!ms_trans.isActive)
+            GameObject target = allmodels.Find(go => go.name.Equals(mdata.name));
+            if (!mdata.isActive)
             {
                 target.GetComponent<Model>().BecomeHide();
             }
@@ -249,18 +245,18 @@ public class ShotManager : MonoBehaviour
             {
                 target.GetComponent<Model>().BecomeDisplay();
             }
-            if (ms_trans.isselect)
+            if (mdata.isselect)
             {
-                ModelControll.instance.IsChooseModelByNameSelect(ms_trans.name);
+                ModelControll.instance.IsChooseModelByNameSelect(mdata.name);
                 ModelClickController.instance.SetModelInfo(target.GetComponent<Model>());
             }
-            if (ms_trans.isTrans)
+            if (mdata.isTrans)
             {
-                ModelControll.instance.IsChooseModelByNameSelect(ms_trans.name);
+                ModelControll.instance.IsChooseModelByNameSelect(mdata.name);
                ModelControll.instance.Fade();
             }
             // Choosing a model displays it: a model hidden while selected is hidden again.
-            if (!ms_trans.isActive) target.GetComponent<Model>().BecomeHide();
+            if (!mdata.isActive) target.GetComponent<Model>().BecomeHide();
         }
     }
 
