@@ -159,20 +159,13 @@ public class ModelClickController : MonoBehaviour
                 // Seven rays go out: one at the point, one 3 px up, one 3 px down, and one each 3
                 // and 6 px left and right. This lets thin parts near the press still register. The
                 // first hit not tagged BG wins.
-                var _ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-                _rays.Add(_ray);
-                var _ray3 = Camera.main.ScreenPointToRay(Input.mousePosition + new Vector3(0, 3f, 0));
-                _rays.Add(_ray3);
-                var _ray4 = Camera.main.ScreenPointToRay(Input.mousePosition + new Vector3(0, -3f, 0));
-                _rays.Add(_ray4);
-                var _ray5 = Camera.main.ScreenPointToRay(Input.mousePosition + new Vector3(3f, 0, 0));
-                _rays.Add(_ray5);
-                var _ray6 = Camera.main.ScreenPointToRay(Input.mousePosition + new Vector3(-3f, 0, 0));
-                _rays.Add(_ray6);
-                var _ray7 = Camera.main.ScreenPointToRay(Input.mousePosition + new Vector3(6f, 0, 0));
-                _rays.Add(_ray7);
-                var _ray8 = Camera.main.ScreenPointToRay(Input.mousePosition + new Vector3(-6f, 0, 0));
-                _rays.Add(_ray8);
+                _rays.Add(Camera.main.ScreenPointToRay(Input.mousePosition));
+                _rays.Add(Camera.main.ScreenPointToRay(Input.mousePosition + new Vector3(0, 3f, 0)));
+                _rays.Add(Camera.main.ScreenPointToRay(Input.mousePosition + new Vector3(0, -3f, 0)));
+                _rays.Add(Camera.main.ScreenPointToRay(Input.mousePosition + new Vector3(3f, 0, 0)));
+                _rays.Add(Camera.main.ScreenPointToRay(Input.mousePosition + new Vector3(-3f, 0, 0)));
+                _rays.Add(Camera.main.ScreenPointToRay(Input.mousePosition + new Vector3(6f, 0, 0)));
+                _rays.Add(Camera.main.ScreenPointToRay(Input.mousePosition + new Vector3(-6f, 0, 0)));
                 _rayResult = false;
                 for (int i = 0; i < _rays.Count; i++)
                 {
