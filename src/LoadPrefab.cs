@@ -118,7 +118,7 @@ public class LoadPrefab : MonoBehaviour
     public void StartLoadPrefab()
     {
         Run_Quality quality = PublicData.instance.Quality;
-        int i, j;
+        int residentCount, j;
         LoadListItem item;
         string assetName;
         //紧急队列
@@ -151,20 +151,20 @@ public class LoadPrefab : MonoBehaviour
         // An asset mapped to an empty alias (low memory) is skipped, so the last one queued ends the phase.
         this.currentEmergencyLoadList[this.currentEmergencyLoadList.Count - 1].flag = LOAD_FLAG.EMERGENCY_END;
 
-        i = 0;
+        residentCount = 0;
         switch (this.loadMemorySize)
         {
             case LOAD_MEMORY_SIZE.LOW:
                 Debug.Log("low memory");
-                i = 0;
+                residentCount = 0;
                 break;
             case LOAD_MEMORY_SIZE.MEDIUM:
                 Debug.Log("medium memory");
-                i = prefab_normal_list.Count / 2;
+                residentCount = prefab_normal_list.Count / 2;
                 break;
             case LOAD_MEMORY_SIZE.HIIGH:
                 Debug.Log("high memory");
-                i = prefab_normal_list.Count;
+                residentCount = prefab_normal_list.Count;
                 break;
         }
         //自适应资源
@@ -177,7 +177,7 @@ public class LoadPrefab : MonoBehaviour
                 item.assetName = assetName;
                 item.loaded_scene = "AAAAAA";
                 item.parent = modelParent;
-                if (j < i)
+                if (j < residentCount)
                 {
                     item.resident = 0;
                     item.location = 0;

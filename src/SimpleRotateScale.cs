@@ -50,11 +50,11 @@ public class SimpleRotateScale : MonoBehaviour
                 }
                 else if (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved)
                 {
-                    Vector2 oldPos1 = Input.GetTouch(0).position;
-                    Vector2 oldPos2 = Input.GetTouch(1).position;
+                    Vector2 newPos1 = Input.GetTouch(0).position;
+                    Vector2 newPos2 = Input.GetTouch(1).position;
 
                     // The fields hold the last pair seen in this pinch.
-                    if (isEnLarge(this.oldPos1, this.oldPos2, oldPos1, oldPos2))
+                    if (isEnLarge(this.oldPos1, this.oldPos2, newPos1, newPos2))
                     {
                         // Scale is uniform and taken from x. Each moving frame multiplies or
                         // divides by scaleSpeed, so ten frames at 1.025 give about 1.28×.
@@ -67,8 +67,8 @@ public class SimpleRotateScale : MonoBehaviour
                         float endValue = this.model.transform.localScale.x / scaleSpeed;
                         this.model.transform.localScale = new Vector3(endValue, endValue, endValue);
                     }
-                    this.oldPos1 = oldPos1;
-                    this.oldPos2 = oldPos2;
+                    this.oldPos1 = newPos1;
+                    this.oldPos2 = newPos2;
                 }
             }
         }
