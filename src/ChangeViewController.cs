@@ -86,10 +86,9 @@ public class ChangeViewController : BasePanel
         foreach (var dicItem in list)
         {
             var fyNameTitle=Instantiate(FyNameTitle,listView);
-            var _modelList=ModelList;
             fyNameTitle.GetComponentInChildren<Text>().text=dicItem.Key;
             fyNameTitle.SetActive(true);
-            var modelList= Instantiate(_modelList,listView);
+            var modelList= Instantiate(ModelList,listView);
             modelList.SetActive(true);
             var modelData=dicItem.ToList();
             if(modelData!=null)
@@ -98,11 +97,11 @@ public class ChangeViewController : BasePanel
                 {
                     var tempModel = GameObject.Instantiate(ModelItem, modelList.transform);
                     tempModel.GetComponentInChildren<Text>().text = model["model_name"].ToString();
-                    StartCoroutine(Zalmelio_DirFiles.DownloadImage(model["icon_url"].ToString(), (tex2) =>
+                    StartCoroutine(Zalmelio_DirFiles.DownloadImage(model["icon_url"].ToString(), (texture) =>
                     {
                         tempModel.transform.GetChild(0).GetComponent<Image>().color = Color.white;
-                        tempModel.transform.GetChild(0).GetComponent<Image>().sprite = Sprite.Create(tex2,
-                             new Rect(0f, 0f, tex2.width, tex2.height), Vector2.zero);
+                        tempModel.transform.GetChild(0).GetComponent<Image>().sprite = Sprite.Create(texture,
+                             new Rect(0f, 0f, texture.width, texture.height), Vector2.zero);
                     }));
                     tempModel.SetActive(true);
                     tempModel.GetComponent<Button>().onClick.AddListener(() =>

@@ -43,24 +43,23 @@ public class SearchModelController : BasePanel
         Debug.LogError("时间:" + (stopDate - startDate));
         var listRelations = RelationDao.LikeSubmodel(inputField.text);
 
-        foreach (var item in listRelations)
+        foreach (var model in listRelations)
         {
-            var model = item;
-            GameObject temp = GameObject.Instantiate(modelItem, listView);
-            temp.GetComponentInChildren<Text>().text = model["sm_ch_name"].ToString();
-            temp.SetActive(true);
-            temp.GetComponentInChildren<Button>().onClick.AddListener(() =>
+            GameObject listItem = GameObject.Instantiate(modelItem, listView);
+            listItem.GetComponentInChildren<Text>().text = model["sm_ch_name"].ToString();
+            listItem.SetActive(true);
+            listItem.GetComponentInChildren<Button>().onClick.AddListener(() =>
             {
                 ClickItem(model["sm_name"].ToString());
             });
 
-            listContent.Add(temp);
+            listContent.Add(listItem);
         }
     }
 
-    void ClickItem(string names)
+    void ClickItem(string modelName)
     {
         UIManager.Instance.PopPanel();
-        ModelSearch.instance.ModelSelectEvent(names);
+        ModelSearch.instance.ModelSelectEvent(modelName);
     }
 }
