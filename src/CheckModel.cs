@@ -223,12 +223,12 @@ public class CheckModel : MonoBehaviour
         if ("" != sMName)
         {
             // TextEditor is used to put the name on the system clipboard.
-            TextEditor text = new TextEditor
+            TextEditor textEditor = new TextEditor
             {
                 text = sMName
             };
-            text.SelectAll();
-            text.Copy();
+            textEditor.SelectAll();
+            textEditor.Copy();
             ToastManager.GetInstance().CreatToast("复制成功!");
         }
 

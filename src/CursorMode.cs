@@ -105,7 +105,7 @@ public class CursorMode : MonoBehaviour
                     LastModel = currentModel;
                 }
                 model.BecomeMouseColor();
-                ModelClickController.instance.SetModelInfo(hit.transform.GetComponent<Model>());
+                ModelClickController.instance.SetModelInfo(model);
             }
         }else{
 
@@ -134,7 +134,7 @@ public class CursorMode : MonoBehaviour
          if(currentModel != null)
          {
             ModelControll.instance.ChooseModel(currentModel);
-            ModelClickController.instance.SetModelInfo(currentModel.GetComponent<Model>());
+            ModelClickController.instance.SetModelInfo(currentModel);
          }
         
      }

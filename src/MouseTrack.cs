@@ -40,7 +40,7 @@ public class MouseTrack : MonoBehaviour
     public void Init()
     {
         isStartDraw = true;
-        SpecialEffects.gameObject.SetActive(true);
+        SpecialEffects.SetActive(true);
     }
     public IEnumerator stopParticles()
     {
@@ -119,7 +119,7 @@ public class MouseTrack : MonoBehaviour
     public void ClearlightPenRecord()
     {
         stopParticles();
-        SpecialEffects.gameObject.SetActive(false);
+        SpecialEffects.SetActive(false);
         isStartDraw = false;
         SetLineRendererPosition();
     }

@@ -730,8 +730,7 @@ public class SceneModels : MonoBehaviour
             {
                 if (Models.ContainsKey(n))
                 {
-                    Model m = Models[n];
-                    ac(m);
+                    ac(Models[n]);
                 }
             }
         }
@@ -741,12 +740,12 @@ public class SceneModels : MonoBehaviour
     /// 按照入参控制名称数组中模型
     /// </summary>
     /// <param name="ac">编辑方式</param>
-    /// <param name="names">模型列表</param>
-    public void OperaModelByModelList(Action<Model> ac, List<Model> names)
+    /// <param name="models">模型列表</param>
+    public void OperaModelByModelList(Action<Model> ac, List<Model> models)
     {
         if (ac != null)
         {
-            foreach (var n in names)
+            foreach (var n in models)
             {
                 ac(n);
             }
@@ -853,7 +852,7 @@ public class SceneModels : MonoBehaviour
     // 获取当前场景下的所有模型数据
     public Model[] Get_scope_models()
     {
-        return Models.Values.ToArray(); ;
+        return Models.Values.ToArray();
     }
 
     public void SendHideMessage(string name)
