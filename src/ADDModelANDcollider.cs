@@ -3,9 +3,8 @@ using UnityEngine;
 public class ADDModelANDcollider : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
-        Model[] models ;
         PrefabData prefab = GetComponent<PrefabData>();
-        models = GetComponentsInChildren<Model>();
+        Model[] models = GetComponentsInChildren<Model>();
         prefab.models = new Model[models.Length];
         prefab.name = new string[models.Length];
         for (int i = 0; i < models.Length; i++)

@@ -391,31 +391,22 @@ public class ModelControll : MonoBehaviour
             y_pos[i] = pos[i].y;
             z_pos[i] = pos[i].z;
         }
-        float x_min;
-        float x_max;
         ArrayList heapx = new ArrayList(x_pos);
         heapx.Sort();
-        x_min = (float)Convert.ToDouble(heapx[0]);
+        float x_min = (float)Convert.ToDouble(heapx[0]);
 
-        x_max = (float)Convert.ToDouble(heapx[heapx.Count - 1]);
-        float x;
-        x = (x_min + x_max) / 2;
-        float y_min;
-        float y_max;
+        float x_max = (float)Convert.ToDouble(heapx[heapx.Count - 1]);
+        float x = (x_min + x_max) / 2;
         ArrayList heapy = new ArrayList(y_pos);
         heapy.Sort();
-        y_min = (float)Convert.ToDouble(heapy[0]);
-        y_max = (float)Convert.ToDouble(heapy[heapy.Count - 1]);
-        float y;
-        y = (y_min + y_max) / 2;
-        float z_min;
-        float z_max;
+        float y_min = (float)Convert.ToDouble(heapy[0]);
+        float y_max = (float)Convert.ToDouble(heapy[heapy.Count - 1]);
+        float y = (y_min + y_max) / 2;
         ArrayList heapz = new ArrayList(z_pos);
         heapz.Sort();
-        z_min = (float)Convert.ToDouble(heapz[0]);
-        z_max = (float)Convert.ToDouble(heapz[heapz.Count - 1]);
-        float z;
-        z = (z_min + z_max) / 2;
+        float z_min = (float)Convert.ToDouble(heapz[0]);
+        float z_max = (float)Convert.ToDouble(heapz[heapz.Count - 1]);
+        float z = (z_min + z_max) / 2;
 
         // The centre is converted with the child's current rotation and then subtracted, so the
         // selection midpoint lands on the move object's origin. The rotate centre is then reset
