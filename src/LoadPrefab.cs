@@ -218,7 +218,7 @@ public class LoadPrefab : MonoBehaviour
         if (workItem != null)
         {
             handleLoadAsset = Addressables.InstantiateAsync(workItem.assetName, modelParent);
-            handleLoadAsset.Completed += OnCharacterAssetLoaded;
+            handleLoadAsset.Completed += OnModelAssetLoaded;
             loadState = LOAD_STATE.LOADING;
             if (workItem.flag == LOAD_FLAG.FIRSTFIRST)
             {
@@ -233,7 +233,7 @@ public class LoadPrefab : MonoBehaviour
     }
 
     //加载完成回调
-    private void OnCharacterAssetLoaded(AsyncOperationHandle<GameObject> obj)
+    private void OnModelAssetLoaded(AsyncOperationHandle<GameObject> obj)
     {
         lastDownloadPercent = 0;
         // A failed load has no instance: nothing is kept or initialised, and the chain goes on.
@@ -311,7 +311,7 @@ public class LoadPrefab : MonoBehaviour
             last = 0;
             times = 0;
             handleLoadAsset = Addressables.InstantiateAsync(workItem.assetName, modelParent);
-            handleLoadAsset.Completed += OnCharacterAssetLoaded;
+            handleLoadAsset.Completed += OnModelAssetLoaded;
             loadState = LOAD_STATE.LOADING;
         }
         else
